@@ -1,0 +1,19 @@
+using System.Globalization;
+using InStoreBackend.Contracts.Common.Transactions;
+using Microsoft.Maui.Controls;
+
+namespace InStoreApp.Converters;
+
+/// <summary>
+/// True only for Stocktaking itself, not the wider stocktaking group used elsewhere.
+/// </summary>
+public class IsStocktakingTransactionConverter : IValueConverter
+{
+	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)
+	{
+		return value is TransactionType currentTransaction && TransactionType.Stocktaking == currentTransaction;
+	}
+
+	public object ConvertBack(object? value, Type? targetType, object? parameter, CultureInfo culture)
+		=> throw new NotSupportedException("Two-way conversion not supported for IsStocktakingTransactionConverter.");
+}

@@ -1,0 +1,13 @@
+namespace InStoreApp.Models.TransactionButtons;
+
+using InStoreBackend.Contracts.Common.Transactions;
+
+public interface ITransactionButtonsFactory
+{
+    /// <summary>
+    /// Builds one button model for the given TransactionGroup.
+    /// </summary>
+    TransactionButtonModel Create(TransactionGroup transactionType);
+
+    IEnumerable<TransactionButtonModel> GetAll();
+}

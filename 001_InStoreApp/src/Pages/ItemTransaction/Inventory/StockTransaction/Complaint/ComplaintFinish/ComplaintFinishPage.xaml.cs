@@ -1,0 +1,11 @@
+namespace InStoreApp.Pages.ItemTransaction.Inventory.StockTransaction.Complaint.ComplaintFinish;
+
+public partial class ComplaintFinishPage : FinishTransactionPage
+{
+    public ComplaintFinishPage()
+    {
+        // The XAML root maps FinishTransactionPage to this namespace, so both declarations must
+        // name the same base.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,12 @@
+namespace InStoreApp.Pages.ItemTransaction.Inventory.StockTransaction.InternalUse.InternalUseFinish
+{
+    public partial class InternalUseFinishPage : global::InStoreApp.Pages.ItemTransaction.Base.BaseTransactionFinish.FinishTransactionPage
+    {
+        public InternalUseFinishPage()
+        {
+            // The XAML root must stay FinishTransactionPage, matching this partial class's base
+            // type.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace InStoreApp.Pages.ItemTransaction.Procurement.GoodsReceivalOrder.GoodsReceivalOrderFinish;
+
+public partial class GoodsReceivalOrderFinishPage : global::InStoreApp.Pages.Transaction.Base.FinishTransaction.FinishTransactionPage
+{
+	/// <summary>
+	/// The XAML's x:Class must name this namespace and class exactly.
+	/// </summary>
+	public GoodsReceivalOrderFinishPage()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,12 @@
+namespace InStoreApp.Pages.ItemTransaction.Procurement.GoodsReceivalPackage.GoodsReceivalPackageFinish;
+
+public partial class GoodsReceivalPackageFinishPage : global::InStoreApp.Pages.Transaction.Base.FinishTransaction.FinishTransactionPage
+{
+	/// <summary>
+	/// Base type must match the XAML root element, since both declare this partial class.
+	/// </summary>
+	public GoodsReceivalPackageFinishPage()
+	{
+		InitializeComponent();
+	}
+}

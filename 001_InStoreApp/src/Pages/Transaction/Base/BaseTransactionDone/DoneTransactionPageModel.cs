@@ -1,0 +1,54 @@
+using AsyncAwaitBestPractices;
+using AsyncAwaitBestPractices.MVVM;
+using InStoreApp.Infrastructure.State;
+using InStoreApp.Models.Cart;
+using InStoreApp.Pages.Transaction.ItemTransaction;
+using InStoreApp.Services.Language;
+using LibMobileMaui.Infrastructure.NavigationService;
+
+namespace InStoreApp.Pages.Transaction.Base.BaseTransactionDone;
+
+/// <summary>
+/// Completion screen: clears the cart on appearing and returns to the root after five seconds.
+/// </summary>
+public class DoneTransactionPageModel(TransactionPageDependencies dependencies) : IPageLifecycleAware
+{
+    protected readonly INavigationService NavigationService = dependencies.NavigationService;
+    protected readonly IAppState AppState = dependencies.AppState;
+
+    public CartModel? Cart => AppState.Cart.State;
+
+    public void OnAppearing()
+    {
+        // Fire-and-forget so appearing is not blocked by the delay; exceptions are swallowed by
+        // SafeFireAndForget.
+        GoBackWithDelay().SafeFireAndForget();
+    }
+
+    public void OnDisappearing()
+    {
+        
+    }
+    
+    public virtual string Title => LanguageService.Instance["Cart"];
+    
+    public virtual string CompletionText => LanguageService.Instance["Completed_Generic"];
+
+    public async Task GoBackWithDelay()
+    {
+        // The cart is reset before the delay, so Cart returns the reset state while this screen is
+        // shown.
+        AppState.Cart.Reset();
+        await Task.Delay(5000);
+        
+        await GoBack.ExecuteAsync();
+    }
+
+    public AsyncCommand GoBack => new(async () =>
+    {
+        // The remembered reason and action codes are cleared so the next transaction starts
+        // without them.
+        AppState.PreviousReasonAndActionCode?.Reset();
+        await NavigationService.GoBackToRoot();
+    });
+}

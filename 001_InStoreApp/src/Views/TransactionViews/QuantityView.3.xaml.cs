@@ -1,0 +1,5 @@
+namespace InStoreApp.Views.TransactionViews;
+
+public partial class QuantityView : ContentView
+{
+}

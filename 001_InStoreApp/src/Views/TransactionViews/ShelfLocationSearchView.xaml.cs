@@ -1,0 +1,18 @@
+using InStoreApp.Bottomsheets;
+using InStoreApp.Bottomsheets.ShelfLocations;
+using InStoreApp.Models.ShelfLocation;
+using LibMobileMaui.Extensions;
+
+namespace InStoreApp.Views.TransactionViews;
+
+public partial class ShelfLocationSearchView : ContentView
+{
+	/// <summary>
+	/// Row template; the XAML binds it to a ShelfLocationModel and reads CollectionDisplay from an
+	/// enclosing AddShelfLocationBottomsheetModel.
+	/// </summary>
+	public ShelfLocationSearchView()
+	{
+		InitializeComponent();
+	}
+}

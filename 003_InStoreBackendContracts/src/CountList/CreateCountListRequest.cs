@@ -1,0 +1,9 @@
+namespace InStoreBackend.Contracts.CountList;
+
+/// <summary>
+/// A count list is created for one store, named by its number.
+/// </summary>
+public class CreateCountListRequest
+{
+    public int StoreNumber { get; set; }
+}

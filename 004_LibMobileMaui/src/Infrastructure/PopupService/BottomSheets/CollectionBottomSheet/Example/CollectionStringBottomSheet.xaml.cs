@@ -1,0 +1,41 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+
+namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBottomSheet.Example
+{
+    [ObservableObject]
+    public partial class BottomsheetCollectionItem
+    {
+        [ObservableProperty]
+        string _text = string.Empty;
+        [ObservableProperty]
+        string _value = string.Empty;
+    }
+
+    [ObservableObject]
+    public partial class CollectionStringBottomSheetViewModel
+    {
+        /// <summary>
+        /// Items should be BottomsheetCollectionItem instances, because the item template's
+        /// compiled bindings read Text and Value from that type.
+        /// </summary>
+        [ObservableProperty]
+        private IEnumerable<object>? _collectionDisplay;
+
+        public CollectionStringBottomSheetViewModel()
+        {
+        }
+    }
+}
+
+namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBottomSheet
+{
+    public partial class CollectionStringBottomSheet : CollectionBottomSheetPopup
+    {
+        public CollectionStringBottomSheet()
+        {
+            // Loads the XAML that fills the FilterBar and Collection slots.
+            InitializeComponent();
+        }
+    }
+}
