@@ -67,7 +67,7 @@ public sealed class RestClient
 		CancellationToken cancellationToken = default) =>
 		SendAndWrapAsync<TResult>(HttpMethod.Put, requestUrl, content, cancellationToken);
 
-	public Task<InStoreApiResponse<TResult>> PatchAsJsonAsync<TResult>(string requestUrl, object content,
+	public Task<InStoreApiResponse<TResult>> PatchAsJsonAsync<TResult>(string requestUrl, object content = null,
 		CancellationToken cancellationToken = default) =>
 		SendAndWrapAsync<TResult>(HttpMethod.Patch, requestUrl, content, cancellationToken);
 
@@ -143,10 +143,10 @@ public sealed class RestClient
 				await DeserializeFromContent<TResult>(response.Content, cancellationToken));
 		}
 
-		// Defaults to General, so a failure with no usable problem body still reports a code.
+		// Defaults to GenericError, so a failure with no usable problem body still reports a code.
 		var errorData = new InStoreApiErrorData
 		{
-			Code = InStoreApiErrorCode.General,
+			Code = InStoreApiErrorCode.GenericError,
 			HttpStatusCode = response.StatusCode,
 			HttpErrorMessage = response.ReasonPhrase
 		};
@@ -159,10 +159,10 @@ public sealed class RestClient
 			{
 				var error = JsonSerializer.Deserialize<HttpProblemDetails>(content, JsonOptions.Options);
 				// The indexer throws if the extension key is absent. The catch below turns that,
-				// and malformed JSON, into the General code.
+				// and malformed JSON, into the GenericError code.
 				var extension = error?.Extensions[InStoreApiConstants.InStoreErrorCodeExtension];
 				// Only a numeric JSON value is mapped. A string or any other kind keeps the
-				// General code.
+				// GenericError code.
 				if (extension is JsonElement { ValueKind: JsonValueKind.Number } element)
 				{
 					errorData.Code = (InStoreApiErrorCode)element.GetInt32();

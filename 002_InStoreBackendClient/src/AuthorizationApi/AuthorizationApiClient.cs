@@ -84,7 +84,7 @@ namespace InStoreBackend.Client.AuthorizationApi
                     permissions.Add(new UserPermission
                     {
                         CashierOperation = operation,
-                        AccessLevel = p.StoreAccess.Level == StoreAccessLevel.All ? AccessLevel.AllStores : AccessLevel.Scoped,
+                        AccessLevel = p.StoreAccess.Level == StoreAccessLevel.All ? AccessLevel.AllStores : AccessLevel.SelectedStores,
                         StoreNumbers = p.StoreAccess.Stores?.Select(s => s.StoreNo)
                     });
                 }
@@ -102,7 +102,7 @@ namespace InStoreBackend.Client.AuthorizationApi
                         AccessLevel =
                             userProfile.UserPermissions.StoreAccess.Level == StoreAccessLevel.All
                                 ? AccessLevel.AllStores
-                                : AccessLevel.Scoped,
+                                : AccessLevel.SelectedStores,
                         StoreNumbers = accessibleStores.Select(x => x.StoreNo)
                     });
                 }

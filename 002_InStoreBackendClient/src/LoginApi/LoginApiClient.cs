@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Threading.Tasks;
 using InStoreBackend.Contracts.Api;
-using InStoreBackend.Contracts.Login;
 
 namespace InStoreBackend.Client.LoginApi;
 

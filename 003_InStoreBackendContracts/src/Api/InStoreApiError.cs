@@ -61,6 +61,7 @@ namespace InStoreBackend.Contracts.Api
         DuplicateTransactionGroup = 43,
         SupplierConflict = 44,
         StockGatewayClientError = 100,
-        ItemServiceClientError = 101
+        ItemServiceClientError = 101,
+        UserProfileNotFound = 102
     }
 }

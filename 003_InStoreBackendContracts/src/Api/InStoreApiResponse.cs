@@ -15,6 +15,11 @@ namespace InStoreBackend.Contracts.Api
             Error = errorData;
         }
 
+        private InStoreApiResponse(string correlationId)
+        {
+            CorrelationId = correlationId;
+        }
+
         public string CorrelationId { get; set; }
 
         public T Value { get; set; }

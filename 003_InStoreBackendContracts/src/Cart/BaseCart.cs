@@ -10,7 +10,16 @@ namespace InStoreBackend.Contracts.Cart
     /// </summary>
     public abstract class BaseCart<TLine> where TLine : BaseCartLine
     {
-        public Guid Id { get; }
+        protected BaseCart(TransactionType transactionType, Guid id, int storeNumber, string? owner, byte[] rowVersion)
+    {
+        TransactionType = transactionType;
+        Id = id;
+        StoreNumber = storeNumber;
+        Owner = owner;
+        RowVersion = rowVersion;
+    }
+
+    public Guid Id { get; }
 
         public TransactionType TransactionType { get; protected set; }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using InStoreBackend.Contracts.Common;
 
 namespace InStoreBackend.Contracts.CountGroup;
@@ -5,16 +6,19 @@ namespace InStoreBackend.Contracts.CountGroup;
 public class AddItemToCountGroupRequest
 {
     /// <summary>
-    /// IsCounted is nullable, so a caller may leave the counted state unset.
+    /// Identifies the item by its numeric Id. Shelf split and available stock are optional and set
+    /// by initializer.
     /// </summary>
-    public AddItemToCountGroupRequest(string gtin, ItemQuantity quantity, bool? isCounted)
+    public AddItemToCountGroupRequest(long itemId, ItemQuantity quantity, bool counted)
     {
-        Gtin = gtin;
+        ItemId = itemId;
         Quantity = quantity;
-        IsCounted = isCounted;
+        Counted = counted;
     }
 
-    public string Gtin { get; set; }
+    public long ItemId { get; set; }
     public ItemQuantity Quantity { get; set; }
-    public bool? IsCounted { get; set; }
+    public bool Counted { get; set; }
+    public List<QuantityPerShelf> QuantityPerShelves { get; set; } = new();
+    public decimal? AvailableStock { get; set; }
 }

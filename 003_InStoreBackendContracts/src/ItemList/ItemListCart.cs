@@ -1,4 +1,5 @@
 using InStoreBackend.Contracts.Cart;
+using InStoreBackend.Contracts.Common;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreBackend.Contracts.Items;
 

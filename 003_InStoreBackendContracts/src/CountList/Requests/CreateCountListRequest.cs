@@ -1,4 +1,4 @@
-namespace InStoreBackend.Contracts.CountList;
+namespace InStoreBackend.Contracts.CountList.Requests;
 
 /// <summary>
 /// A count list is created for one store, named by its number.

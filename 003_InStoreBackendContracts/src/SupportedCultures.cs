@@ -1,0 +1,18 @@
+using System.Globalization;
+
+namespace InStoreBackend.Contracts;
+
+/// <summary>
+/// The languages the app is offered in; English is the default.
+/// </summary>
+public static class SupportedCultures
+{
+    public static readonly CultureInfo English = new("en");
+    public static readonly CultureInfo Norwegian = new("no");
+    public static readonly CultureInfo Swedish = new("sv");
+    public static readonly CultureInfo Finnish = new("fi");
+
+    public static CultureInfo Default => English;
+
+    public static CultureInfo[] GetAll() => [English, Norwegian, Swedish, Finnish];
+}
