@@ -4,7 +4,6 @@ using LibMobileMaui.Infrastructure.PopupService;
 using LibMobileMaui.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
 using System.Windows.Input;
-using static Microsoft.Maui.Controls.GridRowsColumns;
 using System.Text.Json;
 
 namespace LibMobileMaui.Controls;

@@ -1,6 +1,5 @@
 using LibMobileMaui.Converters;
 using LibMobileMaui.Infrastructure;
-using LibMobileMaui.Resources.Fonts;
 using CommunityToolkit.Maui.Converters;
 
 namespace LibMobileMaui.Controls;

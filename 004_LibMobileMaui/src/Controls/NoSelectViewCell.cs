@@ -5,6 +5,7 @@ public class NoSelectViewCell : ViewCell
     
 }
 
+#if ANDROID
 /// <summary>
 /// Removes Android list selection highlighting: cells cannot take focus, and the parent ListView
 /// gets a transparent selector and cache color hint.
@@ -27,3 +28,4 @@ public class NoSelectViewCellHandler : Microsoft.Maui.Controls.Handlers.Compatib
         return cell;
     }
 }
+#endif

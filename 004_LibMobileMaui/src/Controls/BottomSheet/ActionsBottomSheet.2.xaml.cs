@@ -7,10 +7,7 @@ namespace LibMobileMaui.Controls.BottomSheet;
 
 public partial class ActionsBottomSheet : BottomSheetPopup
 {
-	public ActionsBottomSheet()
-	{
-		InitializeComponent();
-	}
+	private ActionsBottomSheet ActionsBottomSheetRoot;
 
 	/// <summary>
 	/// Both views sit in row 0 and the converters make exactly one visible.
@@ -20,9 +17,10 @@ public partial class ActionsBottomSheet : BottomSheetPopup
 		var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
 		NameScope.SetNameScope(this, nameScope);
 		nameScope.RegisterName("ActionsBottomSheetRoot", this);
+		ActionsBottomSheetRoot = this;
 		StyleId ??= "ActionsBottomSheetRoot";
 
-		SetBinding(HeightPercentageProperty, "HeightPercentage");
+		this.SetBinding(HeightPercentageProperty, "HeightPercentage");
 
 		var isListNullOrEmptyConverter = new IsListNullOrEmptyConverter();
 		var isNotNullConverter = new IsNotNullConverter();
@@ -62,7 +60,7 @@ public partial class ActionsBottomSheet : BottomSheetPopup
 		actionsCollectionView.SetBinding(VisualElement.IsVisibleProperty, new Binding("ActionButtons", converter: isListNotNullOrEmptyConverter));
 		actionsCollectionView.SetBinding(ItemsView.ItemsSourceProperty, "ActionButtons");
 		actionsCollectionView.SetBinding(VisualElement.MaximumHeightRequestProperty, new Binding("MaxHight", source: this));
-		actionsCollectionView.ItemTemplate = new DataTemplate(CreateActionButtonView);
+		actionsCollectionView.ItemTemplate = new DataTemplate(CreateActionItemView);
 
 		var contentGrid = new Grid
 		{
@@ -83,15 +81,5 @@ public partial class ActionsBottomSheet : BottomSheetPopup
 		};
 
 		SetValue(BodyProperty, bodyLayout);
-	}
-
-	private object FindStaticResource(string key)
-	{
-		if (Resources.TryGetValue(key, out var value))
-			return value;
-
-		// Looks in the page's own resources first, then the application's; a missing key yields
-		// null for the theme colour.
-		return Application.Current?.Resources.TryGetValue(key, out value) == true ? value : null;
 	}
 }

@@ -1,10 +1,8 @@
 using CommunityToolkit.Mvvm.Input;
 using LibMobileMaui;
-using LibMobileMaui.Extensions;
 using LibMobileMaui.Infrastructure;
 using LibMobileMaui.Infrastructure.Configuration;
 using LibMobileMaui.Infrastructure.PopupService;
-using LibMobileMaui.Infrastructure.Service;
 using Microsoft.Maui.Graphics;
 using Mopups.Services;
 using MopupService = Mopups.Services.MopupService;

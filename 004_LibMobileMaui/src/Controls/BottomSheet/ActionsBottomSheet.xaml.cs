@@ -1,12 +1,7 @@
 using CommunityToolkit.Maui.Behaviors;
-using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using LibMobileMaui.Services.Localization.DependencyService;
-using LibMobileMaui.Services.Localization.LocalizedResources;
-using LibMobileMaui.ViewModels;
-using LibMobileMaui.Views;
 
 namespace LibMobileMaui.Controls.BottomSheet;
 

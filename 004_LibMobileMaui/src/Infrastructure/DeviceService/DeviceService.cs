@@ -1,6 +1,8 @@
+#if ANDROID
 using Android.App;
 using Android.Content;
 using Android.Provider;
+#endif
 
 namespace LibMobileMaui.Infrastructure.DeviceService;
 
@@ -10,9 +12,14 @@ public class DeviceService : IDeviceService
     {
         get
         {
+#if ANDROID
             // Falls back to an empty string when the platform returns no Android ID.
             return Settings.Secure.GetString(Application.Context.ContentResolver,
                 Settings.Secure.AndroidId) ?? string.Empty;
+#else
+            // Only Android has a device ID here.
+            return string.Empty;
+#endif
         }
     }
 

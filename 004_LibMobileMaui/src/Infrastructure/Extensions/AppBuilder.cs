@@ -1,4 +1,6 @@
+#if ANDROID
 using Android.App;
+#endif
 using AsyncAwaitBestPractices;
 using LibMobileMaui.Controls;
 using LibMobileMaui.Controls.Alerts.DecisionAlert;
@@ -22,7 +24,6 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.LifecycleEvents;
 using Mopups.Hosting;
-using AppService = LibMobileMaui.Infrastructure.AppService.AppService;
 using IAppService = LibMobileMaui.Infrastructure.AppService.IAppService;
 
 namespace LibMobileMaui.Infrastructure.Extensions;
@@ -101,7 +102,7 @@ public static class AppBuilder
         builder.Services.AddSingleton<INavigationService, NavigationService.NavigationService>();
         builder.Services.AddSingleton<IAppStorage, AppStorage.AppStorage>();
         builder.Services.AddSingleton<IAppSecureStorage, AppSecureStorage.AppSecureStorage>();
-        builder.Services.AddSingleton<IAppService, AppService>();
+        builder.Services.AddSingleton<IAppService, AppService.AppService>();
         builder.Services.AddSingleton<IDeviceService, DeviceService.DeviceService>();
         builder.Services.AddSingleton<IPopupService, PopupService.PopupService>();
         builder.Services.AddSingleton<INotificationService, NotificationService.NotificationService>();
@@ -127,6 +128,7 @@ public static class AppBuilder
             })
             .ConfigureLifecycleEvents(events =>
             {
+#if ANDROID
                 // On Android activity
                 var appService = IPlatformApplication.Current!.Services.GetRequiredService<IAppService>();
                 // IsInBackground follows the Android activity: it is true after OnPause and false
@@ -135,11 +137,14 @@ public static class AppBuilder
                     .OnPause(_ => appService.IsInBackground = true)
                     .OnResume(_ => appService.IsInBackground = false)
                 );
+#endif
             })
             .ConfigureMauiHandlers(handlers =>
             {
+#if ANDROID
                 handlers.AddHandler<NoUnderlineEntry, NoUnderlineEntryHandler>();
                 handlers.AddHandler<NoSelectViewCell, NoSelectViewCellHandler>();
+#endif
             })
             .ConfigureMopups();
     }

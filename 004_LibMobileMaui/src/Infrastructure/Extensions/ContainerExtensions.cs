@@ -70,7 +70,7 @@ public static class ContainerExtensions
         return SetBindingContext(resgistration.ViewModel, viewModel);
     }
 
-    public static BindableObject ResolveView(Type viewModelType)
+    public static BindableObject ResolveView(this Type viewModelType)
     {
         var resgistration = ResolveRegistration(viewModelType);
 

@@ -1,5 +1,6 @@
 using LibMobileMaui.Controls;
 using LibMobileMaui.Infrastructure.Extensions;
+using LibMobileMaui.Infrastructure.PopupService;
 
 namespace LibMobileMaui.Infrastructure.NavigationService;
 
@@ -9,6 +10,13 @@ namespace LibMobileMaui.Infrastructure.NavigationService;
 /// </summary>
 public class NavigationService : INavigationService
 {
+    private readonly IPopupService _popupService;
+
+    public NavigationService(IPopupService popupService)
+    {
+        _popupService = popupService;
+    }
+
     private static INavigation Navigation
     {
         get
@@ -53,9 +61,28 @@ public class NavigationService : INavigationService
         return Navigation.PopAsync(animated);
     }
 
-    public Task GoBackToRoot(bool animated = true)
+    /// <summary>
+    /// Open modals are closed first, so the root page is what shows. preserveBackstack keeps them
+    /// open and takes the stack beneath them back to its root. overrideTransition replaces the
+    /// transition with none, whatever animated says.
+    /// </summary>
+    public async Task GoBackToRoot(bool animated = true, bool overrideTransition = false, bool preserveBackstack = false)
     {
-        return Navigation.PopToRootAsync(animated);
+        var animate = animated && !overrideTransition;
+
+        if (preserveBackstack)
+        {
+            var mainPage = Application.Current?.Windows[0].Page;
+            var mainNavigation = (mainPage is FlyoutPage flyoutPage ? flyoutPage.Detail : mainPage)?.Navigation
+                ?? throw new Exception("No main navigation found.");
+            await mainNavigation.PopToRootAsync(animate);
+            return;
+        }
+
+        while (Navigation.ModalStack.Count > 0)
+            await Navigation.PopModalAsync(animate);
+
+        await Navigation.PopToRootAsync(animate);
     }
 
     public Task PushModal<TViewModel>(Action<TViewModel>? setModel = null, bool animated = true)
@@ -74,17 +101,65 @@ public class NavigationService : INavigationService
         return Task.CompletedTask;
     }
 
-    public async Task NavigateTo<TViewModel>(Action<TViewModel>? setModel = null, bool animated = true)
+    /// <summary>
+    /// pushToRoot pops the stack to its root before the push, so the new page sits right above the
+    /// root. preserveBackStack goes back to a page of this view model that is already on the stack,
+    /// keeping the pages below it, instead of pushing a second one. isRootPage removes the pages
+    /// below the new one, so back cannot reach them. showError shows a failure to navigate in an
+    /// information popup instead of throwing it.
+    /// </summary>
+    public async Task NavigateTo<TViewModel>(Action<TViewModel>? setModel = null, bool animated = true,
+        bool pushToRoot = false, bool preserveBackStack = false, bool isRootPage = false, bool showError = false)
     {
-        // Resolved first, so a bad registration throws before any modal closes.
-        if (ContainerExtensions.ResolveView<TViewModel>(setModel) is not Page page)
-            throw new InvalidOperationException($"Registered view for '{typeof(TViewModel).FullName}' does not inherit from {nameof(Page)}");
+        try
+        {
+            if (preserveBackStack && await GoBackToExisting(setModel, animated))
+                return;
 
-        // Modals close one at a time, each awaited, before the push.
+            // Resolved first, so a bad registration throws before any modal closes.
+            if (ContainerExtensions.ResolveView<TViewModel>(setModel) is not Page page)
+                throw new InvalidOperationException($"Registered view for '{typeof(TViewModel).FullName}' does not inherit from {nameof(Page)}");
+
+            // Modals close one at a time, each awaited, before the push.
+            while (Navigation.ModalStack.Count > 0)
+                await Navigation.PopModalAsync(animated);
+
+            if (pushToRoot)
+                await Navigation.PopToRootAsync(false);
+
+            await Navigation.PushAsync(page, animated);
+
+            if (isRootPage)
+            {
+                foreach (var pageBelow in Navigation.NavigationStack.TakeWhile(p => p != page).ToList())
+                    Navigation.RemovePage(pageBelow);
+            }
+        }
+        catch (Exception exception) when (showError)
+        {
+            await _popupService.DisplayInformationPopup(LocalizedResources.Error, exception.Message, LocalizedResources.Ok);
+        }
+    }
+
+    /// <summary>
+    /// Closes the modals, then pops the pages above the newest page bound to TViewModel, which gets
+    /// setModel; false when no such page is on the stack.
+    /// </summary>
+    private async Task<bool> GoBackToExisting<TViewModel>(Action<TViewModel>? setModel, bool animated)
+    {
         while (Navigation.ModalStack.Count > 0)
             await Navigation.PopModalAsync(animated);
 
-        await Navigation.PushAsync(page, animated);
+        var existing = Navigation.NavigationStack.LastOrDefault(p => p.BindingContext is TViewModel);
+        if (existing?.BindingContext is not TViewModel viewModel)
+            return false;
+
+        setModel?.Invoke(viewModel);
+
+        while (Navigation.NavigationStack.Count > 1 && Navigation.NavigationStack[^1] != existing)
+            await Navigation.PopAsync(animated);
+
+        return true;
     }
 
     public Task Replace<TViewModel>(Action<TViewModel>? setModel = null, bool animated = true)

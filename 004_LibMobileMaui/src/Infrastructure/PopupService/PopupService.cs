@@ -88,7 +88,7 @@ public class PopupService : IPopupService, IPopupNavigation
     /// </summary>
     public async Task<object> PushAsync<TViewModel>(Action<TViewModel>? setModel = null, bool animate = true)
     {
-        if (Application.Current.Windows[0].Page == null) return Task.CompletedTask;
+        if (Application.Current.Windows[0].Page == null) return null;
 
         var page = ContainerExtensions.ResolveView(setModel);
 
@@ -211,11 +211,11 @@ public class PopupService : IPopupService, IPopupNavigation
     /// Runs task behind the loading indicator and passes on its result, or throws its first inner
     /// exception.
     /// </summary>
-    public async Task<TResult> LoadingIndicator<TResult>(Task<TResult> task, int milliseconds = 150)
+    public async Task<TResult> LoadingIndicator<TResult>(Task<TResult> task, int delayTime = 150)
     {
         TResult result = default(TResult);
         await WrapInLoadingIndicator(task.ContinueWith<Task<TResult>>(async res => result = await res),
-                milliseconds)
+                delayTime)
             .ConfigureAwait(true);
 
         if (task.Exception?.InnerException is null)
@@ -226,19 +226,19 @@ public class PopupService : IPopupService, IPopupNavigation
         throw task.Exception.InnerException;
     }
 
-    public Task LoadingIndicator(Task action, int milliseconds = 150) => WrapInLoadingIndicator(action, milliseconds);
+    public Task LoadingIndicator(Task action, int delayTime = 150) => WrapInLoadingIndicator(action, delayTime);
 
-    public Task LoadingIndicator(Func<Task> action, int milliseconds = 150) =>
-        WrapInLoadingIndicator(action.Invoke(), milliseconds);
+    public Task LoadingIndicator(Func<Task> action, int delayTime = 150) =>
+        WrapInLoadingIndicator(action.Invoke(), delayTime);
 
     /// <summary>
-    /// The spinner appears only if action is still running after milliseconds, so quick work never
-    /// flashes it; with the default 150, a 100 ms call shows nothing.
+    /// The spinner appears only if action is still running after delayTime milliseconds, so quick
+    /// work never flashes it; with the default 150, a 100 ms call shows nothing.
     /// </summary>
-    private async Task WrapInLoadingIndicator(Task action, int milliseconds)
+    private async Task WrapInLoadingIndicator(Task action, int delayTime)
     {
         var ts = new CancellationTokenSource();
-        var timer = Task.Delay(milliseconds, ts.Token);
+        var timer = Task.Delay(delayTime, ts.Token);
 
         Task[] tasks =
         {
@@ -397,11 +397,11 @@ public class PopupService : IPopupService, IPopupNavigation
         remove => MopupService.Instance.Popped -= value;
     }
 
-    public Task DisplayInformationPopup(string title, string message, string cancelText, bool closeByClickinOnBackground = true, string? footer = null, bool isCloseButtonVisible = true) => PushAsync<InformationAlertViewModel>((model) =>
+    public Task DisplayInformationPopup(string title, string message, string buttonText, bool closeByClickinOnBackground = true, string? footer = null, bool isCloseButtonVisible = true) => PushAsync<InformationAlertViewModel>((model) =>
           {
               model.TitleText = title;
               model.MessageText = message;
-              model.AcceptButtonText = cancelText;
+              model.AcceptButtonText = buttonText;
               model.FooterText = footer;
               model.CanCloseByClickingOnBackground = closeByClickinOnBackground;
               model.IsCloseButtonVisible = isCloseButtonVisible;

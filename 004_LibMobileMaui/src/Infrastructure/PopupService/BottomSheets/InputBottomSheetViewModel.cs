@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using CommunityToolkit.Mvvm.ComponentModel;
 using FluentValidation;
-using LibMobileMaui.Infrastructure.Utils;
 using Microsoft.Maui.Controls;
 
 namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets;

@@ -2,8 +2,6 @@ namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBotto
 
 using CommunityToolkit.Maui.Behaviors;
 
-using LibMobileMaui.Extensions;
-
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 

@@ -11,21 +11,6 @@ namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBotto
         [ObservableProperty]
         string _value = string.Empty;
     }
-
-    [ObservableObject]
-    public partial class CollectionStringBottomSheetViewModel
-    {
-        /// <summary>
-        /// Items should be BottomsheetCollectionItem instances, because the item template's
-        /// compiled bindings read Text and Value from that type.
-        /// </summary>
-        [ObservableProperty]
-        private IEnumerable<object>? _collectionDisplay;
-
-        public CollectionStringBottomSheetViewModel()
-        {
-        }
-    }
 }
 
 namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBottomSheet

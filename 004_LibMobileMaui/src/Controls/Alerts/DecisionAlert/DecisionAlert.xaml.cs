@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace LibMobileMaui.Infrastructure.PopupService.Alerts;
+namespace LibMobileMaui.Controls.Alerts.DecisionAlert;
 
 public partial class DecisionAlert
 {

@@ -1,7 +1,7 @@
 using AsyncAwaitBestPractices.MVVM;
 using LibMobileMaui.Infrastructure.PopupService;
 
-namespace LibMobileMaui.Controls.Alerts;
+namespace LibMobileMaui.Controls.Alerts.DecisionAlert;
 
 public class DecisionAlertViewModel : AlertViewModel, IAwaitablePopup
 {
@@ -15,6 +15,11 @@ public class DecisionAlertViewModel : AlertViewModel, IAwaitablePopup
     public string AcceptButtonText { get; set; } = null!;
     public string CancelButtonText { get; set; } = null!;
     public bool IsDangerWarningPopup { get; set; }
+
+    /// <summary>
+    /// Label and value lines shown under the message; null shows none.
+    /// </summary>
+    public List<InfoRow>? InfoRows { get; set; }
     
     /// <summary>
     /// Only accepting reports true.

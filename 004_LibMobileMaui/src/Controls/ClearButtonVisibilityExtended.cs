@@ -1,0 +1,11 @@
+namespace LibMobileMaui.Controls;
+
+/// <summary>
+/// When CustomSearchBar shows its clear button.
+/// </summary>
+public enum ClearButtonVisibilityExtended
+{
+    Never,
+    NotEmpty,
+    WhileEditing
+}

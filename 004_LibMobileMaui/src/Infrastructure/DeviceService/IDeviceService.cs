@@ -1,0 +1,8 @@
+namespace LibMobileMaui.Infrastructure.DeviceService;
+
+public interface IDeviceService
+{
+    string DeviceId { get; }
+
+    Task OpenBrowser(string url);
+}
