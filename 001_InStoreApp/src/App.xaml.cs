@@ -1,6 +1,5 @@
 using InStoreApp.Views;
 using LibMobileMaui;
-using LibMobileMaui.Platforms;
 
 namespace InStoreApp;
 

@@ -44,8 +44,10 @@ using InStoreApp.Pages.Preferences;
 using InStoreApp.Pages.Scanner;
 using InStoreApp.Pages.Settings;
 using InStoreApp.Pages.Transaction.ItemTransaction;
+#if ANDROID
 using InStoreApp.Platforms.Android.Cookies;
 using InStoreApp.Platforms.Android.HttpHandler;
+#endif
 using InStoreApp.Services.Authentication;
 using InStoreApp.Services.Authorization;
 using InStoreApp.Services.Carts;
@@ -169,11 +171,19 @@ public static class MauiProgram
 
         // The Android handler factory is the only IHttpMessageHandlerFactory registered, so every
         // handler built through it uses the Android-specific setup.
+#if ANDROID
         builder.Services.AddSingleton<IHttpMessageHandlerFactory, AndroidHttpMessageHandlerFactory>();
+#else
+        builder.Services.AddSingleton<IHttpMessageHandlerFactory, HttpMessageHandlerFactory>();
+#endif
 
         // The cookie manager, handler factory and client manager are all singletons, so cookie
         // state and handler configuration are shared across every HTTP client the app creates.
+#if ANDROID
         builder.Services.AddSingleton<ICookieManager, AndroidCookieManager>();
+#else
+        builder.Services.AddSingleton<ICookieManager, CookieManager>();
+#endif
         builder.Services.AddSingleton<IAuthenticationHelpers, AuthenticationHelpers>();
         builder.Services.AddSingleton<IAppHttpHandlerFactory, AppHttpHandlerFactory>();
         builder.Services.AddSingleton<IAppHttpClientManager, AppHttpClientManager>();
@@ -600,6 +610,7 @@ public static class MauiProgram
         // Handler mappers are static and global. This mapping applies to every Picker in the app,
         // not just the ones on a single page. The appended key names the customization, and it is
         // added after the default mapping.
+#if ANDROID
         PickerHandler.Mapper.AppendToMapping("PickerCustomization", (handler, view) =>
         {
             // Clears the native background so that only the MAUI-side styling shows.
@@ -610,6 +621,7 @@ public static class MauiProgram
         {
             handler.PlatformView.SetBackgroundColor(Android.Graphics.Color.Transparent);
         });
+#endif
 
         // The alias is the name that XAML and styles use as FontFamily. Renaming an alias breaks
         // every reference to it, and the file name must match a bundled font asset.

@@ -1,4 +1,6 @@
+#if ANDROID
 using Android.Runtime;
+#endif
 
 namespace InStoreApp.Infrastructure;
 
@@ -17,6 +19,7 @@ public static class MauiExceptions
         {
             UnhandledException?.Invoke(sender, args);
         };
+#if ANDROID
         // Catch exceptions for Android that is throwned out from the event handler
         AndroidEnvironment.UnhandledExceptionRaiser += (sender, args) => {
             // Android exceptions with no sender are not forwarded; the raised args always report
@@ -26,5 +29,6 @@ public static class MauiExceptions
                 UnhandledException?.Invoke(sender, new UnhandledExceptionEventArgs(args.Exception, isTerminating: true));
             }
         };
+#endif
     }
 }

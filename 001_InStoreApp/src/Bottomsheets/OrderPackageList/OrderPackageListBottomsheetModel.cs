@@ -5,8 +5,6 @@ using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.Goo
 using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalOrder;
 using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalPackage;
 using InStoreApp.Services.Language;
-using InStoreApp.Templates.CollectionItem;
-using InStoreApp.Templates.ToolbarItem.SearchItem;
 using LibMobileMaui.Controls.BottomSheet.CollectionBottomSheet;
 using LibMobileMaui.Infrastructure.Configuration;
 using LibMobileMaui.Infrastructure.NavigationService;

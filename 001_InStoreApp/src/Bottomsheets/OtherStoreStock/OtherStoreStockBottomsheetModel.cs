@@ -1,17 +1,11 @@
 using CommunityToolkit.Maui.Views;
-using InStoreApp.Navigation;
 using InStoreApp.Resources;
-using InStoreApp.Resources.Model;
 using InStoreApp.Services.Language;
-using InStoreApp.Services.Product;
-using InStoreApp.Services.Stock;
 using InStoreBackend.Contracts.Common;
 using InStoreBackend.Contracts.StockInfo;
 using LibMobileMaui.Controls.BottomSheet.CollectionBottomSheet;
-using LibMobileMaui.Helper;
 using LibMobileMaui.Infrastructure.Configuration;
 using LibMobileMaui.Infrastructure.PopupService;
-using LibMobileMaui.Mvvm;
 using Microsoft.Maui.Controls;
 using Mopups.Services;
 using System;

@@ -1,7 +1,5 @@
 #nullable disable
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Globals;
-using InStoreBackend.Client.DataContracts.Routes;
 using LibMobileMaui.Controls.BottomSheet;
 using LibMobileMaui.Infrastructure.Configuration;
 using LibMobileMaui.Infrastructure.PopupService;

@@ -1,9 +1,7 @@
 using LibMobileMaui.Controls;
 using LibMobileMaui.Controls.BottomSheet;
-using LibMobileMaui.Helpers;
 using Microsoft.Maui.Controls.Shapes;
 using System.Diagnostics;
-using static LibMobileMaui.Controls.BottomSheet.BottomSheetHelper;
 
 namespace InStoreApp.Bottomsheets.ShipmentStorageContent;
 

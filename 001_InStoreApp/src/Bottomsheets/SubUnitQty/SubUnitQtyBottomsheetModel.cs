@@ -1,5 +1,4 @@
 using System.Globalization;
-using InStoreApp.Bottomsheets.ItemSearchBottomSheet;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Stocktaking.CountGroup;
 using InStoreApp.Services.ItemTransaction.CountGroup;

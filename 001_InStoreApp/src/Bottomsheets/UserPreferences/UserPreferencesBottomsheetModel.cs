@@ -1,15 +1,8 @@
 using System.Windows.Input;
-using InStoreApp.Helpers;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Login;
 using InStoreApp.Pages.Preferences;
-using InStoreApp.Services.Audit;
 using InStoreApp.Services.Authentication;
-using InStoreApp.Services.Cashier;
-using InStoreApp.Services.Cash;
-using InStoreApp.Services.DataConverter;
-using InStoreApp.Services.FiscalisationService;
-using InStoreApp.Services.Landing;
 using InStoreApp.Services.Language;
 using AsyncAwaitBestPractices.MVVM;
 using LibMobileMaui.Controls.BottomSheet;

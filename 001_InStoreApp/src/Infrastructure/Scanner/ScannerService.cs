@@ -1,6 +1,8 @@
+#if ANDROID
 using InStoreApp.Platforms.Android;
 using InStoreApp.Platforms.Android.Scanner.DataWedge;
 using InStoreApp.Platforms.Android.Scanner.Honeywell;
+#endif
 
 namespace InStoreApp.Infrastructure.Scanner;
 
@@ -10,6 +12,7 @@ public class ScannerService : IScannerService
 
     public ScannerService()
     {
+#if ANDROID
         // Outside MainActivity no scanner is set and every member becomes a no-op, with HasScanner
         // false.
         if (Platform.CurrentActivity is not MainActivity mainActivity)
@@ -20,6 +23,7 @@ public class ScannerService : IScannerService
         mainActivity.Scanner ??= CreateScannerHandler();
         mainActivity.Scanner?.Init();
         _scanner = mainActivity.Scanner;
+#endif
     }
 
     public bool HasScanner => _scanner?.HasScanner == true;
@@ -51,6 +55,7 @@ public class ScannerService : IScannerService
         }
     }
 
+#if ANDROID
     private static IScannerImplementation? CreateScannerHandler()
     {
         // These must match the DataWedge profile and intent action configured on the device, or no
@@ -65,4 +70,5 @@ public class ScannerService : IScannerService
 
         return new DataWedgeScanner(dataWedgeProfileName, dataWedgeIntentAction);
     }
+#endif
 }

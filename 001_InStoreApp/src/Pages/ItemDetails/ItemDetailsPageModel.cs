@@ -34,7 +34,6 @@ using InStoreApp.Pages.Transaction.ItemTransaction.Inventory.InternalTransfer.In
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalManual.GoodsReceivalManual;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.PurchaseOrder.PurchaseOrder;
 using InStoreApp.Services.Language;
-using InStoreApp.Infrastructure.Helpers;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreApp.Models.Item;
 

@@ -1,6 +1,5 @@
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Models.Constants;
 using InStoreApp.Models.ShelfLocation;
 using InStoreApp.Services.StockInfo;
 using InStoreBackend.Client.ShelfLocationApi;

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using InStoreApp.Models.ItemDetails;
-using LibMobileMaui.Controls.Views;
 
 namespace InStoreApp.Views.ItemDetailsPage;
 

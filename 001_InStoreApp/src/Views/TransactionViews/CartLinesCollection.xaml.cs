@@ -1,7 +1,6 @@
 using InStoreApp.Pages.Transaction.Base.BaseTransaction;
 using Microsoft.Maui.Layouts;
 using InStoreApp.Models.Cart;
-using InStoreApp.ViewModels.Transaction;
 
 
 namespace InStoreApp.Views.TransactionViews;

@@ -1,7 +1,6 @@
 using InStoreApp.Bottomsheets;
 using InStoreApp.Bottomsheets.ShelfLocations;
 using InStoreApp.Models.ShelfLocation;
-using LibMobileMaui.Extensions;
 
 namespace InStoreApp.Views.TransactionViews;
 

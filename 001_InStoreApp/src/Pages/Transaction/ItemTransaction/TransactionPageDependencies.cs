@@ -1,9 +1,6 @@
-using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
-using InStoreApp.Exceptions;
 using InStoreApp.Services.Configuration.QuickActions;
 using InStoreApp.Services.Language;
-using InStoreApp.Services.Session;
 using InStoreApp.Infrastructure.Scanner;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Services.ItemCode;

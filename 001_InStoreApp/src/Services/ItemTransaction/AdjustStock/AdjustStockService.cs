@@ -1,16 +1,11 @@
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Helpers;
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Infrastructure.Theme;
 using InStoreApp.Models.StockAdjustment;
-using InStoreApp.Pages.Menu.Settings;
 using InStoreApp.Services.Carts;
 using InStoreApp.Services.ItemTransaction.StockTransaction;
 using InStoreApp.Services.Language;
-using InStoreApp.Services.Printing;
-using InStoreBackend.Client.CycleCountApi;
 using InStoreBackend.Client.StockAdjustmentApi;
 using InStoreBackend.Contracts.Api;
 using InStoreBackend.Contracts.Cart;

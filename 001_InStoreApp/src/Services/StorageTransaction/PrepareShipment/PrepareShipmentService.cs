@@ -1,7 +1,6 @@
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Infrastructure.Transactions;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Shipment;
 using InStoreApp.Services.Carts;

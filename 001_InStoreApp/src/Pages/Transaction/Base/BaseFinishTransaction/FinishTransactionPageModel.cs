@@ -1,14 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using InStoreApp.Bottomsheets.Base.BottomSheetBase;
-using InStoreApp.Bottomsheets.Settings;
 using InStoreApp.Infrastructure;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Infrastructure.State.Helpers;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Summary;
 using InStoreApp.Services.Configuration.QuickActions;
 using InStoreApp.Services.Language;
-using InStoreApp.Services.Validation;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Input;

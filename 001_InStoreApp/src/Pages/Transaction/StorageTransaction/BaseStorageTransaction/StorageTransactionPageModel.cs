@@ -9,8 +9,6 @@ using InStoreApp.Services.Language;
 using InStoreApp.Services.StorageTransaction.Storage;
 using LibMobileMaui.Controls.BottomSheet;
 using System.Windows.Input;
-using InStoreApp.Models.Enums;
-using InStoreApp.Models.GenericSorting;
 using InStoreApp.Models.Shipment.Storages;
 using InStoreApp.Pages.Transaction.ItemTransaction;
 using InStoreBackend.Contracts.Storages;

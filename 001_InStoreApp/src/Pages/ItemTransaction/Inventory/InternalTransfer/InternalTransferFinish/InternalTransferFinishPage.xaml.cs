@@ -1,4 +1,3 @@
-using InStoreApp.Pages.ItemTransaction.Base.BaseFinish;
 
 namespace InStoreApp.Pages.ItemTransaction.Inventory.InternalTransfer.InternalTransferFinish;
 

@@ -9,7 +9,6 @@ using InStoreApp.Resources;
 using InStoreApp.Services.Language;
 using InStoreApp.Services.StorageTransaction.PrepareShipment;
 using InStoreApp.Services.StorageTransaction.Storage;
-using InStoreApp.Services.Transaction;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreBackend.Contracts.Storages;
 using LibMobileMaui.Controls.BottomSheet;

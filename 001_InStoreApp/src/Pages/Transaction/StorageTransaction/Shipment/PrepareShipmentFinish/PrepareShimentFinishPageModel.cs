@@ -1,13 +1,11 @@
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Transaction.Base.BaseFinishTransaction;
-using InStoreApp.Infrastructure.Services;
 using InStoreApp.Services.StorageTransaction.PrepareShipment;
 using InStoreApp.Infrastructure.Popup;
 using System.Windows.Input;
 using InStoreApp.Models.Summary;
 using InStoreApp.Bottomsheets.Packaging;
-using InStoreApp.Infrastructure.Helpers;
 using InStoreApp.Models.Shipment;
 using System.Globalization;
 using System.Linq;

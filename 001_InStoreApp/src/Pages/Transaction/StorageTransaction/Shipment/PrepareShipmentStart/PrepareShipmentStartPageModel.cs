@@ -1,6 +1,5 @@
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Bottomsheets.StorageSearch;
-using InStoreApp.Infrastructure.Permissions.Helpers;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Shipment.Storages;
 using InStoreBackend.Contracts.Common;

@@ -1,4 +1,3 @@
-using InStoreApp.Pages.Transaction.Base.FinishTransaction;
 using Microsoft.Maui.Controls.Xaml;
 
 namespace InStoreApp.Pages.ItemTransaction.Inventory.StockTransaction.AdjustStock.AdjustStockFinish;

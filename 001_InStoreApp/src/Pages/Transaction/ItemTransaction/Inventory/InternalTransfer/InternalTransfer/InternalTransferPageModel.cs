@@ -1,10 +1,6 @@
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Bottomsheets.QuantityType;
-using InStoreApp.Infrastructure.Helpers;
-using InStoreApp.Infrastructure.Permissions;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.InternalTransfer;
-using InStoreApp.Pages.Transaction.Base.BaseCountTransaction.BaseCountTransactionPageModel;
 using InStoreApp.Pages.Transaction.ItemTransaction.BaseItemTransaction;
 using InStoreApp.Pages.Transaction.ItemTransaction.Inventory.InternalTransfer.InternalTransferFinish;
 using InStoreApp.Services.ItemTransaction;

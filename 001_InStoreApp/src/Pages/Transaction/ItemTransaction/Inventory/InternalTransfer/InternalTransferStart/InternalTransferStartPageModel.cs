@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Bottomsheets.StoreSearch;
-using InStoreApp.Infrastructure.Helpers;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Store;
 using InStoreApp.Pages.Transaction.Base.BaseTransactionStart;

@@ -5,7 +5,6 @@ using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Transaction.Base.BaseTransactionStart;
 using InStoreApp.Pages.Transaction.ItemTransaction.Item.ItemList.ItemList;
 using InStoreApp.Services.ItemTransaction.ItemList;
-using InStoreApp.Services.ItemTransactions.Base;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreBackend.Contracts.Items;
 

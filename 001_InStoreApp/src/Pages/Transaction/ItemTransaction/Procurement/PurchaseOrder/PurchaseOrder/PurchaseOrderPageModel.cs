@@ -1,14 +1,11 @@
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Helpers;
 using InStoreApp.Models.Cart;
 using InStoreApp.Resources.Styles;
 using InStoreApp.Services.ItemTransaction.Procurement.PurchaseOrder;
 using InStoreApp.Services.Language;
 using LibMobileMaui.Controls.BottomSheet;
-using InStoreApp.Interfaces.API;
 using InStoreApp.Pages.Transaction.ItemTransaction.BaseItemTransaction;
 using Mopups.Interfaces;
-using InStoreApp.Services.Scan;
 using InStoreApp.Infrastructure.State;
 using LibMobileMaui.Infrastructure.NavigationService;
 using LibMobileMaui.Infrastructure.PopupService;

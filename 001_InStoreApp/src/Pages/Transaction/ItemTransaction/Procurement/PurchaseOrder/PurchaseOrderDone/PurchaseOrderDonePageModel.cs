@@ -1,6 +1,5 @@
 using LibMobileMaui.Infrastructure.NavigationService;
 using InStoreApp.Services.Language;
-using InStoreApp.Interfaces.API;
 using InStoreApp.Pages.Transaction.Base.BaseTransactionDone;
 using LibMobileMaui.Infrastructure.PopupService;
 using InStoreApp.Infrastructure.State;

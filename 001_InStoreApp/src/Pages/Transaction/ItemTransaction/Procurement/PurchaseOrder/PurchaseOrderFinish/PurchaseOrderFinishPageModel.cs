@@ -4,7 +4,6 @@ using InStoreApp.Models.Procurement.PurchaseOrder;
 using InStoreApp.Models.Summary;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.PurchaseOrder.PurchaseOrderDone;
 using InStoreApp.Services.Language;
-using InStoreApp.Interfaces.API;
 using InStoreApp.Pages.Transaction.Base.BaseFinishTransaction;
 using InStoreApp.Services.ItemTransaction.Procurement.PurchaseOrder;
 using Mopups.Interfaces;

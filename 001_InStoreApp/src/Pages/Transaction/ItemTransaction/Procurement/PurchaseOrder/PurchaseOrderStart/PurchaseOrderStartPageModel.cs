@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Bottomsheets.SupplierSearch;
-using InStoreApp.Helpers.Extensions;
 using InStoreApp.Models.Cart;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.PurchaseOrder.PurchaseOrder;
 using InStoreApp.Pages.Transaction.Base.BaseTransactionStart;
@@ -10,7 +9,6 @@ using InStoreApp.Services.ItemTransaction.Procurement.PurchaseOrder;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Transaction.Base;
-using InStoreApp.Pages.MainPage;
 using LibMobileMaui.Infrastructure.NavigationService;
 using LibMobileMaui.Infrastructure.PopupService;
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.PurchaseOrder.PurchaseOrderStart;

@@ -3,9 +3,7 @@ using InStoreApp.Bottomsheets.QuantityToShelfLocation;
 using InStoreApp.Bottomsheets.SubUnitQty;
 using InStoreApp.Infrastructure;
 using InStoreApp.Models.Cart;
-using InStoreApp.Models.Cart.Options;
 using InStoreApp.Models.Cart.Section;
-using InStoreApp.Models.Document;
 using InStoreApp.Models.Item;
 using InStoreApp.Models.Stocktaking;
 using InStoreApp.Models.Stocktaking.CountGroup;
@@ -14,10 +12,7 @@ using InStoreApp.Pages.Transaction.ItemTransaction.Inventory.Stocktaking.CountGr
 using InStoreApp.Resources.Styles;
 using InStoreApp.Services.ItemTransaction.CountGroup;
 using InStoreApp.Services.Language;
-using InStoreBackend.Contracts.Buildings;
-using InStoreBackend.Contracts.Documents;
 using InStoreBackend.Contracts.Items;
-using InStoreBackend.Contracts.Settings;
 using LibMobileMaui.Controls.BottomSheet;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Inventory.Stocktaking.CountGroup.CountGroup;

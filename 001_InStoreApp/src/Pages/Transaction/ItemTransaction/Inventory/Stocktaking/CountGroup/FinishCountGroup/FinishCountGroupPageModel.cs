@@ -1,6 +1,4 @@
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Infrastructure.Local;
-using InStoreApp.Infrastructure.Mappings.ModelMappings;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Cart;

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Extensions;
 using InStoreApp.Infrastructure;
-using InStoreApp.Infrastructure.Error;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Infrastructure.Transaction.Procurement;
-using InStoreApp.Infrastructure.Web;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Procurement.GoodsReceivalManual;
 using InStoreApp.Pages.Transaction.ItemTransaction.BaseItemTransaction;
@@ -18,9 +14,7 @@ using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalManual;
 using InStoreApp.Services.Language;
 using LibMobileMaui.Controls.BottomSheet;
 using Mopups.Interfaces;
-using CommunityToolkit.Maui.Alerts;
 using Microsoft.Maui.Storage;
-using InStoreApp.Services.Search;
 using InStoreBackend.Contracts.Common.Transactions;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalManual.GoodsReceivalManual;

@@ -1,5 +1,4 @@
 using InStoreApp.Pages.Transaction.Base.BaseTransactionDone;
-using InStoreApp.Pages.Transaction.Base.Stock.StockFinish;
 using InStoreApp.Services.Language;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalManual.GoodsReceivalManualDone;

@@ -1,28 +1,20 @@
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Procurement.GoodsReceivelOrder;
-using InStoreApp.Pages.Transaction.Base.BaseFilters;
-using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrderFilter;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrderFinish;
 using InStoreApp.Resources.Styles;
 using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalOrder;
-using InStoreApp.Services.ItemTransaction.Shared;
 using InStoreApp.Services.Language;
 using LibMobileMaui.Controls.BottomSheet;
 using System.Windows.Input;
 using InStoreApp.Pages.Transaction.ItemTransaction.BaseItemTransaction;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure;
-using InStoreApp.Pages.Transaction.Base.BaseCart;
 using LibMobileMaui.Infrastructure.PopupService;
 using LibMobileMaui.Infrastructure.NavigationService;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Configurations;
-using InStoreApp.Infrastructure.Popup.Models;
-using LibMobileMaui.Infrastructure.BottomSheetObserver.Button;
 using System.Linq.Expressions;
 using AsyncAwaitBestPractices;
-using LibMobileMaui.Controls.BottomSheet.ActionRenders.Confirm;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrder;
 

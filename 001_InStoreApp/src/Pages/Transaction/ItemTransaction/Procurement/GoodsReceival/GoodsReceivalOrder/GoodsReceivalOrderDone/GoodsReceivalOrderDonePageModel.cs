@@ -1,9 +1,6 @@
-using InStoreApp.Models.Triggers;
-using InStoreApp.Models.Triggers.Actions;
 using InStoreApp.Resources.Styles;
 using InStoreApp.Pages.Transaction.Base.BaseTransactionDone;
 using InStoreApp.Services.Language;
-using InStoreApp.Infrastructure.Triggers;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrderDone;
 

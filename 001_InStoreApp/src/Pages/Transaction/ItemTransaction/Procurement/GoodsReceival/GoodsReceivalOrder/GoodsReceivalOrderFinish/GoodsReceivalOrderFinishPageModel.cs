@@ -9,14 +9,12 @@ using InStoreApp.Resources.Styles;
 using InStoreApp.Pages.Transaction.Base.BaseFinishTransaction;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrderDone;
 using InStoreApp.Services.Configuration.QuickActions;
-using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceival;
 using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalOrder;
 using InStoreApp.Services.Language;
 using InStoreApp.Services.Store;
 using LibMobileMaui.Infrastructure.NavigationService;
 using LibMobileMaui.Infrastructure.PopupService;
 using System.Globalization;
-using InStoreApp.Services.Transaction;
 using System.Windows.Input;
 
 namespace InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalOrder.GoodsReceivalOrderFinish;

@@ -1,11 +1,8 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using AsyncAwaitBestPractices.MVVM;
-using InStoreApp.Infrastructure.Reactive;
 using InStoreApp.Models.Cart;
-using InStoreApp.Models.Procurement.GoodsReceival;
 using InStoreApp.Models.Procurement.GoodsReceivalPackage;
-using InStoreApp.Models.Transaction;
 using InStoreApp.Pages.Transaction.Base.BaseTransaction;
 using InStoreApp.Pages.Transaction.ItemTransaction.BaseItemTransaction;
 using InStoreApp.Pages.Transaction.ItemTransaction.Procurement.GoodsReceival.GoodsReceivalPackage.GoodsReceivalPackageFinish;
