@@ -190,11 +190,11 @@ public static class MauiProgram
         // Each resolution asks the singleton manager for its client instead of constructing an
         // HttpClient. Client creation and reuse stay under the manager's control, while the API
         // clients below stay transient.
-        builder.Services.AddTransient(sp => sp.GetRequiredService<IAppHttpClientManager>().GetAppHttpClient());
+        builder.Services.AddTransient<HttpClient>(sp => sp.GetRequiredService<IAppHttpClientManager>().GetAppHttpClient());
 
         // LanguageService is registered by concrete type only, so it must be injected as
-        // LanguageService, not through an interface.
-        builder.Services.AddSingleton<LanguageService>();
+        // LanguageService, not through an interface. Its one instance is the one XAML binds to.
+        builder.Services.AddSingleton(LanguageService.Instance);
 
         // Fully qualified to tell this popup service apart from other popup types imported in this
         // file.

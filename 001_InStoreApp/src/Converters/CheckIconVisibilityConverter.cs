@@ -19,15 +19,15 @@ public class CheckIconVisibilityConverter : IMultiValueConverter
 			return false;
 		}
 
-		// Delivery always shows the icon; receival and transfer show it only while the line has no
-		// quantity set.
-		if (currentTransaction == TransactionType.Delivery)
+		// A count group always shows the icon; goods receival by order or package shows it only
+		// while the line has no quantity set.
+		if (currentTransaction == TransactionType.CountGroup)
 		{
 			return true;
 		}
 
-		if (currentTransaction == TransactionType.Receival
-			|| currentTransaction == TransactionType.Transfer)
+		if (currentTransaction == TransactionType.GoodsReceivalOrder
+			|| currentTransaction == TransactionType.GoodsReceivalPackage)
 		{
 			return !cartLine.HasQuantitySet;
 		}

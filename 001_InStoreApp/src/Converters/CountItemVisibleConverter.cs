@@ -7,14 +7,14 @@ using Microsoft.Maui.Controls;
 namespace InStoreApp.Converters;
 
 /// <summary>
-/// Any status other than NotProcessed, and only for a CountGroupHeader, gets the primary colour;
+/// Any status other than New, and only for a CountGroupHeader, gets the primary colour;
 /// anything else, including null, gets the text colour.
 /// </summary>
 class CountItemVisibleConverter : IValueConverter
 {
 	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)
 	{
-		if (value is CountGroupHeader countGroupStatus && countGroupStatus.Status != CountGroupStatus.NotProcessed)
+		if (value is CountGroupHeader countGroupStatus && countGroupStatus.Status != CountGroupStatus.New)
 			return Helpers.IsLightTheme() ? AppColors.PrimaryDefault : AppColors.PrimaryDefaultDark;
 
 		return Helpers.IsLightTheme() ? AppColors.TextDefault : AppColors.TextDefaultDark;

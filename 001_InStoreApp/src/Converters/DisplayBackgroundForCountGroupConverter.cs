@@ -15,8 +15,8 @@ public class DisplayBackgroundForCountGroupConverter : IMultiValueConverter
 	{
 		if (values[1] is LineSectionGroup lineSectionGroup && values[0] is TransactionType transactionType)
 		{
-			// True only for the not processed group during a delivery.
-			return transactionType == TransactionType.Delivery &&
+			// True only for the not processed group of a count group.
+			return transactionType == TransactionType.CountGroup &&
 				(lineSectionGroup is LineSectionGroup.NotProcessed);
 		}
 

@@ -15,7 +15,7 @@ public class DisplayBackgroundForTransactionConverter : IMultiValueConverter
 	{
 		if (values[1] is LineSectionGroup lineSectionGroup && values[0] is TransactionType transactionType)
 		{
-			return !(transactionType == TransactionType.Delivery && lineSectionGroup == LineSectionGroup.NotProcessed);
+			return !(transactionType == TransactionType.CountGroup && lineSectionGroup == LineSectionGroup.NotProcessed);
 		}
 
 		return false;

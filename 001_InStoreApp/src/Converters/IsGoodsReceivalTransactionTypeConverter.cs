@@ -1,4 +1,4 @@
-using InStoreBackend.Contracts.Common;
+using InStoreBackend.Contracts.Common.Transactions;
 
 namespace InStoreApp.Converters
 {
@@ -11,7 +11,7 @@ namespace InStoreApp.Converters
             // details.
             if (value is TransactionType transactionType)
             {
-                return transactionType == TransactionType.GoodsReceivalIncoming || transactionType == TransactionType.GoodsReceivalOutgoing;
+                return transactionType is TransactionType.GoodsReceivalManual or TransactionType.GoodsReceivalOrder or TransactionType.GoodsReceivalPackage;
             }
             return false;
         }

@@ -11,18 +11,18 @@ namespace InStoreApp.Converters;
 public class IsOneListTransactionConverter : IValueConverter
 {
 	public List<TransactionType> OneListTransactionType { get; } = [
-		TransactionType.Stocktaking,
+		TransactionType.CountList,
+		TransactionType.GoodsReceivalManual,
 		TransactionType.Breakage,
-		TransactionType.Ingredient,
+		TransactionType.InternalUse,
+		TransactionType.InternalTransfer,
+		TransactionType.Complaint,
 		TransactionType.StockAdjustment,
-		TransactionType.Receival,
-		TransactionType.ConsignmentIn,
-		TransactionType.FromStore,
-		TransactionType.ToStore,
-		TransactionType.ConsignmentOut,
-		TransactionType.GoodsReceivalNotePartial,
-		TransactionType.CustomerReturn,
-		TransactionType.SupplierReturn,
+		TransactionType.ItemList,
+		TransactionType.GoodsReceivalOrder,
+		TransactionType.GoodsReceivalPackage,
+		TransactionType.PrepareShipment,
+		TransactionType.PurchaseOrder,
 	];
 
 	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)

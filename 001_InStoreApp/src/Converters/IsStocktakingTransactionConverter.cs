@@ -5,13 +5,13 @@ using Microsoft.Maui.Controls;
 namespace InStoreApp.Converters;
 
 /// <summary>
-/// True only for Stocktaking itself, not the wider stocktaking group used elsewhere.
+/// True only for the count list, not the wider stocktaking group used elsewhere.
 /// </summary>
 public class IsStocktakingTransactionConverter : IValueConverter
 {
 	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)
 	{
-		return value is TransactionType currentTransaction && TransactionType.Stocktaking == currentTransaction;
+		return value is TransactionType currentTransaction && TransactionType.CountList == currentTransaction;
 	}
 
 	public object ConvertBack(object? value, Type? targetType, object? parameter, CultureInfo culture)

@@ -7,10 +7,10 @@ namespace InStoreApp.Converters;
 public class IsTwoListTransactionConverter : IValueConverter
 {
 	/// <summary>
-	/// Delivery is the only type with two lists; it is absent from the one-list set.
+	/// A count group is the only type with two lists; it is absent from the one-list set.
 	/// </summary>
 	public List<TransactionType> TwoListTransactionType { get; } = [
-		TransactionType.Delivery,
+		TransactionType.CountGroup,
 	];
 	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)
 	{

@@ -17,9 +17,9 @@ public class StatusToColorConverter : IValueConverter
 
 		return self.Status switch
 		{
-			CountGroupStatus.Registered => AppColors.DiscoverDefault,
-			CountGroupStatus.Handling => (Helpers.IsLightTheme()) ? AppColors.InformationDefault : AppColors.InformationDefaultDark,
-			CountGroupStatus.Completed => (Helpers.IsLightTheme()) ? AppColors.ContrastDefault : AppColors.ContrastDefaultDark,
+			CountGroupStatus.New => AppColors.DiscoverDefault,
+			CountGroupStatus.InProgress => (Helpers.IsLightTheme()) ? AppColors.InformationDefault : AppColors.InformationDefaultDark,
+			CountGroupStatus.Paused => (Helpers.IsLightTheme()) ? AppColors.ContrastDefault : AppColors.ContrastDefaultDark,
 			_ => defaultColor
 		};
 	}

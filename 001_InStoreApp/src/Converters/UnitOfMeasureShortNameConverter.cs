@@ -35,7 +35,7 @@ public class UnitOfMeasureShortNameConverter : IValueConverter
 				UnitOfMeasure.Hour => LanguageService.Instance["UnitOfMeasure_HourShort"],
 				UnitOfMeasure.Meter => LanguageService.Instance["UnitOfMeasure_MeterShort"],
 				UnitOfMeasure.Liter => LanguageService.Instance["UnitOfMeasure_LiterShort"],
-				UnitOfMeasure.SquareMeter => LanguageService.Instance["UnitOfMeasure_Meter2Short"],
+				UnitOfMeasure.Meter2 => LanguageService.Instance["UnitOfMeasure_Meter2Short"],
 				_ => LanguageService.Instance["UnitOfMeasure_PieceShort"]
 			};
 		}

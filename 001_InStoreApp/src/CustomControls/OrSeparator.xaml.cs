@@ -1,6 +1,5 @@
 namespace InStoreApp.CustomControls
 {
-    [Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("CustomControls/OrSeparator.xaml")]
     public partial class OrSeparator : Microsoft.Maui.Controls.ContentView
     {
         /// <summary>

@@ -110,25 +110,24 @@ public class ItemSearchBottomsheetModel : CollectionBottomSheetViewModel
     /// </summary>
     public override AsyncCommand SearchCommand => new AsyncCommand(async () =>
     {
-        // Without a base item identifier there is nothing to match against, so the search is
-        // skipped and IsBusy stays unchanged.
-        if (_appState.ItemDetailsInfo.State?.BaseItem?.ItemIdentifier is null)
+        // Blank search text is skipped and IsBusy stays unchanged.
+        if (string.IsNullOrWhiteSpace(SearchText))
         {
             return;
         }
 
         IsBusy = true;
+        HasSearched = true;
 
         await Task.Delay(200);
 
-        var items =
-            await _searchItemService.FindItems(SortingOptions[0].Data.ToString()!,
-                _appState.ItemDetailsInfo.State.BaseItem.ItemIdentifier);
+        var items = await _searchItemService.SearchForItem(SearchText) ?? [];
 
-        // The display list is sorted with the current selection so a re-search keeps the chosen
-        // order; the unsorted result is kept as the source for later re-sorts.
-        CollectionDisplay = SortItems(items.ToList(), SelectedSortingOrder).ToList();
+        // The unsorted result is kept as the source for later re-sorts; setting it resets the
+        // display, so the display is sorted afterwards with the current selection, which keeps the
+        // chosen order on a re-search.
         CollectionSourceOriginal = items;
+        CollectionDisplay = SortItems(items, SelectedSortingOrder).ToList();
 
         IsBusy = false;
     });

@@ -30,7 +30,7 @@ public class OtherStoreStockBottomsheetModel : CollectionBottomSheetViewModel
     public override string TitleText => LanguageService.Instance["OtherStores"];
     public UnitOfMeasure? UnitOfMeasure { get; set; }
 
-    public override string PlaceholderText => LanguageService.Instance[AppResources.Search_forStore];
+    public override string PlaceholderText => LanguageService.Instance["Search_forStore"];
 
     /// <summary>
     /// A new Command is built on every property read.

@@ -8,11 +8,6 @@ namespace InStoreApp.Bottomsheets.ShipmentStorageContent;
 
 public partial class ShipmentStorageContentBottomsheet : LibMobileMaui.Controls.BottomSheet.BottomSheetPopup
 {
-    public ShipmentStorageContentBottomsheet()
-    {
-        InitializeComponent();
-    }
-
     private void InitializeComponent()
     {
         var language = LanguageService.Instance;
@@ -137,8 +132,7 @@ public partial class ShipmentStorageContentBottomsheet : LibMobileMaui.Controls.
         };
         itemsView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("StorageDetails.ItemsInStorage"));
 
-        var itemTemplateLoader = new ItemTemplateLoader { root = this };
-        itemsView.ItemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
+        itemsView.ItemTemplate = CreateItemInStorageTemplate();
 
         itemsBorder.Content = itemsView;
         stackLayout.Children.Add(itemsBorder);

@@ -7,15 +7,6 @@ namespace InStoreApp.Bottomsheets.ShipmentStorageContent;
 
 public partial class ShipmentStorageContentBottomsheet : BottomSheetPopup
 {
-    public ShipmentStorageContentBottomsheet()
-    {
-        InitializeComponent();
-    }
-
-    #region property
-    public override double Proportion { get; } = (double)SheetProportionValues.Medium;
-    #endregion
-
     #region methods
 
     /// <summary>

@@ -179,16 +179,21 @@ public class StorageSearchBottomsheetModel : CollectionBottomSheetViewModel
             .Contains(SearchText, StringComparison.CurrentCultureIgnoreCase)
             || (storage.Description is not null && storage.Description.Contains(SearchText, StringComparison.CurrentCultureIgnoreCase))))];
 
+    /// <summary>
+    /// The categories the sheet can filter by, and so the ones fetched for it.
+    /// </summary>
+    public static readonly StorageCategory[] StorageCategories = [StorageCategory.Returns, StorageCategory.Repairs, StorageCategory.InternalRepairs];
+
     public static IEnumerable<StorageModel> FilterStorages(IEnumerable<StorageModel> storages, StorageCategoryFilter filter)
     {
-        // Returns keeps units in the SentToCustomer category. Any filter value not listed here
+        // Returns keeps units in the Returns category. Any filter value not listed here
         // falls through to the full, unfiltered sequence.
         return filter switch
         {
             StorageCategoryFilter.All => storages,
-            StorageCategoryFilter.Returns => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.SentToCustomer),
-            StorageCategoryFilter.Repairs => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.Repair),
-            StorageCategoryFilter.InternalRepairs => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.InternalRepair),
+            StorageCategoryFilter.Returns => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.Returns),
+            StorageCategoryFilter.Repairs => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.Repairs),
+            StorageCategoryFilter.InternalRepairs => storages.Where(x => x.StorageCategory.StorageCategory is StorageCategory.InternalRepairs),
             _ => storages,
         };
     }

@@ -1,10 +1,10 @@
 using AsyncAwaitBestPractices.MVVM;
-using CommunityToolkit.Maui.Core.Extensions;
 using InStoreApp.Models.InternalTransfer;
 using InStoreApp.Models.Store;
 using InStoreApp.Pages.Main;
 using InStoreApp.Pages.Transaction.ItemTransaction.Inventory.InternalTransfer.InternalTransfer;
 using InStoreApp.Services.Configuration;
+using InStoreApp.Services.Inactivity;
 using InStoreApp.Services.ItemTransaction;
 using IInternalTransferService = InStoreApp.Services.ItemTransaction.InternalTransfer.IInternalTransferService;
 using InStoreApp.Services.Language;
@@ -35,6 +35,7 @@ namespace InStoreApp.Bottomsheets.StoreSearch
         private readonly IAppState _appState;
         private readonly IInternalTransferService _internalTransferService;
         private readonly IPopupService _popupService;
+        private readonly IInactivityService _inactivityService;
 
         private DropdownItem _selectedSortingOption;
 
@@ -47,6 +48,7 @@ namespace InStoreApp.Bottomsheets.StoreSearch
           IAppState appState,
           IPopupService popupService,
           IInternalTransferService internalTransferService,
+          IInactivityService inactivityService,
           ILibConfig libConfig)
           : base(popupService, libConfig)
         {
@@ -56,9 +58,10 @@ namespace InStoreApp.Bottomsheets.StoreSearch
             _appState = appState;
             _internalTransferService = internalTransferService;
             _popupService = popupService;
-            // Default is left out of the dropdown because SortStores returns it unsorted; the
+            _inactivityService = inactivityService;
+            // None is left out of the dropdown because SortStores returns it unsorted; the
             // option text comes from language keys such as SortingOption_NameAscending.
-            SortingOptions = Enum.GetValues<StoreSortingOrder>().Where(x => x != StoreSortingOrder.Default).Select(x => new DropdownItem { Text = LanguageService.Instance[$"SortingOption_{x}"], Data = x }).ToList();
+            SortingOptions = Enum.GetValues<StoreSortingOrder>().Where(x => x != StoreSortingOrder.None).Select(x => new DropdownItem { Text = LanguageService.Instance[$"SortingOption_{x}"], Data = x }).ToList();
         }
 
         public List<DropdownItem> SortingOptions { get; set; }
@@ -141,6 +144,9 @@ namespace InStoreApp.Bottomsheets.StoreSearch
                     // The store is set before the root page changes so the main page sees the new
                     // store.
                     _appState.CurrentStore.Set(storeModel);
+                    // The store's configuration holds the inactivity timeout, so the watch starts
+                    // here, once the user is in.
+                    _inactivityService.Init();
                     _navigationService.SetRootPage<MainPageModel>();
                 }
 

@@ -94,6 +94,11 @@ internal class SubUnitQtyBottomsheetModel: BottomSheetPopupViewModel, IAwaitable
     public decimal AvailableStock { get; set; } = 0;
 
     /// <summary>
+    /// Saving needs a quantity in at least one of the two fields; 0 counts as a quantity.
+    /// </summary>
+    public bool CanSave => MainQty.HasValue || SublvlQty.HasValue;
+
+    /// <summary>
     /// The command properties build a new Command object each time they are read.
     /// </summary>
     public Command DecreaseCartLineQuantityCommand => new Command(() =>
@@ -174,13 +179,13 @@ internal class SubUnitQtyBottomsheetModel: BottomSheetPopupViewModel, IAwaitable
         
         if (IsCountGroup == true)
         {
-            // Count group entries skip the uniqueness check and receive the stock figure shown on
-            // this sheet.
-            await _countGroupService.AddItemToCountGroupCart(Item, finalQty, overrideUniqueCheck: true, inStock: AvailableStock);
+            // Count group entries are marked as counted and receive the stock figure shown on this
+            // sheet.
+            await _countGroupService.AddItemToCountGroupCart(Item, finalQty, counted: true, availableStock: AvailableStock);
         }
         else
         {
-            await _countListService.AddItemToCountList(Item, finalQty, inStock: AvailableStock);
+            await _countListService.AddItemToCountList(Item, finalQty, availableStock: AvailableStock);
         }
         // Closes every open popup, not only this sheet, once the line has been added.
         await _popupService.PopAllAsync(true);

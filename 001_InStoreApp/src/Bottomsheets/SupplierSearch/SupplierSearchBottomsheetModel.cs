@@ -25,11 +25,11 @@ public class SupplierSearchBottomsheetModel(
     private DropdownItem? _selectedSortingOption;
 
     /// <summary>
-    /// Unknown is left out so it cannot be picked; the text comes from keys like
+    /// None is left out so it cannot be picked; the text comes from keys like
     /// "SortingOption_NameAscending".
     /// </summary>
     public List<DropdownItem> SortingOptions { get; set; } = Enum.GetValues<SupplierSortingOrder>()
-        .Where(x => x != SupplierSortingOrder.Unknown)
+        .Where(x => x != SupplierSortingOrder.None)
         .Select(x => new DropdownItem { Text = LanguageService.Instance[$"SortingOption_{x}"], Data = x })
         .ToList();
 
@@ -106,7 +106,7 @@ public class SupplierSearchBottomsheetModel(
 
 
     /// <summary>
-    /// Any order other than the two name orders, Unknown included, keeps the input order unchanged.
+    /// Any order other than the two name orders, None included, keeps the input order unchanged.
     /// </summary>
     public static IEnumerable<SupplierHeader> SortSuppliers(
         IEnumerable<SupplierHeader> suppliers,

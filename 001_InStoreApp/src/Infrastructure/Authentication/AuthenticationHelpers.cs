@@ -5,7 +5,7 @@ using InStoreApp.Infrastructure.Settings;
 using IdentityModel.OidcClient;
 using LibMobileMaui.Infrastructure.AppSecureStorage;
 using Microsoft.Extensions.Logging;
-using AuthenticationErrorResult = (string? AccessToken, string? RefreshToken, DateTimeOffset? AccessTokenExpiration);
+using AuthenticationErrorResult = (string? AccessToken, string? RefreshToken, System.DateTimeOffset? AccessTokenExpiration);
 
 namespace InStoreApp.Infrastructure.Authentication;
 

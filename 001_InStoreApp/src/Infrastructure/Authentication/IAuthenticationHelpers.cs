@@ -39,7 +39,7 @@ public interface IAuthenticationHelpers
     /// <summary>
     /// All three results are nullable, so a caller must handle a missing token or expiry.
     /// </summary>
-    Task<(string? accessToken, string? identityToken, DateTimeOffset? accessTokenExpiration)> GetAuthentication(CancellationToken cancellationToken = default);
+    Task<(string? AccessToken, string? RefreshToken, DateTimeOffset? AccessTokenExpiration)> GetAuthentication(CancellationToken cancellationToken = default);
 
     void RemoveAuthentication();
 
@@ -49,5 +49,5 @@ public interface IAuthenticationHelpers
     /// The options factory is passed in because IAuthenticationOptionsFactory can rebuild options
     /// from the saved sign-in method. As with GetAuthentication, every result may be null.
     /// </summary>
-    Task<(string? retrievedAccessToken, string? retrievedIdentityToken, DateTimeOffset? retrievedAccessTokenExpiration)> TryGetFromStorageAndRefreshTokens(IAuthenticationOptionsFactory authenticationOptionsFactory, CancellationToken cancellationToken = default);
+    Task<(string? AccessToken, string? RefreshToken, DateTimeOffset? AccessTokenExpiration)> TryGetFromStorageAndRefreshTokens(IAuthenticationOptionsFactory authenticationOptionsFactory, CancellationToken cancellationToken = default);
 }

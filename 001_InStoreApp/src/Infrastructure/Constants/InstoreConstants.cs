@@ -22,25 +22,16 @@ public static class InstoreConstants
 }
 
 /// <summary>
-/// A type can belong to several groups. Sales, for example, is in the price, promotion-price and
-/// predefined-quantity groups.
+/// A type can belong to several groups. None of this app's transaction types is in any group yet.
 /// </summary>
 public static class TransactionTypeGroups
 {
     public static readonly List<TransactionType> TransactionWithPrice =
     [
-        TransactionType.Sales,
-        TransactionType.InternalReturns,
-        TransactionType.CustomerOrderReturns,
-        TransactionType.ExternalReturns,
     ];
 
-    /// <summary>
-    /// Only Sales, which is also a member of TransactionWithPrice.
-    /// </summary>
     public static readonly List<TransactionType> TransactionWithPromotionPrice =
     [
-        TransactionType.Sales,
     ];
 
     /// <summary>
@@ -48,28 +39,17 @@ public static class TransactionTypeGroups
     /// </summary>
     public static readonly List<TransactionType> TransactionWithoutQuantity =
     [
-        TransactionType.NoSale,
-        TransactionType.ManagerDiscount,
     ];
 
     public static readonly List<TransactionType> TransactionWithInformationButton =
     [
-        TransactionType.PriceCheck,
-        TransactionType.StockStatus,
     ];
 
     public static readonly List<TransactionType> TransactionWithPredefinedQuantity =
     [
-        TransactionType.Sales,
-        TransactionType.External,
-        TransactionType.ExternalReturns,
-        TransactionType.StoreOrdering,
-        TransactionType.PrintShelfLabel,
-        TransactionType.Stocktake,
     ];
 
     public static readonly List<TransactionType> StocktakingTransactions =
     [
-        TransactionType.MarkdownReductions,
     ];
 }

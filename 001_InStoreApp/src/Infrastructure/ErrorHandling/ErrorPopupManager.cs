@@ -25,9 +25,9 @@ public class ErrorPopupManager : IErrorPopupManager
             return;
         }
 
-        // Unknown uses the plain "Error" title, while every other code looks up its own
+        // GenericError uses the plain "Error" title, while every other code looks up its own
         // "ApiError_{code}" entry.
-        var title = code == InStoreApiErrorCode.Unknown ? LanguageService.Instance["Error"] : LanguageService.Instance[$"ApiError_{code}"];
+        var title = code == InStoreApiErrorCode.GenericError ? LanguageService.Instance["Error"] : LanguageService.Instance[$"ApiError_{code}"];
         var description = LanguageService.Instance[$"ApiError_{code}_Description"];
         // Any code without both a title and a description entry falls back to the generic
         // unknown-error popup instead of showing a partial message.

@@ -2,7 +2,7 @@ using System.Globalization;
 using InStoreApp.Services.Language;
 using InStoreBackend.Contracts.Common.Transactions;
 using LibMobileMaui.Infrastructure.PopupService;
-using static LibMobileMaui.Controls.Alerts.DecisionAlert;
+using LibMobileMaui.Controls.Alerts.DecisionAlert;
 
 namespace InStoreApp.Infrastructure.Popup;
 
@@ -35,7 +35,7 @@ public class SamplePopups : ISamplePopups
             LanguageService.Instance["DiscardCartMessage"],
             LanguageService.Instance["Discard"],
             LanguageService.Instance["Cancel"],
-            isError: true);
+            isDangerWarningPopup: true);
     }
 
     public async Task<bool?> AskAboutResume(
@@ -61,9 +61,9 @@ public class SamplePopups : ISamplePopups
 
     private string GetTransactrionTypeString(TransactionType transactionType)
     {
-        // Count and Stocktaking share one label; other types look up "Transaction_" plus the enum
-        // name, e.g. "Transaction_Sale".
-        return transactionType == TransactionType.Stocktaking || transactionType == TransactionType.Count
+        // Both count types share the stocktaking label; other types look up "Transaction_" plus the
+        // enum name, e.g. "Transaction_Breakage".
+        return transactionType == TransactionType.CountList || transactionType == TransactionType.CountGroup
             ? LanguageService.Instance["Transaction_Stocktaking"]
             : LanguageService.Instance[$"Transaction_{transactionType}"];
     }

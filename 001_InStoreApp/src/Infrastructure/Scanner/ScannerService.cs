@@ -23,6 +23,9 @@ public class ScannerService : IScannerService
         mainActivity.Scanner ??= CreateScannerHandler();
         mainActivity.Scanner?.Init();
         _scanner = mainActivity.Scanner;
+#else
+        DeviceScanner.Current.Init();
+        _scanner = DeviceScanner.Current;
 #endif
     }
 

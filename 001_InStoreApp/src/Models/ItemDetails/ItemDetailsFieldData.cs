@@ -13,6 +13,16 @@ public class ItemDetailsFieldData<T> : BaseItemDetailsFieldData
     private Color _textColor;
     private string _fieldNameString;
 
+    /// <summary>
+    /// FieldNameString starts as the field's enum name, which the title converter localizes.
+    /// </summary>
+    public ItemDetailsFieldData(ItemDetailsField fieldName, T? data, ICommand? command = null) : base(fieldName)
+    {
+        _data = data;
+        _command = command;
+        _fieldNameString = fieldName.ToString();
+    }
+
     public T? Data
     {
         get => _data;
@@ -20,7 +30,7 @@ public class ItemDetailsFieldData<T> : BaseItemDetailsFieldData
     }
 
     /// <summary>
-    /// No setter exists, so this always stays null here.
+    /// No setter exists: the command is the one given to the constructor.
     /// </summary>
     public ICommand? Command => _command;
 

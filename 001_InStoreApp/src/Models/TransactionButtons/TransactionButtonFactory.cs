@@ -1,4 +1,5 @@
 using InStoreApp.Infrastructure.State;
+using InStoreApp.Services.Language;
 using InStoreApp.Models.User;
 using InStoreApp.Pages.Transaction.ItemTransaction.Item.ItemList.ItemListStart;
 using InStoreApp.Pages.Transaction.ItemTransaction.Inventory.AdjustStock.AdjustStockStart;
@@ -41,6 +42,38 @@ public partial class TransactionButtonFactory : ITransactionButtonsFactory
         return values.Select(Create).OrderBy(x => x.Order).Distinct();
         
     }
+
+    /// <summary>
+    /// The group's enum value sets Order, and its text is looked up under "Transaction_" plus the
+    /// group name. Goods receival and stocktaking each cover several transaction types.
+    /// </summary>
+    public TransactionButtonModel Create(TransactionGroup transactionType) => transactionType switch
+    {
+        TransactionGroup.GoodsReceival => CreateButton(transactionType, "\uE258", TransactionCategory.Procurement, CreateGoodsReceivalStart,
+            TransactionType.GoodsReceivalManual, TransactionType.GoodsReceivalOrder, TransactionType.GoodsReceivalPackage),
+        TransactionGroup.Stocktaking => CreateButton(transactionType, "\uE574", TransactionCategory.Inventory, StartStocktaking,
+            TransactionType.CountList, TransactionType.CountGroup),
+        TransactionGroup.Breakage => CreateButton(transactionType, "\uE14C", TransactionCategory.Inventory, Breakage, TransactionType.Breakage),
+        TransactionGroup.InternalUse => CreateButton(transactionType, "\uEF83", TransactionCategory.Inventory, InternalUse, TransactionType.InternalUse),
+        TransactionGroup.InternalTransfer => CreateButton(transactionType, "\uE428", TransactionCategory.Inventory, TransferStock, TransactionType.InternalTransfer),
+        TransactionGroup.Complaint => CreateButton(transactionType, "\uF1FF", TransactionCategory.Inventory, Complaint, TransactionType.Complaint),
+        TransactionGroup.StockAdjustment => CreateButton(transactionType, "\uE018", TransactionCategory.Inventory, AdjustStock, TransactionType.StockAdjustment),
+        TransactionGroup.ItemList => CreateButton(transactionType, "\uE896", TransactionCategory.Item, ItemListStart, TransactionType.ItemList),
+        TransactionGroup.PrepareShipment => CreateButton(transactionType, "\uE558", TransactionCategory.Inventory, CreatePrepareShipment, TransactionType.PrepareShipment),
+        TransactionGroup.PurchaseOrder => CreateButton(transactionType, "\uE8CC", TransactionCategory.Procurement, CreatePurchaseOrderStart, TransactionType.PurchaseOrder),
+        _ => throw new ArgumentOutOfRangeException(nameof(transactionType), transactionType, null)
+    };
+
+    private static TransactionButtonModel CreateButton(TransactionGroup transactionGroup, string icon, TransactionCategory category,
+        Func<Task> navigate, params TransactionType[] transactionTypes) => new()
+    {
+        Icon = icon,
+        Text = LanguageService.Instance[$"Transaction_{transactionGroup}"],
+        Order = (int)transactionGroup,
+        TransactionCategory = category,
+        TransactionTypes = transactionTypes,
+        Command = new AsyncRelayCommand(navigate)
+    };
 
     //Commands
     private async Task ItemListStart()

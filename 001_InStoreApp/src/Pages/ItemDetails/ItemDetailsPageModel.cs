@@ -6,6 +6,7 @@ using InStoreApp.Infrastructure.Scanner;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.ItemDetails;
 using InStoreApp.Models.Price;
+using ItemPrice = InStoreApp.Models.Price.ItemPrice;
 using InStoreApp.Pages.Scanner;
 using InStoreApp.Resources.Styles;
 using InStoreApp.Services.ItemTransaction;
@@ -257,14 +258,14 @@ public partial class ItemDetailsPageModel : PopupViewModel, IPageLifecycleAware
 				IconFont = "\uE258",
 				IconColor = imageColor,
 				Text = LanguageService.Instance["Transaction_ReceiveGoods"],
-				ClickCommand = CreateCartAndAddItem(TransactionType.GoodsReceipt)
+				ClickCommand = CreateCartAndAddItem(TransactionType.GoodsReceivalManual)
 			},
 			new BottomSheetButtonModel
 			{
 				IconFont = "\uE574",
 				IconColor = imageColor,
 				Text = LanguageService.Instance["Transaction_Stocktaking"],
-				ClickCommand = CreateCartAndAddItem(TransactionType.Stocktaking)
+				ClickCommand = CreateCartAndAddItem(TransactionType.CountList)
 			},
 			new BottomSheetButtonModel
 			{
@@ -369,10 +370,10 @@ public partial class ItemDetailsPageModel : PopupViewModel, IPageLifecycleAware
 		// value, still gets a cart from CreateCartAndAddItem but stays on this page.
 		switch (transactionType)
 		{
-			case TransactionType.Stocktaking:
+			case TransactionType.CountList:
 				await _navigationService.NavigateTo<CountListPageModel>();
 				break;
-			case TransactionType.GoodsReceipt:
+			case TransactionType.GoodsReceivalManual:
 				await _navigationService.NavigateTo<GoodsReceivalManualPageModel>();
 				break;
 			case TransactionType.StockAdjustment:

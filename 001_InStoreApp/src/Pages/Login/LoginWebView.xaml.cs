@@ -1,4 +1,5 @@
 using IdentityModel.OidcClient.Browser;
+using IBrowser = IdentityModel.OidcClient.Browser.IBrowser;
 using LibMobileMaui.Infrastructure.PopupService;
 using InStoreApp.Models.Authentication;
 using Mopups.Interfaces;

@@ -93,34 +93,34 @@ public class ItemTransactionService : IItemTransactionService
         bool sucess = false;
         switch (transactionType)
         {
-            case TransactionType.COUNTLIST:
+            case TransactionType.CountList:
                 sucess = await countListService.NewCountList();
                 break;
-            case TransactionType.GOODSRECEIVALMANUAL:
+            case TransactionType.GoodsReceivalManual:
                 sucess = await goodsReceivalManualService.CreateNewGoodsReceival();
                 break;
-            case TransactionType.BREAKAGE:
-                sucess = await stockTransactionService.NewStockTransaction(TransactionType.BREAKAGE);
+            case TransactionType.Breakage:
+                sucess = await stockTransactionService.NewStockTransaction(TransactionType.Breakage);
                 break;
-            case TransactionType.INTERNALUSE:
-                sucess = await stockTransactionService.NewStockTransaction(TransactionType.INTERNALUSE);
+            case TransactionType.InternalUse:
+                sucess = await stockTransactionService.NewStockTransaction(TransactionType.InternalUse);
                 break;
-            case TransactionType.COMPLAINT:
-                sucess = await stockTransactionService.NewStockTransaction(TransactionType.COMPLAINT);
+            case TransactionType.Complaint:
+                sucess = await stockTransactionService.NewStockTransaction(TransactionType.Complaint);
                 break;
-            case TransactionType.STOCKADJUSTMENT:
+            case TransactionType.StockAdjustment:
                 sucess = await adjustStockService.NewStockAdjustment();
                 break;
-            case TransactionType.ITEMLIST:
+            case TransactionType.ItemList:
                 // Popups are cleared before the new list is created so the item list page opens on
                 // top of a clean popup stack.
                 await popupService.PopAllAsync();
                 sucess = await itemListService.NewItemList();
                 break;
-            case TransactionType.PURCHASEORDER:
+            case TransactionType.PurchaseOrder:
                 sucess = await purchaseOrderService.CreateNewPurchaseOrder();
                 break;
-            case TransactionType.INTERNALTRANSFER:
+            case TransactionType.InternalTransfer:
                 // Internal transfers return directly because creating one needs a destination
                 // store chosen in a bottom sheet, which also adds the item.
                 return await CreateInternalTransferAndAddItem(item);
@@ -177,16 +177,16 @@ public class ItemTransactionService : IItemTransactionService
         
         switch (transactionType)
         {
-            case TransactionType.COUNTGROUP:
+            case TransactionType.CountGroup:
                 await this.CheckShelfAndAddItemToStocktaking(item, true);
                 break;
-            case TransactionType.COUNTLIST:
+            case TransactionType.CountList:
                 await popupService.LoadingIndicator(async () =>
                 {
                     await CheckShelfAndAddItemToStocktaking(item, false);
                 }, 150);
                 break;
-            case TransactionType.ITEMLIST:
+            case TransactionType.ItemList:
                 await popupService.LoadingIndicator(async () =>
                 {
                     await itemListService.AddItemToItemList(item.Id);
@@ -194,7 +194,7 @@ public class ItemTransactionService : IItemTransactionService
                     await navigationService.NavigateTo<ItemListPageModel>(preserveBackStack: true);
                 }, 150);
                 break;
-            case TransactionType.GOODSRECEIVALMANUAL:
+            case TransactionType.GoodsReceivalManual:
                 await popupService.LoadingIndicator(async () =>
                 {
                     // A repeat scan adds one to the existing line's quantity; the first scan of an
@@ -203,21 +203,21 @@ public class ItemTransactionService : IItemTransactionService
                     await this.GoBack();
                 }, 150);
                 break;
-            case TransactionType.GOODSRECEIVALORDER:
+            case TransactionType.GoodsReceivalOrder:
                 await popupService.LoadingIndicator(async () =>
                 {
                     await goodsReceivalOrderService.AddItemToGoodsReceivalOrder(item, (existingCartLine?.Quantity.Quantity + 1) ?? 1);
                     await this.GoBack();
                 }, 150);
                 break;
-            case TransactionType.GOODSRECEIVALPACKAGE:
+            case TransactionType.GoodsReceivalPackage:
                 await popupService.LoadingIndicator(async () =>
                 {
                     await goodsReceivalPackageService.AddItemToGoodsReceivalPackage(item, (existingCartLine?.Quantity.Quantity + 1) ?? 1);
                     await this.GoBack();
                 }, 150);
                 break;
-            case TransactionType.PURCHASEORDER:
+            case TransactionType.PurchaseOrder:
                 await popupService.LoadingIndicator(async () =>
                 {
                     // Only a successful add closes the popup, so on failure the user stays on the
@@ -231,7 +231,7 @@ public class ItemTransactionService : IItemTransactionService
                 break;
             // An existing internal transfer line keeps its reason code and gains one unit, with no
             // bottom sheet; a new item opens the reason sheet instead.
-            case TransactionType.INTERNALTRANSFER:
+            case TransactionType.InternalTransfer:
                 if (existingCartLine != null)
                 {
                     var internalTransferCartLine = existingCartLine as InternalTransferCartLineModel;
@@ -253,10 +253,10 @@ public class ItemTransactionService : IItemTransactionService
                 }
                 await OpenBottomsheetWithReasonAndActionCodes(item, transactionType);
                 break;
-            case TransactionType.BREAKAGE:
-            case TransactionType.INTERNALUSE:
-            case TransactionType.COMPLAINT:
-                if (transactionType is TransactionType.BREAKAGE or TransactionType.COMPLAINT or TransactionType.INTERNALUSE 
+            case TransactionType.Breakage:
+            case TransactionType.InternalUse:
+            case TransactionType.Complaint:
+                if (transactionType is TransactionType.Breakage or TransactionType.Complaint or TransactionType.InternalUse 
                     && existingCartLine != null)
                 {
                     // If the line is not a stock-transaction line the cast yields null and the
@@ -284,8 +284,8 @@ public class ItemTransactionService : IItemTransactionService
                 }
                 await OpenBottomsheetWithReasonAndActionCodes(item, transactionType);
                 break;
-            case TransactionType.STOCKADJUSTMENT:
-                if (transactionType == TransactionType.STOCKADJUSTMENT
+            case TransactionType.StockAdjustment:
+                if (transactionType == TransactionType.StockAdjustment
                     && existingCartLine != null)
                 {
                     var stockAdjustmentCartLine = existingCartLine as StockAdjustmentCartLineModel;
@@ -316,38 +316,38 @@ public class ItemTransactionService : IItemTransactionService
     public async Task AddItemWithReasonCodes(SimpleItem item, int? reasonCodeId, decimal quantity, TransactionType currentTransaction, int? actionCodeId = null, decimal? inStockQuantity = null)
     {
         // Ensure required codes are present
-        if (actionCodeId == null && currentTransaction is TransactionType.BREAKAGE or TransactionType.COMPLAINT or TransactionType.INTERNALUSE)
+        if (actionCodeId == null && currentTransaction is TransactionType.Breakage or TransactionType.Complaint or TransactionType.InternalUse)
         {
             return;
         }
         
         // Every type except internal transfer needs a reason code; the null-forgiving Value calls
         // below rely on these checks.
-        if (reasonCodeId == null && currentTransaction != TransactionType.INTERNALTRANSFER)
+        if (reasonCodeId == null && currentTransaction != TransactionType.InternalTransfer)
         {
             return;
         }
 
         switch (currentTransaction)
         {
-            case TransactionType.BREAKAGE:
+            case TransactionType.Breakage:
                 await stockTransactionService.AddItemToStockTransaction(item, reasonCodeId!.Value, actionCodeId!.Value, quantity);
                 await navigationService.NavigateTo<BreakagePageModel>(preserveBackStack: true);
                 break;
-            case TransactionType.COMPLAINT:
+            case TransactionType.Complaint:
                 await stockTransactionService.AddItemToStockTransaction(item, reasonCodeId!.Value, actionCodeId!.Value, quantity);
                 await navigationService.NavigateTo<ComplaintPageModel>(preserveBackStack: true);
                 break;
-            case TransactionType.INTERNALUSE:
+            case TransactionType.InternalUse:
                 await stockTransactionService.AddItemToStockTransaction(item, reasonCodeId!.Value, actionCodeId!.Value, quantity);
                 await navigationService.NavigateTo<InternalUsePageModel>(preserveBackStack: true);
                 break;
-            case TransactionType.STOCKADJUSTMENT:
+            case TransactionType.StockAdjustment:
                 await adjustStockService.AddItemToStockAdjustment(item, reasonCodeId!.Value, quantity);
 
                 await navigationService.NavigateTo<AdjustStockPageModel>(preserveBackStack: true);
                 break;
-            case TransactionType.INTERNALTRANSFER:
+            case TransactionType.InternalTransfer:
                 // The reason code may be null here; internal transfer is the only type added
                 // without one.
                 await internalTransferService.AddItemToInternalTransfer(item, reasonCodeId, quantity);
@@ -364,7 +364,7 @@ public class ItemTransactionService : IItemTransactionService
 
         // Editing an internal transfer line with no reason codes available does nothing, since
         // there is no code to choose.
-        if (currentTransaction == TransactionType.INTERNALTRANSFER && reason.Count == 0)
+        if (currentTransaction == TransactionType.InternalTransfer && reason.Count == 0)
         {
             return;
         }
@@ -409,7 +409,7 @@ public class ItemTransactionService : IItemTransactionService
                 pagemodel.ShowActionCode = action is { } && action.Any();
                 pagemodel.CurrentTransaction = currentTransaction;
                 // For internal transfers the sheet may be confirmed without choosing a code.
-                pagemodel.CodesNotNessesary = currentTransaction == TransactionType.INTERNALTRANSFER;
+                pagemodel.CodesNotNessesary = currentTransaction == TransactionType.InternalTransfer;
                 pagemodel.ItemQuantity = qty;
                 pagemodel.SublvlQty = sublvlQty;
                 pagemodel.ActionCode = actionCode;
@@ -446,7 +446,7 @@ public class ItemTransactionService : IItemTransactionService
         
         // Internal transfers without any reason codes skip the sheet and are added directly with
         // quantity 1 and no codes.
-        if (transactionType == TransactionType.INTERNALTRANSFER && reason.Count == 0)
+        if (transactionType == TransactionType.InternalTransfer && reason.Count == 0)
         {
             await AddItemWithReasonCodes(item, null, 1, transactionType, null, null);
             return;
@@ -460,7 +460,7 @@ public class ItemTransactionService : IItemTransactionService
                 pagemodel.ReasonCodes = reason;
                 pagemodel.ActionCodes = action;
                 pagemodel.ShowActionCode = action is { } && action.Any();
-                pagemodel.CodesNotNessesary = transactionType == TransactionType.INTERNALTRANSFER;
+                pagemodel.CodesNotNessesary = transactionType == TransactionType.InternalTransfer;
                 pagemodel.CurrentTransaction = transactionType;
                 // Preselects the codes used last, so consecutive scans with the same reason need
                 // no reselection.
@@ -513,7 +513,7 @@ public class ItemTransactionService : IItemTransactionService
     
     public async Task CheckShelfAndAddItemToStocktaking(SimpleItem item, bool isCountGroup)
     {
-        var transactionType = isCountGroup ? TransactionType.COUNTGROUP : TransactionType.COUNTLIST;
+        var transactionType = isCountGroup ? TransactionType.CountGroup : TransactionType.CountList;
         var backendShelfs = new List<QuantityPerShelf>();
 
         await popupService.LoadingIndicator(async () =>
@@ -585,7 +585,7 @@ public class ItemTransactionService : IItemTransactionService
         {
             if (isCountGroup)
             {
-                await countGroupService.AddItemToCountGroupCart(item, 1, null, subUnit: false);
+                await countGroupService.AddItemToCountGroupCart(item, 1, null, counted: false);
             }
             else
             {
@@ -641,7 +641,7 @@ public class ItemTransactionService : IItemTransactionService
     {
         // Available stock matters only for stock adjustments; other types return 0 without a
         // backend call.
-        if (transactionType != TransactionType.STOCKADJUSTMENT)
+        if (transactionType != TransactionType.StockAdjustment)
         {
             return 0;
         }
@@ -676,39 +676,39 @@ public class ItemTransactionService : IItemTransactionService
             // navigation happens.
             switch (transactionType)
             {
-                case TransactionType.COUNTLIST:
+                case TransactionType.CountList:
                     successDelete = await countListService.DeleteCountList();
                     break;
-                case TransactionType.COUNTGROUP:
+                case TransactionType.CountGroup:
                     successDelete = await countGroupService.CancelCountGroupCart();
                     break;
-                case TransactionType.GOODSRECEIVALMANUAL:
+                case TransactionType.GoodsReceivalManual:
                     successDelete = await goodsReceivalManualService.DeleteGoodsReceival();
                     break;
-                case TransactionType.GOODSRECEIVALORDER:
+                case TransactionType.GoodsReceivalOrder:
                     successDelete = await goodsReceivalOrderService.DeleteGoodsReceivalOrder();
                     break;
-                case TransactionType.GOODSRECEIVALPACKAGE:
+                case TransactionType.GoodsReceivalPackage:
                     successDelete = await goodsReceivalPackageService.DeleteGoodsReceivalPackage();
                     break;
-                case TransactionType.COMPLAINT:
-                case TransactionType.INTERNALUSE:
-                case TransactionType.BREAKAGE:
+                case TransactionType.Complaint:
+                case TransactionType.InternalUse:
+                case TransactionType.Breakage:
                     successDelete = await stockTransactionService.DeleteStockTransaction();
                     break;
-                case TransactionType.ITEMLIST:
+                case TransactionType.ItemList:
                     successDelete = await itemListService.DeleteItemList();
                     break;
-                case TransactionType.STOCKADJUSTMENT:
+                case TransactionType.StockAdjustment:
                     successDelete = await adjustStockService.DeleteStockAdjustment();
                     break;
-                case TransactionType.INTERNALTRANSFER:
+                case TransactionType.InternalTransfer:
                     successDelete = await internalTransferService.DeleteInternalTransfer();
                     break;
-                case TransactionType.PREPARESHIPMENT:
+                case TransactionType.PrepareShipment:
                     successDelete = await prepareShipmentService.DeletePrepareShipment();
                     break;
-                case TransactionType.PURCHASEORDER:
+                case TransactionType.PurchaseOrder:
                     successDelete = await purchaseOrderService.DeletePurchaseOrder();
                     break;
             }

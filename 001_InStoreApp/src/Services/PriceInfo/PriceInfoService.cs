@@ -2,6 +2,7 @@ using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Item;
 using InStoreApp.Models.Price;
+using ItemPrice = InStoreApp.Models.Price.ItemPrice;
 using InStoreBackend.Client.PriceInfoApi;
 using Microsoft.Extensions.Logging;
 

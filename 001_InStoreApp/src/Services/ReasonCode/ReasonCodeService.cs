@@ -28,20 +28,20 @@ public class ReasonCodeService : InStoreApiService, IReasonCodeService
         : base(errorPopupManager, logger)
     {
         _reasonCodesApi = reasonCodesApi;
-        // TransferRecall needs a reason code but is absent from the action-code set, so it passes
+        // StockAdjustment needs a reason code but is absent from the action-code set, so it passes
         // with no action codes.
         _transactionsRequiringReasonCodes = new HashSet<TransactionType>
         {
-            TransactionType.InventoryAdjustment,
-            TransactionType.TransferRequest,
-            TransactionType.MarkdownChange,
-            TransactionType.TransferRecall
+            TransactionType.Breakage,
+            TransactionType.Complaint,
+            TransactionType.InternalUse,
+            TransactionType.StockAdjustment
         };
         _transactionsRequiringActionCodes = new HashSet<TransactionType>
         {
-            TransactionType.InventoryAdjustment,
-            TransactionType.TransferRequest,
-            TransactionType.MarkdownChange
+            TransactionType.Breakage,
+            TransactionType.Complaint,
+            TransactionType.InternalUse
         };
     }
     
@@ -50,8 +50,8 @@ public class ReasonCodeService : InStoreApiService, IReasonCodeService
         var codes = await GetAllCodes(transactionType);
         
         // Codes of any other ReasonCodeType land in neither list.
-        var reasonCodes = codes.Where(x => x.ReasonCodeType == ReasonCodeType.ReasonCode).Select(x => ReasonCode.FromBackendCart(x)).ToList();
-        var actionCodes = codes.Where(x => x.ReasonCodeType == ReasonCodeType.ActionCode).Select(x => ReasonCode.FromBackendCart(x)).ToList();
+        var reasonCodes = codes.Where(x => x.ReasonCodeType == ReasonCodeType.Reason).Select(x => ReasonCode.FromBackendCart(x)).ToList();
+        var actionCodes = codes.Where(x => x.ReasonCodeType == ReasonCodeType.Action).Select(x => ReasonCode.FromBackendCart(x)).ToList();
         
         return (reasonCodes, actionCodes);
     }
@@ -59,7 +59,7 @@ public class ReasonCodeService : InStoreApiService, IReasonCodeService
     public async Task<List<ReasonCode>> GetReasonCode(TransactionType transactionType)
     {
         var codes = await GetAllCodes(transactionType);
-        return codes.Where(x => x.ReasonCodeType == ReasonCodeType.ReasonCode).Select(x => ReasonCode.FromBackendCart(x)).ToList();
+        return codes.Where(x => x.ReasonCodeType == ReasonCodeType.Reason).Select(x => ReasonCode.FromBackendCart(x)).ToList();
     }
 
     public bool RequiresReasonCode(TransactionType type)

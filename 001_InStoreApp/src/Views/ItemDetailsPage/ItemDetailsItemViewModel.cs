@@ -14,6 +14,7 @@ using InStoreApp.Models;
 using InStoreApp.Models.Item;
 using InStoreApp.Models.ItemDetails;
 using InStoreApp.Models.Price;
+using ItemPrice = InStoreApp.Models.Price.ItemPrice;
 using InStoreApp.Models.ShelfLocation;
 using InStoreApp.Resources;
 using InStoreApp.Resources.Styles;
@@ -238,8 +239,8 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
 
     private void SetFieldValue<T>(ItemDetailsField field, T? value, ICommand? command = null)
     {
-        var section = FieldsData?.FirstOrDefaultItemWithKey(field.GetSection(),
-            data => data.FieldName == field);
+        var section = FieldsData?.FirstGroupByKeyOrDefault(field.GetSection())?
+            .FirstOrDefault(data => data.FieldName == field);
 
         // Each field keeps the value type it was first created with. A later call for the same
         // field with a different T is dropped, not converted.
@@ -378,7 +379,7 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
 
         // A blank address gives null, so no address row is created.
         var twoLineSectionModel = string.IsNullOrWhiteSpace(supplierInfo.Address) ? null : new TwoLineSectionModel(supplierInfo.Address);
-        SetFieldValue(ItemDetailsField.SupplierLeadTime, supplierInfo.LeadTime?.ToString(CultureInfo.InvariantCulture));
+        SetFieldValue(ItemDetailsField.LeadTime, supplierInfo.LeadTime?.ToString(CultureInfo.InvariantCulture));
         SetFieldValue(ItemDetailsField.Address, twoLineSectionModel);
 
         SetFieldValue(ItemDetailsField.PhoneNumber, supplierInfo.PhoneNumber);
@@ -818,7 +819,7 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
                             Item.BaseItem.Name),
                         LanguageService.Instance["ShelfLocation_Remove"],
                         LanguageService.Instance["Cancel"],
-                        destructivePopup: true);
+                        isDangerWarningPopup: true);
 
                     if (decision == true)
                     {
@@ -845,7 +846,7 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
             pageModel.CollectionSourceOriginal = storeAvailableStocks
                 .Where(x => x.StoreNo != _appState.CurrentStore.State.StoreNumber).ToList();
             // If the item has no unit of measure, pieces are used.
-            pageModel.UnitOfMeasure = Item?.ItemInfo.UnitOfMeasure ?? UnitOfMeasure.Pieces;
+            pageModel.UnitOfMeasure = Item?.ItemInfo.UnitOfMeasure ?? UnitOfMeasure.Piece;
         });
     }
 

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 
 namespace InStoreApp.Views.TransactionViews;
 
-[XamlFilePath("Views/TransactionViews/QuantityView.xaml")]
 public partial class QuantityView : ContentView
 {
     /// <summary>

@@ -2,6 +2,7 @@ using System.Globalization;
 using IdentityModel.Client;
 using IdentityModel.OidcClient;
 using IdentityModel.OidcClient.Browser;
+using IBrowser = IdentityModel.OidcClient.Browser.IBrowser;
 using InStoreApp.Infrastructure.AppStorage;
 using InStoreApp.Infrastructure.SecureStorage;
 using InStoreApp.Models.Authentication;

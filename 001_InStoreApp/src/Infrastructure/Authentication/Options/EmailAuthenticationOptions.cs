@@ -1,5 +1,6 @@
 using IdentityModel.OidcClient;
 using IdentityModel.OidcClient.Browser;
+using IBrowser = IdentityModel.OidcClient.Browser.IBrowser;
 using InStoreApp.Models.Authentication;
 using LibMobileMaui.Infrastructure.AppSettings;
 using Microsoft.Extensions.Logging;

@@ -39,7 +39,7 @@ public class ItemQuantityValidator : AbstractValidator<ItemQuantityModel>
         // Only pieces are limited to whole numbers. Other units may be fractional.
         if (!_allowDecimalInPiece)
         {
-            if (itemQuantityModel.UnitOfMeasure is UnitOfMeasure.Pieces && !decimal.IsInteger(itemQuantityModel.Quantity))
+            if (itemQuantityModel.UnitOfMeasure is UnitOfMeasure.Piece && !decimal.IsInteger(itemQuantityModel.Quantity))
             {
                 return false;
             }

@@ -14,15 +14,11 @@ public class StorageCategoryModel
         // StorageCategory_ entry.
         Name = LanguageService.Instance[$"StorageCategory_{storageCategory}"];
 
-        // Damaged, Reserved and None share red, and any unlisted category shows gray.
+        // Unknown shows red, and any unlisted category shows gray.
         Color = storageCategory switch
         {
-            StorageCategory.Damaged => Colors.Red,
-            StorageCategory.Faulty => AppColors.DiscoverDefault,
-            StorageCategory.Return => AppColors.InformationDefault,
-            StorageCategory.Cleaning => AppColors.BorderDefaultDark,
-            StorageCategory.Reserved => Colors.Red,
-            StorageCategory.None => Colors.Red,
+            StorageCategory.Returns => AppColors.InformationDefault,
+            StorageCategory.Unknown => Colors.Red,
             _ => Colors.Gray,
         };
     }

@@ -149,7 +149,7 @@ public class AdjustStockService : InStoreApiService, IAdjustStockService
 
         AddItemToStockAdjustmentRequest request = new(
             item.Id,
-            new ItemQuantity { Quantity = newQuantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Each },
+            new ItemQuantity { Quantity = newQuantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece },
             reasonCodeId
         );
 
@@ -180,7 +180,7 @@ public class AdjustStockService : InStoreApiService, IAdjustStockService
 
         UpdateStockAdjustmentCartLineRequest request = new(
             cartLineId,
-            new ItemQuantity { Quantity = newQuantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Each },
+            new ItemQuantity { Quantity = newQuantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece },
             reasonCodeId
         );
 

@@ -1,6 +1,5 @@
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Models.Cart;
 using InStoreApp.Models.Stocktaking;
 using InStoreApp.Models.Stocktaking.CountGroup;
 using InStoreApp.Services.Language;
@@ -77,13 +76,13 @@ public class CountGroupService : InStoreApiService, ICountGroupService
             return false;
         }
 
-        // NotStarted creates a cart, InProgress only reopens it for its own picker, and Pending
-        // resumes it and may take it over. Any other status throws instead of returning false.
+        // New creates a cart, InProgress only reopens it for its own picker, and Paused resumes it
+        // and may take it over. Any other status throws instead of returning false.
         var countGroupCart = countGroupHeader.Status switch
         {
-            CountGroupStatus.NotStarted => await CreateCountGroupCart(countGroupHeader),
+            CountGroupStatus.New => await CreateCountGroupCart(countGroupHeader),
             CountGroupStatus.InProgress => await CheckOwnerAndReturnCart(countGroupHeader),
-            CountGroupStatus.Pending => await ResumeCountGroupCart(countGroupHeader),
+            CountGroupStatus.Paused => await ResumeCountGroupCart(countGroupHeader),
             _ => throw new InvalidOperationException("Unsupported value"),
         };
 
@@ -197,7 +196,7 @@ public class CountGroupService : InStoreApiService, ICountGroupService
         // quantity.
         var quantityPerShelfLocationList = quantityPerShelfLocation?.Select(x => new QuantityPerShelf
         {
-            Shelf = new ShelfLocation
+            Shelf = new InStoreBackend.Contracts.ShelfLocations.ShelfLocation
             {
                 ShelfId = x.ShelfLocation.ShelfId,
                 ShelfType = x.ShelfLocation.ShelfType,
@@ -209,13 +208,13 @@ public class CountGroupService : InStoreApiService, ICountGroupService
         }).ToList() ?? [];
 
         var cart = await HandleApiCall(() => _countGroupApi.AddItemToCountGroup(
-            id: id,
-            request: new AddItemToCountGroupRequest(
+            cartId: id,
+            item: new AddItemToCountGroupRequest(
                 itemId: itemId,
                 quantity: new()
                 {
                     Quantity = quantity,
-                    UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Each
+                    UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece
                 },
                 counted: counted)
             {
@@ -265,7 +264,7 @@ public class CountGroupService : InStoreApiService, ICountGroupService
 
         var quantityPerShelfLocationList = quantityPerShelfLocation?.Select(x => new QuantityPerShelf
         {
-            Shelf = new ShelfLocation
+            Shelf = new InStoreBackend.Contracts.ShelfLocations.ShelfLocation
             {
                 ShelfId = x.ShelfLocation.ShelfId,
                 ShelfType = x.ShelfLocation.ShelfType,
@@ -277,10 +276,10 @@ public class CountGroupService : InStoreApiService, ICountGroupService
         }).ToList() ?? [];
 
         var cart = await HandleApiCall(() => _countGroupApi.UpdateCountGroupLine(id,
-            request: new UpdateCountGroupLineRequest(cartLineId, new ItemQuantity
+            item: new UpdateCountGroupLineRequest(cartLineId, new ItemQuantity
             {
                 Quantity = quantity,
-                UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Each
+                UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece
             }, counted)
             {
                 QuantityPerShelves = quantityPerShelfLocationList

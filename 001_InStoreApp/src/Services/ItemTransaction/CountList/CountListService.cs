@@ -1,7 +1,6 @@
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Models.Cart;
 using InStoreApp.Models.Stocktaking;
 using InStoreApp.Models.Stocktaking.CountList;
 using InStoreApp.Services.Carts;
@@ -138,12 +137,12 @@ public class CountListService(
 
         var id = _appState.Cart.State.Id;
         var request = new AddItemToCountListRequest(item.Id,
-            new ItemQuantity { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Quantity })
+            new ItemQuantity { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece })
         {
             // A null shelf list is sent as an empty list rather than omitted.
             QuantityPerShelves = quantityPerShelfLocation?.Select(x => new QuantityPerShelf
             {
-                Shelf = new ShelfLocation
+                Shelf = new InStoreBackend.Contracts.ShelfLocations.ShelfLocation
                 {
                     ShelfId = x.ShelfLocation.ShelfId,
                     ShelfType = x.ShelfLocation.ShelfType,
@@ -187,11 +186,11 @@ public class CountListService(
 
         var id = _appState.Cart.State.Id;
         var request = new UpdateCountListCartLineRequest(cartLineId,
-            new ItemQuantity { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Quantity })
+            new ItemQuantity { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece })
         {
             QuantityPerShelves = quantityPerShelfLocation?.Select(x => new QuantityPerShelf
             {
-                Shelf = new ShelfLocation
+                Shelf = new InStoreBackend.Contracts.ShelfLocations.ShelfLocation
                 {
                     ShelfId = x.ShelfLocation.ShelfId,
                     ShelfType = x.ShelfLocation.ShelfType,

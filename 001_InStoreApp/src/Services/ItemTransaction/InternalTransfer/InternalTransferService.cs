@@ -2,6 +2,7 @@ using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Cart;
+using ItemQuantity = InStoreBackend.Contracts.Common.ItemQuantity;
 using InStoreApp.Models.InternalTransfer;
 using InStoreApp.Services.Carts;
 using InStoreApp.Services.ItemTransaction.StockTransaction;
@@ -161,9 +162,9 @@ public class InternalTransferService : InStoreApiService, IInternalTransferServi
 
         var id = _appState.Cart.State.Id;
 
-        // A missing unit of measure on the item falls back to Unit.
+        // A missing unit of measure on the item falls back to Piece.
         var request = new AddItemToInternalTransferRequest(item.Id, new ItemQuantity()
-            { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Unit }, reasonCode);
+            { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece }, reasonCode);
 
         var result = await HandleApiCall(() => _internalTransferApiClient.AddItemToInternalTransfer(id, request));
 
@@ -194,7 +195,7 @@ public class InternalTransferService : InStoreApiService, IInternalTransferServi
         var id = _appState.Cart.State.Id;
 
         var request = new UpdateInternalTransferCartLineRequest(cartLineId, new ItemQuantity()
-            { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Unit }, reasonCode);
+            { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece }, reasonCode);
 
         var result =
             await HandleApiCall(() => _internalTransferApiClient.UpdateInternalTransferCartLine(id, request));

@@ -148,7 +148,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
         Guid id = this.appState.Cart.State!.Id;
 
         AddItemToStockTransactionRequest request = new AddItemToStockTransactionRequest(item.Id,
-            new ItemQuantity() { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.EACH }, reasoncode, actioncode);
+            new ItemQuantity() { Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece }, reasoncode, actioncode);
 
         StockTransactionCart? cart = await this.HandleApiCall(() => this.stockTransactionApi.AddItemToStockTransaction(id, request));
 
@@ -174,7 +174,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
         }
 
         UpdateStockTransactionCartLineRequest request = new(cartLineId,
-            new ItemQuantity() { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.EACH }, reasoncode, actioncode);
+            new ItemQuantity() { Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece }, reasoncode, actioncode);
 
         StockTransactionCart? cart = await this.HandleApiCall(() => this.stockTransactionApi.UpdateStockTransactionCartLine(this.appState.Cart.State!.Id, request));
 

@@ -44,7 +44,7 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
     {
         if (_appState.Cart.State is not null)
         {
-            if (_appState.Cart.State.TransactionType == TransactionType.Shipping)
+            if (_appState.Cart.State.TransactionType == TransactionType.PrepareShipment)
             {
                 return true;
             }
@@ -60,10 +60,10 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
         // Refreshes the paused carts in app state; only the first paused shipping cart is
         // considered.
         await _cartService.GetPausedCart();
-        var pausedCarts = _appState.PausedCarts.State.FirstOrDefault(x => x.TransactionType == TransactionType.Shipping);
+        var pausedCarts = _appState.PausedCarts.State.FirstOrDefault(x => x.TransactionType == TransactionType.PrepareShipment);
         if (pausedCarts is not null)
         {
-            shouldResume = await _samplePopups.AskAboutResume(TransactionType.Shipping, pausedCarts.ModifiedDate, true);
+            shouldResume = await _samplePopups.AskAboutResume(TransactionType.PrepareShipment, pausedCarts.ModifiedDate, true);
             // A null answer means the user dismissed the question, which cancels without touching
             // the paused cart.
             if(shouldResume is null)

@@ -4,8 +4,8 @@ public partial class FinishCountGroupPage : FinishTransactionPage
 {
     public FinishCountGroupPage()
     {
-        // The XAML root must stay FinishTransactionPage from this namespace, matching the base
-        // type.
+        // The XAML root must stay InStoreApp.Pages.ItemTransaction.FinishTransactionPage, matching
+        // the base type.
         InitializeComponent();
     }
 }

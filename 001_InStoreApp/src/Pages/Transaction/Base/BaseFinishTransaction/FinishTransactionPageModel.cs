@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using InStoreApp.Infrastructure;
+using InStoreApp.Infrastructure.Constants;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Summary;
@@ -54,7 +55,7 @@ public class FinishTransactionPageModel : ObservableObject, IInitialize, IDispos
 
     public virtual string TransactionNote => LanguageService.Instance["TransactionNote"];
 
-    public string MadeBy => LanguageService.Instance["MadeBy"];
+    public virtual string MadeBy => LanguageService.Instance["MadeBy"];
 
     public TransactionType TransactionType => _appState.Cart.State.TransactionType;
 
@@ -110,12 +111,12 @@ public class FinishTransactionPageModel : ObservableObject, IInitialize, IDispos
         SummaryInfo.Add(new SummaryInfo(LanguageService.Instance["NoOfItems"], DisplayedLinesCount.ToString(CultureInfo.InvariantCulture)));
 
         // A zero total adds no value row, even for a transaction type that carries prices.
-        if (TotalPrice != 0 && Constants.TransactionTypeGroups.TransactionWithPrice.Contains(Cart.TransactionType))
+        if (TotalPrice != 0 && TransactionTypeGroups.TransactionWithPrice.Contains(Cart.TransactionType))
         {
             SummaryInfo.Add(new SummaryInfo(LanguageService.Instance["TotalValue"], TotalPrice.ToString("N2", CultureInfo.CurrentCulture)));
         }
 
-        if (TotalPromotionPrice != 0 && Constants.TransactionTypeGroups.TransactionWithPromotionPrice.Contains(Cart.TransactionType))
+        if (TotalPromotionPrice != 0 && TransactionTypeGroups.TransactionWithPromotionPrice.Contains(Cart.TransactionType))
         {
             // Shown as a negative amount: TotalPrice minus TotalPromotionPrice, e.g. 50.00 - 42.50
             // gives "-7.50", then the promoted total 42.50 on the next row.

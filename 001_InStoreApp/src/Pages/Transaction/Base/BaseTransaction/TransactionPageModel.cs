@@ -5,9 +5,11 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Cart.Section;
+using LineSectionGroup = InStoreApp.Models.Cart.Section.LineSectionGroup;
 using InStoreApp.Bottomsheets.ReasonActionCode;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Common;
+using InStoreApp.Pages.Transaction.ItemTransaction;
 using InStoreApp.Services.ItemDetails;
 using InStoreApp.Services.ItemCode;
 using InStoreApp.Services.Language;
@@ -29,7 +31,7 @@ namespace InStoreApp.Pages.Transaction.Base.BaseTransaction;
 public abstract class TransactionPageModel : ItemScannablePageModel, IInitialize, IDisposable
 {
     private IList<CartLineModel> _displayedLines = null!;
-    private LineSectionGroup _currentlySelectedLineGroup = null!;
+    private LineSectionGroup _currentlySelectedLineGroup;
     public IDisposable CartSubscription = null!;
     public IDisposable KeyboardVisibilitySubscription = null!;
     private decimal _totalPrice;
@@ -57,13 +59,26 @@ public abstract class TransactionPageModel : ItemScannablePageModel, IInitialize
     protected readonly IItemTransactionService _itemAddition;
     private ItemCartLineModel? _selectedCartLine;
 
+    protected TransactionPageModel(TransactionPageDependencies dependencies)
+        : base(dependencies.ScannerService, dependencies.NavigationService, dependencies.PopupService,
+            dependencies.ItemDetailsService, dependencies.ItemIdentifierResolver)
+    {
+        _appState = dependencies.AppState;
+        _navigationService = dependencies.NavigationService;
+        _popupService = dependencies.PopupService;
+        _itemDetailsService = dependencies.ItemDetailsService;
+        _itemIdentifierResolver = dependencies.ItemIdentifierResolver;
+        _quickActionsManager = dependencies.QuickActionsManager;
+        _itemAddition = dependencies.ItemAddition;
+    }
+
     public abstract bool IsCartCompatible(CartModel cart);
 
     public virtual string Title => LanguageService.Instance["Cart"];
 
     public virtual string Action => LanguageService.Instance["Action"];
 
-    public TransactionType TransactionType => _appState.Cart.State?.TransactionType ?? TransactionType.Consumption;
+    public TransactionType TransactionType => _appState.Cart.State?.TransactionType ?? default;
 
     public virtual string SubTitle => string.Empty;
 
@@ -220,7 +235,7 @@ public abstract class TransactionPageModel : ItemScannablePageModel, IInitialize
         {
             actionModel.ActionButtons = SettingsButtons;
             actionModel.TitleText = Title;
-        }, animated: true);
+        }, animate: true);
     });
 
     public virtual ICommand ChangeGroupCommand => new Command(() => { });

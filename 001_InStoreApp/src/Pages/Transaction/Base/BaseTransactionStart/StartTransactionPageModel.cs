@@ -1,6 +1,7 @@
 using System.Globalization;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Pages.Common;
+using InStoreApp.Pages.Transaction.ItemTransaction;
 using InStoreApp.Services.ItemCode;
 using InStoreApp.Services.ItemDetails;
 using InStoreApp.Services.ItemTransaction;
@@ -34,6 +35,20 @@ public abstract class StartTransactionPageModel : ItemScannablePageModel
     protected readonly IItemTransactionService ItemAddition;
 
     protected readonly IReasonCodeService ReasonCodeService;
+
+    protected StartTransactionPageModel(TransactionPageDependencies dependencies, TransactionType transactionType)
+        : base(dependencies.ScannerService, dependencies.NavigationService, dependencies.PopupService,
+            dependencies.ItemDetailsService, dependencies.ItemIdentifierResolver)
+    {
+        _itemTransactionType = transactionType;
+        AppState = dependencies.AppState;
+        ItemIdentifierResolver = dependencies.ItemIdentifierResolver;
+        ItemDetailsService = dependencies.ItemDetailsService;
+        NavigationService = dependencies.NavigationService;
+        PopupService = dependencies.PopupService;
+        ItemAddition = dependencies.ItemAddition;
+        ReasonCodeService = dependencies.ReasonCodeService;
+    }
 
     protected override async Task HandleItemScanned(string scanData, TransactionType? transaction = null)
     {
@@ -76,7 +91,7 @@ public abstract class StartTransactionPageModel : ItemScannablePageModel
         
         // Goods receival uses the scan as an order number, parsed with the invariant culture.
         // Non-numeric input such as "12a" fails without a message.
-        if (transactionType == TransactionType.GoodsReceival)
+        if (transactionType == TransactionType.GoodsReceivalOrder)
         {
             if (int.TryParse(scanCode, CultureInfo.InvariantCulture,  out var parsedNumber))
             {

@@ -85,10 +85,10 @@ public abstract class ItemTransactionPageModel : TransactionPageModel
     
     public override ICommand ExpandCommand => new Command<ItemCartLineModel>(cartLineModel =>
     {
-        // Sales returns open line settings instead of expanding the line, and the selection below
+        // Item lists open line settings instead of expanding the line, and the selection below
         // is left unchanged.
         if (_appState?.Cart?.State?.TransactionType ==
-            TransactionType.SalesReturn)
+            TransactionType.ItemList)
         {
             LineSettingsCommand.Execute(cartLineModel);
             return;

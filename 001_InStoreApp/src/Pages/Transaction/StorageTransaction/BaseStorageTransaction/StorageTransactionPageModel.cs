@@ -34,8 +34,8 @@ public abstract class StorageTransactionPageModel : TransactionPageModel
     {
         // The storage list is fetched behind the loading indicator; the list is used both as the
         // original source and the initial display so filtering can restore it.
-        var storages = await _dependencies.PopupService.LoadingIndicator(_storageService.GetStorages(), 150);
-        var storagesModel = storages.Select(StorageModel.FromItem).ToList();
+        var storages = await _dependencies.PopupService.LoadingIndicator(_storageService.GetStorages(StorageSearchBottomsheetModel.StorageCategories), 150);
+        var storagesModel = storages.Select(StorageModel.FromStorage).ToList();
 
         await _popupService.PushAsync<StorageSearchBottomsheetModel>(inputModel =>
         {

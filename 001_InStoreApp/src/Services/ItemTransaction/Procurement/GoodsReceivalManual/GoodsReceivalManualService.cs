@@ -131,7 +131,7 @@ public class GoodsReceivalManualService(IAppState appState,
                     new ItemQuantity
                     {
                         Quantity = quantity,
-                        UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Ea
+                        UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece
                     })));
         
         if (cart is null)
@@ -160,7 +160,7 @@ public class GoodsReceivalManualService(IAppState appState,
                     new ItemQuantity
                     {
                         Quantity = quantity,
-                        UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Ea
+                        UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece
                     })));
         
         if (cart is null)

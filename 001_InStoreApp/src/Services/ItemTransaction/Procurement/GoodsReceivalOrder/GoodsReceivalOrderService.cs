@@ -1,6 +1,5 @@
 using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.State;
-using InStoreApp.Models.Cart;
 using InStoreApp.Models.Procurement;
 using InStoreApp.Models.Procurement.GoodsReceivelOrder;
 using InStoreApp.Services.ItemTransaction.Procurement.GoodsReceivalManual;

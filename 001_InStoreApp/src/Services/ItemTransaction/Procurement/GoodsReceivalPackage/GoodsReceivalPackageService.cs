@@ -58,7 +58,7 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
         {
             // Any existing goods receipt cart is returned as ready without checking that it
             // belongs to the requested package.
-            if (existingCart.TransactionType == TransactionType.GoodsReceipt)
+            if (existingCart.TransactionType == TransactionType.GoodsReceivalPackage)
             {
                 // Same cart type, re-use
                 return true;
@@ -71,14 +71,14 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
             return false;
         }
         
-        // Status picks the backend call: InCompletion starts a new cart, Paused resumes the stored
-        // cart, Confirmed only reopens it for the same user. Any other status throws, so such
+        // Status picks the backend call: New starts a new cart, Paused resumes the stored cart,
+        // InProgress only reopens it for the same user. Any other status throws, so such
         // headers must not reach here.
         GoodsReceivalPackageCart? newCart = package.Status switch
         {
-            GoodsReceivalStatus.InCompletion => await CreateGoodsReceivalPackageCart(package),
+            GoodsReceivalStatus.New => await CreateGoodsReceivalPackageCart(package),
             GoodsReceivalStatus.Paused => await ResumeGoodsReceivalPackageCart(package),
-            GoodsReceivalStatus.Confirmed => await CheckOwnerAndReturnCart(package),
+            GoodsReceivalStatus.InProgress => await CheckOwnerAndReturnCart(package),
             _ => throw new InvalidOperationException("Unsupported value"),
         };
 
@@ -116,7 +116,7 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
         var updatedCart = await this.HandleApiCall(() => _goodsReceivalApi.AddItemToGoodsReceivalPackage
         (id, new AddItemToGoodsReceivalPackageRequest(item.Id, new ItemQuantity
         {
-            Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Pcs
+            Quantity = quantity, UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece
         })));
 
         if (updatedCart is null)
@@ -154,7 +154,7 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
         var updatedCart = await this.HandleApiCall(() => _goodsReceivalApi.UpdateGoodsReeivalPackageCartLine
         (id, new UpdateGoodsReeivalPackageCartLineRequest(cartLineId, new ItemQuantity
         {
-            Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Pcs
+            Quantity = quantity, UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece
         })));
 
         if (updatedCart is null)

@@ -2,6 +2,7 @@ using InStoreApp.Infrastructure.ErrorHandling;
 using InStoreApp.Infrastructure.Popup;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Cart;
+using ItemQuantity = InStoreBackend.Contracts.Common.ItemQuantity;
 using InStoreApp.Models.Procurement.PurchaseOrder;
 using InStoreApp.Services.Carts;
 using InStoreApp.Services.Language;
@@ -174,7 +175,7 @@ public class PurchaseOrderService : InStoreApiService, IPurchaseOrderService
                 new ItemQuantity
                 {
                     Quantity = quantity,
-                    UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Unit
+                    UnitOfMeasure = item.UnitOfMeasure ?? UnitOfMeasure.Piece
                 })));
 
         if (response is null)
@@ -204,7 +205,7 @@ public class PurchaseOrderService : InStoreApiService, IPurchaseOrderService
             new UpdatePurchaseOrderCartLineRequest(cartLineId, new ItemQuantity
             {
                 Quantity = quantity,
-                UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Unit
+                UnitOfMeasure = unitOfMeasure ?? UnitOfMeasure.Piece
             })));
 
         if (response is null)

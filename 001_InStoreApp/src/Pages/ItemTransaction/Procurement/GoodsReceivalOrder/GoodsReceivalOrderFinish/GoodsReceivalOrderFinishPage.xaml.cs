@@ -1,6 +1,6 @@
 namespace InStoreApp.Pages.ItemTransaction.Procurement.GoodsReceivalOrder.GoodsReceivalOrderFinish;
 
-public partial class GoodsReceivalOrderFinishPage : global::InStoreApp.Pages.Transaction.Base.FinishTransaction.FinishTransactionPage
+public partial class GoodsReceivalOrderFinishPage : FinishTransactionPage
 {
 	/// <summary>
 	/// The XAML's x:Class must name this namespace and class exactly.

@@ -1,6 +1,6 @@
 namespace InStoreApp.Pages.ItemTransaction.Procurement.GoodsReceivalPackage.GoodsReceivalPackageFinish;
 
-public partial class GoodsReceivalPackageFinishPage : global::InStoreApp.Pages.Transaction.Base.FinishTransaction.FinishTransactionPage
+public partial class GoodsReceivalPackageFinishPage : FinishTransactionPage
 {
 	/// <summary>
 	/// Base type must match the XAML root element, since both declare this partial class.

@@ -33,6 +33,12 @@ public class StockTransactionPageModel : ItemTransactionPageModel
     /// </summary>
     private StockTransactionCartModel StockTransactionCart => Cart as StockTransactionCartModel;
 
+    public StockTransactionPageModel(TransactionPageDependencies dependencies, IStockTransactionService stockTransactionService)
+        : base(dependencies)
+    {
+        _stockTransactionService = stockTransactionService;
+    }
+
 
     public override bool IsReasonCodeNeeded { get; set; }
 

@@ -97,7 +97,7 @@ namespace InStoreApp.Pages.Transaction.StorageTransaction.Shipment.PrepareShipme
         /// <summary>
         /// Complete prepare shipment
         /// </summary>
-        public ICommand Confirm => new AsyncCommand(async () =>
+        public override ICommand Confirm => new AsyncCommand(async () =>
         {
             bool success;
 

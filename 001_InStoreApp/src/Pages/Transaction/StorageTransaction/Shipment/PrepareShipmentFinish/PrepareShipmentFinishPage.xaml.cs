@@ -1,6 +1,6 @@
 namespace InStoreApp.Pages.Transaction.StorageTransaction.Shipment.PrepareShipmentFinish;
 
-public partial class PrepareShimentFinishPage : ItemTransaction.FinishTransactionPage
+public partial class PrepareShimentFinishPage : Pages.ItemTransaction.FinishTransactionPage
 {
     public PrepareShimentFinishPage()
     {

@@ -45,6 +45,24 @@ namespace InStoreApp.Pages.Transaction.StorageTransaction.Shipment.PrepareShipme
 			await _navigationService.GoBack();
 		});
 
+		/// <summary>
+		/// Command for choosing the first storage unit; the search sheet creates the shipment when a
+		/// unit is picked
+		/// </summary>
+		public ICommand GoToPrepareShipment => new AsyncCommand(async () =>
+		{
+			var storages = await _popupService.LoadingIndicator(_storageService.GetStorages(StorageSearchBottomsheetModel.StorageCategories), 150) ?? [];
+			var storagesModel = storages.Select(StorageModel.FromStorage).ToList();
+
+			await _popupService.PushAsync<StorageSearchBottomsheetModel>(inputModel =>
+			{
+				inputModel.CollectionSourceOriginal = storagesModel;
+				inputModel.CollectionDisplay = storagesModel;
+				inputModel.ResultsText = LanguageService.Instance["Results"];
+				inputModel.SelectedSortingOption = inputModel.SortingOptions[0];
+			});
+		});
+
 		#endregion
 
 		#region Properties
@@ -52,7 +70,7 @@ namespace InStoreApp.Pages.Transaction.StorageTransaction.Shipment.PrepareShipme
 		/// <summary>
 		/// Check user access
 		/// </summary>
-		public bool HasAccessToPrepareShipment => _appState.UserHasAccessTo(CashierOperation.GoodsReceivalManual);
+		public bool HasAccessToPrepareShipment => _appState.UserHasAccessTo(CashierOperation.PrepareShipment);
 
 		#endregion
 	}

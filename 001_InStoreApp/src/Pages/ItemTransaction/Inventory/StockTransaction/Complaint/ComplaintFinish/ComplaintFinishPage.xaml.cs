@@ -4,8 +4,8 @@ public partial class ComplaintFinishPage : FinishTransactionPage
 {
     public ComplaintFinishPage()
     {
-        // The XAML root maps FinishTransactionPage to this namespace, so both declarations must
-        // name the same base.
+        // The XAML root maps FinishTransactionPage to InStoreApp.Pages.ItemTransaction, so both
+        // declarations must name the same base.
         InitializeComponent();
     }
 }

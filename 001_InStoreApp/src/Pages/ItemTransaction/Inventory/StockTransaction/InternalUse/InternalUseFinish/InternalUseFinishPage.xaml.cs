@@ -1,6 +1,6 @@
 namespace InStoreApp.Pages.ItemTransaction.Inventory.StockTransaction.InternalUse.InternalUseFinish
 {
-    public partial class InternalUseFinishPage : global::InStoreApp.Pages.ItemTransaction.Base.BaseTransactionFinish.FinishTransactionPage
+    public partial class InternalUseFinishPage : FinishTransactionPage
     {
         public InternalUseFinishPage()
         {

@@ -26,6 +26,13 @@ public class AdjustStockPageModel : ItemTransactionPageModel
 
     private StockAdjustmentCartModel? StockAdjustmentCart => Cart as StockAdjustmentCartModel;
 
+    public AdjustStockPageModel(TransactionPageDependencies dependencies, IAdjustStockService adjustStockService,
+        IStockInfoService stockInfoService) : base(dependencies)
+    {
+        _adjustStockService = adjustStockService;
+        _stockInfoService = stockInfoService;
+    }
+
     public override string Title => LanguageService.Instance["Transaction_StockAdjustment"];
 
     public override string Action => LanguageService.Instance["Action_Counted"];

@@ -59,7 +59,7 @@ public class AdjustStockFinishPageModel : FinishTransactionPageModel
     /// The comment check runs before completion, and the done page is shown only when both steps
     /// succeed; a failure leaves the user on this page.
     /// </summary>
-    public ICommand Confirm => new AsyncCommand(async () =>
+    public override ICommand Confirm => new AsyncCommand(async () =>
     {
         await _popupService.LoadingIndicator(async () =>
         {

@@ -20,7 +20,7 @@ public class AdjustStockStartPageModel : StartTransactionPageModel
 
     public AdjustStockStartPageModel(TransactionPageDependencies dependencies,
         IAdjustStockService stockAdjustmentService)
-        : base(dependencies, TransactionType.AdjustStock)
+        : base(dependencies, TransactionType.StockAdjustment)
     {
         _stockAdjustmentService = stockAdjustmentService;
     }
@@ -32,7 +32,7 @@ public class AdjustStockStartPageModel : StartTransactionPageModel
     public ICommand GoToStockAdjustment => new AsyncCommand(async () =>
     {
         var cartCreated = false;
-        if (!await ReasonCodeService.ContainsRequiredCodes(TransactionType.AdjustStock))
+        if (!await ReasonCodeService.ContainsRequiredCodes(TransactionType.StockAdjustment))
         {
             await PopupService.DisplayInformationPopup(
                 LanguageService.Instance["ThereWasAProblem"],

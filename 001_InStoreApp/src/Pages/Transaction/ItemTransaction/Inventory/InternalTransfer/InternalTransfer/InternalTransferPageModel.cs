@@ -21,6 +21,13 @@ public class InternalTransferPageModel : ItemTransactionPageModel
     private readonly IInternalTransferService _internalTransferService;
 
     private InternalTransferCartModel? InternalTransferCart => Cart as InternalTransferCartModel;
+
+    public InternalTransferPageModel(TransactionPageDependencies dependencies, IInternalTransferService internalTransferService)
+        : base(dependencies)
+    {
+        _internalTransferService = internalTransferService;
+    }
+
     public string DestinationStoreName { get; set; }
 
     public override string Title => LanguageService.Instance["Transaction_InternalTransfer"];

@@ -134,9 +134,9 @@ public class ItemListPageModel : ItemTransactionPageModel
                 }
 
                 // Tapping a line opens the settings sheet only when the active cart's transaction
-                // type is Itemlist. Any null in the state chain counts as not matching, so nothing
+                // type is ItemList. Any null in the state chain counts as not matching, so nothing
                 // happens.
-                if (_appState?.Cart?.State?.TransactionType == TransactionType.Itemlist)
+                if (_appState?.Cart?.State?.TransactionType == TransactionType.ItemList)
                 {
                     await LineSettingsCommand.ExecuteAsync(cartLineModel);
                 }

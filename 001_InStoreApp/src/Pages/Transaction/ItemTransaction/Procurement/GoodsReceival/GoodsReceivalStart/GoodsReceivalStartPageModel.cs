@@ -29,7 +29,7 @@ public class GoodsReceivalStartPageModel : StartTransactionPageModel
     private readonly INavigationService _navigationService;
 
     public GoodsReceivalStartPageModel(IGoodsReceivalManualService goodsReceivalService, IGoodsReceivalOrderService goodsReceivalOrderService, TransactionPageDependencies dependencies)
-        : base(dependencies, TransactionType.GoodsReceival)
+        : base(dependencies, TransactionType.GoodsReceivalOrder)
     {
         _goodsReceivalService = goodsReceivalService;
         _goodsReceivalOrderService = goodsReceivalOrderService;

@@ -1,5 +1,6 @@
 using AsyncAwaitBestPractices.MVVM;
 using InStoreApp.Models.Cart;
+using InStoreApp.Models.Procurement.PurchaseOrder;
 using InStoreApp.Resources.Styles;
 using InStoreApp.Services.ItemTransaction.Procurement.PurchaseOrder;
 using InStoreApp.Services.Language;

@@ -76,7 +76,7 @@ public class PurchaseOrderStartPageModel : StartTransactionPageModel
 							pageModel.SelectedSortingOption = pageModel.SortingOptions[0];
 						}), true);
 				}
-                else if (result == CartResumeStates.CanResume)
+                else if (result == CartResumeStates.Resume)
                     await NavigateToTransactionPage();
             });
 
@@ -101,7 +101,7 @@ public class PurchaseOrderStartPageModel : StartTransactionPageModel
                             });
                     }
                 }
-                else if (result == CartResumeStates.CanResume)
+                else if (result == CartResumeStates.Resume)
                     await NavigateToTransactionPage();
             });
 

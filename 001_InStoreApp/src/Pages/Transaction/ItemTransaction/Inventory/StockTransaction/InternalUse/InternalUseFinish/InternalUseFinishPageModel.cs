@@ -49,7 +49,7 @@ public class InternalUseFinishPageModel : FinishTransactionPageModel
     /// The comment check must pass before anything is submitted. If the check fails or
     /// CompleteStockTransaction returns false, the user stays on this page.
     /// </summary>
-    public ICommand Confirm =>
+    public override ICommand Confirm =>
         new AsyncCommand(async () =>
             {
                 await _popupService.LoadingIndicator(async () =>

@@ -4,6 +4,7 @@ using InStoreApp.Bottomsheets.SubUnitQty;
 using InStoreApp.Infrastructure;
 using InStoreApp.Models.Cart;
 using InStoreApp.Models.Cart.Section;
+using LineSectionGroup = InStoreApp.Models.Cart.Section.LineSectionGroup;
 using InStoreApp.Models.Item;
 using InStoreApp.Models.Stocktaking;
 using InStoreApp.Models.Stocktaking.CountGroup;
@@ -72,7 +73,7 @@ public class CountGroupPageModel : ItemTransactionPageModel
     /// DisplayedLines for the section already selected, so it has to handle every LineSectionGroup
     /// value.
     /// </summary>
-    public Command<LineSectionGroup> FilterListByLineGroupCommand => new((LineSectionGroup model) =>
+    public override Command<LineSectionGroup> FilterListByLineGroupCommand => new((LineSectionGroup model) =>
     {
         switch (model)
         {
@@ -111,7 +112,7 @@ public class CountGroupPageModel : ItemTransactionPageModel
         RecountLine();
     }
 
-    public AsyncCommand FinishCartCommand => new(async () =>
+    public override AsyncCommand FinishCartCommand => new(async () =>
     {
         // This guard repeats CanGoNext, so the finish page can only be reached once every line is
         // counted.
@@ -473,7 +474,7 @@ public class CountGroupPageModel : ItemTransactionPageModel
         return _popupService.LoadingIndicator(async () =>
         {
             await _countGroupService.AddItemToCountGroupCart(ItemModel.ToSimpleItem(cartLineModel.Item),
-                cartLineModel.Quantity.NewQuantity, isCounted: true);
+                cartLineModel.Quantity.NewQuantity, counted: true);
         });
     }
 
@@ -534,7 +535,7 @@ public class CountGroupPageModel : ItemTransactionPageModel
             // The line goes back to not counted with a total of 0.
             countGroupCartLine.ShelfLocationsQty.ForEach(x => x.ItemQuantity = 0);
             await _countGroupService.AddItemToCountGroupCart(ItemModel.ToSimpleItem(countGroupCartLine.Item), 0,
-                countGroupCartLine.ShelfLocationsQty, isCounted: false);
+                countGroupCartLine.ShelfLocationsQty, counted: false);
             await _popupService.PopAsync();
         });
     }

@@ -56,7 +56,7 @@ public class FinishCountGroupPageModel : FinishTransactionPageModel
         }
     }
 
-    public string MadeBy => LanguageService.Instance["CountedBy"];
+    public override string MadeBy => LanguageService.Instance["CountedBy"];
 
     public int DeviationPlus { get; set; }
 
@@ -68,7 +68,7 @@ public class FinishCountGroupPageModel : FinishTransactionPageModel
         set { SetProperty(ref _cart, value); }
     }
 
-    public ICommand Confirm =>
+    public override ICommand Confirm =>
        new AsyncCommand(async () => 
        {
            await _popupService.LoadingIndicator(async () =>

@@ -172,7 +172,7 @@ public class CountListPageModel : ItemTransactionPageModel
                 // sheet after it.
                 if (countListCartLineModel.ShelfLocationsQty?.Count > 1)
                 {
-                    await GetShelfLocationAndOpenQuanitityBottomSheet(countListCartLineModel.Item.ToSimpleItem(), countListCartLineModel.ShelfLocationsQty);
+                    await GetShelfLocationAndOpenQuanitityBottomSheet(ItemModel.ToSimpleItem(countListCartLineModel.Item), countListCartLineModel.ShelfLocationsQty);
                 }
 
                 if (countListCartLineModel.Item.BaseIngredientQuantity != null
@@ -193,13 +193,13 @@ public class CountListPageModel : ItemTransactionPageModel
     {
         await _popupService.PushAsync<SubUnitQtyBottomsheetModel>(pageModel =>
         {
-            pageModel.Item = cartLineModel.Item.ToSimpleItem();
+            pageModel.Item = ItemModel.ToSimpleItem(cartLineModel.Item);
             pageModel.MainQty = cartLineModel.Quantity.Quantity;
             pageModel.IsCountGroup = false;
         });
     }
 
-    public AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async (cartLineModel) =>
+    public override AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async (cartLineModel) =>
     {
         if (cartLineModel == null) { return; }
 
@@ -324,7 +324,7 @@ public class CountListPageModel : ItemTransactionPageModel
     /// </summary>
     public override bool IsCartCompatible(CartModel cart) => cart is CountListCartModel;
 
-    public override AsyncCommand<(SimpleItem? Item, string scannedText)> AddItemCommand => new(async (args) =>
+    public override AsyncCommand<(SimpleItem? item, string salesCode)> AddItemCommand => new(async (args) =>
     {
         int by = 1;
         var (item, scannedText) = args;

@@ -39,7 +39,7 @@ public class FinishCountListPageModel : FinishTransactionPageModel
         set => SetProperty(ref _cart, value);
     }
 
-    public ICommand Confirm => new AsyncCommand(async () =>
+    public override ICommand Confirm => new AsyncCommand(async () =>
     {
         await _popupService.LoadingIndicator(async () =>
         {

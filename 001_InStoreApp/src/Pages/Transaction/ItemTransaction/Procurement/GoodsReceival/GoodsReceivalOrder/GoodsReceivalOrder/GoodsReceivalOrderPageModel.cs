@@ -105,7 +105,7 @@ public class GoodsReceivalOrderPageModel : ItemTransactionPageModel
             });
         });
 
-    public AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async cartLineModel =>
+    public override AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async cartLineModel =>
     {
         if (cartLineModel is null)
         {

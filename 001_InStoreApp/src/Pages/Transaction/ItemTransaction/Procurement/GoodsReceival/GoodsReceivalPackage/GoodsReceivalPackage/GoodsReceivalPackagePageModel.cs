@@ -94,7 +94,7 @@ public class GoodsReceivalPackagePageModel : ItemTransactionPageModel
         await _popupService.LoadingIndicator(async () => await _goodsReceivalService.DeleteItemFromGoodsReceivalPackage(countListCartLine.Id), 150);
     });
 
-    public AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async (cartLineModel) =>
+    public override AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async (cartLineModel) =>
     {
         if (cartLineModel is null)
         {

@@ -1,5 +1,0 @@
-namespace InStoreApp.Views.TransactionViews;
-
-public partial class QuantityView : ContentView
-{
-}

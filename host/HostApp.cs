@@ -1,0 +1,109 @@
+// Stands in for what Android and MAUI's platform layer do to start the app: the main thread, the
+// platform services, IPlatformApplication.Current, then the app's own MauiProgram, App and window.
+using System.Diagnostics;
+using InStoreApp;
+using InStoreApp.Infrastructure.Scanner;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Dispatching;
+
+namespace InStore.Host;
+
+public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object?>>
+{
+    private int _requestsInFlight;
+
+    private HostApp(UiThread ui) => Ui = ui;
+
+    public UiThread Ui { get; }
+    public IServiceProvider Services { get; private set; } = null!;
+    public IApplication Application { get; private set; } = null!;
+    public Screen Screen { get; private set; } = null!;
+
+    /// <summary>Starts the app up to its first page, as the phone would.</summary>
+    public static async Task<HostApp> Start(TextWriter output)
+    {
+        // Telemetry is a service that is not had here: its channel gets a loopback endpoint
+        // where nothing listens, unless the environment names one.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("APPLICATIONINSIGHTS_CONNECTION_STRING")))
+            Environment.SetEnvironmentVariable("APPLICATIONINSIGHTS_CONNECTION_STRING",
+                "InstrumentationKey=00000000-0000-0000-0000-000000000000;IngestionEndpoint=http://localhost:9/");
+        var host = new HostApp(new UiThread());
+        DiagnosticListener.AllListeners.Subscribe(host);
+        DispatcherProvider.SetCurrent(host.Ui);
+        Essentials.Install(host.Ui);
+        await host.Ui.Run(() =>
+        {
+            var mauiApp = MauiProgram.CreateMauiApp();
+            host.Services = mauiApp.Services;
+            IPlatformApplication.Current = host;
+            host.Application = mauiApp.Services.GetRequiredService<IApplication>();
+            var window = host.Application.CreateWindow(new ActivationState(new MauiContext(mauiApp.Services)));
+            ((IWindow)window).Created();
+            ((IWindow)window).Activated();
+            host.Screen = new Screen((Application)host.Application, output);
+            return Task.CompletedTask;
+        });
+        await host.WaitIdle();
+        return host;
+    }
+
+    /// <summary>Waits until the UI thread has been idle a while and no request is out.</summary>
+    public async Task WaitIdle(int maxSeconds = 30)
+    {
+        var until = DateTime.UtcNow.AddSeconds(maxSeconds);
+        while (DateTime.UtcNow < until && !(Volatile.Read(ref _requestsInFlight) == 0 && Ui.IsQuiet(TimeSpan.FromMilliseconds(400))))
+            await Task.Delay(50);
+    }
+
+    /// <summary>One user's act, then the screen as it stands after it.</summary>
+    public async Task Do(string line, TextWriter output)
+    {
+        output.WriteLine($"> {line}");
+        var taken = false;
+        await Ui.Run(() =>
+        {
+            taken = Screen.Act(line, code => DeviceScanner.Current.Read(code));
+            return Task.CompletedTask;
+        });
+        if (!taken) output.WriteLine("(nothing on screen takes that)");
+        await WaitIdle();
+        await Ui.Run(() =>
+        {
+            Screen.Print();
+            return Task.CompletedTask;
+        });
+    }
+
+    public static async Task Run(TextReader input, TextWriter output)
+    {
+        var host = await Start(output);
+        await host.Ui.Run(() =>
+        {
+            host.Screen.Print();
+            return Task.CompletedTask;
+        });
+        while (await input.ReadLineAsync() is { } line)
+        {
+            if (!string.IsNullOrWhiteSpace(line)) await host.Do(line, output);
+        }
+    }
+
+    // Requests out on the network count as the app being busy.
+    void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
+    {
+        if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
+    }
+
+    void IObserver<KeyValuePair<string, object?>>.OnNext(KeyValuePair<string, object?> value)
+    {
+        if (value.Key.EndsWith("HttpRequestOut.Start")) Interlocked.Increment(ref _requestsInFlight);
+        else if (value.Key.EndsWith("HttpRequestOut.Stop")) Interlocked.Decrement(ref _requestsInFlight);
+    }
+
+    void IObserver<DiagnosticListener>.OnCompleted() { }
+    void IObserver<DiagnosticListener>.OnError(Exception error) { }
+    void IObserver<KeyValuePair<string, object?>>.OnCompleted() { }
+    void IObserver<KeyValuePair<string, object?>>.OnError(Exception error) { }
+}

@@ -1,0 +1,176 @@
+// Stands in for the phone's screen, in text: it shows the page on top (and any popup above it)
+// by reflecting over the page models, and turns each input line into a user's act.
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Windows.Input;
+using Microsoft.Maui.Controls;
+
+namespace InStore.Host;
+
+public sealed class Screen(Application app, TextWriter output)
+{
+    private readonly List<object> _listed = [];
+
+    /// <summary>The page on top of the window, below any popup.</summary>
+    public Page? TopPage
+    {
+        get
+        {
+            var page = app.Windows.FirstOrDefault()?.Page;
+            if (page?.Navigation.ModalStack.LastOrDefault() is { } modal) page = modal;
+            while (true)
+            {
+                switch (page)
+                {
+                    case NavigationPage navigation when navigation.CurrentPage != null: page = navigation.CurrentPage; continue;
+                    case FlyoutPage flyout: page = flyout.Detail; continue;
+                    case TabbedPage tabbed when tabbed.CurrentPage != null: page = tabbed.CurrentPage; continue;
+                }
+                return page;
+            }
+        }
+    }
+
+    public static IReadOnlyList<Page> Popups => Mopups.Services.MopupService.Instance.PopupStack.Cast<Page>().ToList();
+
+    /// <summary>The page that takes the user's acts: the top popup, else the top page.</summary>
+    public Page? Top => Popups.LastOrDefault() ?? TopPage;
+
+    /// <summary>The page's model and the models of the views it shows, page model first.</summary>
+    public static List<object> Models(Element root)
+    {
+        var models = new List<object>();
+        void Walk(IVisualTreeElement element)
+        {
+            if (element is VisualElement { IsVisible: false }) return;
+            if (element is BindableObject { BindingContext: { } context } && !models.Contains(context) && context is not string)
+                models.Add(context);
+            if (element is ItemsView) return;
+            foreach (var child in element.GetVisualChildren()) Walk(child);
+        }
+        Walk(root);
+        return models;
+    }
+
+    public void Print()
+    {
+        _listed.Clear();
+        if (TopPage is { } page) PrintPage("page", page);
+        foreach (var popup in Popups) PrintPage("popup", popup);
+        output.WriteLine();
+    }
+
+    private void PrintPage(string kind, Page page)
+    {
+        var models = Models(page);
+        var title = page.Title ?? models.Select(m => Readable(m).FirstOrDefault(p => p.Name == "Title").Value).FirstOrDefault(t => t != null);
+        output.WriteLine($"== {kind}: {page.GetType().Name}{(string.IsNullOrEmpty(title as string) ? "" : $" \"{title}\"")}");
+        foreach (var model in models)
+        {
+            output.WriteLine($"  [{model.GetType().Name}]");
+            var values = Readable(model).Where(p => p.Name != "Title" && p.Value is not null and not "").ToList();
+            if (values.Count > 0) output.WriteLine("    " + string.Join("  ", values.Select(p => $"{p.Name}={Show(p.Value)}")));
+            foreach (var (name, items) in Lists(model))
+            {
+                output.WriteLine($"    {name}:");
+                foreach (var item in items.Take(30))
+                {
+                    _listed.Add(item);
+                    output.WriteLine($"      #{_listed.Count} {Describe(item)}");
+                }
+            }
+            var commands = Commands(model).Where(c => c.Command.CanExecute(null) || c.Command.GetType().IsGenericType).Select(c => c.Name).ToList();
+            if (commands.Count > 0) output.WriteLine("    commands: " + string.Join(" ", commands));
+        }
+    }
+
+    /// <summary>Carries out one input line; returns false when nothing on screen takes it.</summary>
+    public bool Act(string line, Action<string> scan)
+    {
+        line = line.Trim();
+        if (line.StartsWith("scan ", StringComparison.OrdinalIgnoreCase))
+        {
+            scan(line[5..].Trim());
+            return true;
+        }
+        var models = Top is { } top ? Models(top) : [];
+        var equals = line.IndexOf('=');
+        var space = line.IndexOf(' ');
+        if (equals > 0 && (space < 0 || equals < space))
+        {
+            var name = line[..equals].Trim();
+            var property = models.Select(m => (Model: m, Property: m.GetType().GetProperty(name))).FirstOrDefault(p => p.Property?.CanWrite == true);
+            if (property.Property == null) return false;
+            property.Property.SetValue(property.Model, Convert(line[(equals + 1)..], property.Property.PropertyType));
+            return true;
+        }
+        var commandName = space < 0 ? line : line[..space];
+        var argument = space < 0 ? null : line[(space + 1)..].Trim();
+        var command = models.SelectMany(Commands).FirstOrDefault(c => c.Name.Equals(commandName, StringComparison.OrdinalIgnoreCase)).Command;
+        if (command == null) return false;
+        object? parameter = argument is ['#', .. var number] && int.TryParse(number, out var n) && n >= 1 && n <= _listed.Count
+            ? _listed[n - 1]
+            : argument;
+        if (!command.CanExecute(parameter)) return false;
+        command.Execute(parameter);
+        return true;
+    }
+
+    private static bool IsOwn(PropertyInfo p) =>
+        p.DeclaringType?.Namespace is { } ns && !ns.StartsWith("Microsoft.") && !ns.StartsWith("CommunityToolkit.") && !ns.StartsWith("System.")
+        && p.GetIndexParameters().Length == 0 && p.GetMethod?.IsPublic == true;
+
+    private static bool IsSimple(Type type)
+    {
+        type = Nullable.GetUnderlyingType(type) ?? type;
+        return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+               || type == typeof(DateTimeOffset) || type == typeof(Guid) || type == typeof(TimeSpan);
+    }
+
+    private static IEnumerable<(string Name, object? Value)> Readable(object model) =>
+        model.GetType().GetProperties().Where(p => IsOwn(p) && IsSimple(p.PropertyType)).Select(p => (p.Name, Get(p, model)));
+
+    private static IEnumerable<(string Name, IEnumerable<object> Items)> Lists(object model) =>
+        model.GetType().GetProperties()
+            .Where(p => IsOwn(p) && p.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .Select(p => (p.Name, Items: (Get(p, model) as IEnumerable)?.Cast<object>().ToList() ?? []))
+            .Where(l => l.Items.Count > 0)
+            .Select(l => (l.Name, (IEnumerable<object>)l.Items));
+
+    private static IEnumerable<(string Name, ICommand Command)> Commands(object model) =>
+        model.GetType().GetProperties()
+            .Where(p => IsOwn(p) && typeof(ICommand).IsAssignableFrom(p.PropertyType))
+            .Select(p => (Name: p.Name.EndsWith("Command") ? p.Name[..^7] : p.Name, Command: Get(p, model) as ICommand))
+            .Where(c => c.Command != null)
+            .Select(c => (c.Name, c.Command!));
+
+    private static object? Get(PropertyInfo property, object model)
+    {
+        try { return property.GetValue(model); }
+        catch { return null; }
+    }
+
+    private static string Describe(object item)
+    {
+        if (IsSimple(item.GetType())) return Show(item);
+        if (item.GetType().GetMethod("ToString", Type.EmptyTypes)?.DeclaringType != typeof(object)) return item.ToString()!;
+        return string.Join("  ", Readable(item).Where(p => p.Value is not null and not "").Take(6).Select(p => $"{p.Name}={Show(p.Value)}"));
+    }
+
+    private static string Show(object? value) => value switch
+    {
+        string s => s.Length > 60 ? s[..60] + "…" : s,
+        IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
+        _ => value?.ToString() ?? ""
+    };
+
+    private static object? Convert(string text, Type type)
+    {
+        var target = Nullable.GetUnderlyingType(type) ?? type;
+        if (target == typeof(string)) return text;
+        if (text.Length == 0 && target != type) return null;
+        if (target.IsEnum) return Enum.Parse(target, text, true);
+        return System.Convert.ChangeType(text, target, CultureInfo.InvariantCulture);
+    }
+}
