@@ -64,6 +64,8 @@ public sealed class Screen(Application app, TextWriter output)
     private void PrintPage(string kind, Page page)
     {
         var models = Models(page);
+        var listedItems = models.SelectMany(m => Lists(m).SelectMany(l => l.Items)).ToHashSet(ReferenceEqualityComparer.Instance);
+        models = models.Where(m => !listedItems.Contains(m)).ToList();
         var title = page.Title ?? models.Select(m => Readable(m).FirstOrDefault(p => p.Name == "Title").Value).FirstOrDefault(t => t != null);
         output.WriteLine($"== {kind}: {page.GetType().Name}{(string.IsNullOrEmpty(title as string) ? "" : $" \"{title}\"")}");
         foreach (var model in models)
@@ -95,6 +97,14 @@ public sealed class Screen(Application app, TextWriter output)
             return true;
         }
         var models = Top is { } top ? Models(top) : [];
+        if (line is ['#', .. var itemNumber] && int.TryParse(itemNumber, out var index) && index >= 1 && index <= _listed.Count)
+        {
+            // Tapping a listed item runs the item's own command.
+            var own = Commands(_listed[index - 1]).Select(c => c.Command).FirstOrDefault();
+            if (own == null || !own.CanExecute(null)) return false;
+            own.Execute(null);
+            return true;
+        }
         var equals = line.IndexOf('=');
         var space = line.IndexOf(' ');
         if (equals > 0 && (space < 0 || equals < space))
@@ -141,7 +151,7 @@ public sealed class Screen(Application app, TextWriter output)
     private static IEnumerable<(string Name, ICommand Command)> Commands(object model) =>
         model.GetType().GetProperties()
             .Where(p => IsOwn(p) && typeof(ICommand).IsAssignableFrom(p.PropertyType))
-            .Select(p => (Name: p.Name.EndsWith("Command") ? p.Name[..^7] : p.Name, Command: Get(p, model) as ICommand))
+            .Select(p => (Name: p.Name.EndsWith("Command") && p.Name != "Command" ? p.Name[..^7] : p.Name, Command: Get(p, model) as ICommand))
             .Where(c => c.Command != null)
             .Select(c => (c.Name, c.Command!));
 

@@ -132,7 +132,7 @@ public class ReasonActionCodeBottomsheetModel : BottomSheetPopupViewModel
     {
         get => _itemQuantity ??= CreateItemQuantity(new ItemQuantity
         {
-            UnitOfMeasure = Item.UnitOfMeasure ?? InStoreBackend.Contracts.Common.UnitOfMeasure.Piece,
+            UnitOfMeasure = Item?.UnitOfMeasure ?? InStoreBackend.Contracts.Common.UnitOfMeasure.Piece,
             TransactionType = CurrentTransaction,
             NewQuantity = 1,
         });
