@@ -48,6 +48,18 @@ public sealed class HostProcess : IAsyncDisposable
         return Path.Combine(testProject.FullName, "..", "..", "host", output, "InStore.Host.dll");
     }
 
+    /// <summary>
+    /// Starts the host and signs in as the seeded e-mail user, choosing the store: the main page.
+    /// </summary>
+    public static async Task<HostProcess> SignedIn(Backend backend, string store = "City Centre")
+    {
+        var host = await Start(backend.Url);
+        await host.Do("LogInWithEmail");
+        await host.Do($"ItemClick {host.Item(store)}");
+        Assert.Contains("== page: MainPage", host.Screen);
+        return host;
+    }
+
     /// <summary>Types one line and returns the screen printed after it.</summary>
     public async Task<string> Do(string line)
     {
