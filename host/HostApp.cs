@@ -7,6 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Hosting;
 
 namespace InStore.Host;
 
@@ -39,7 +40,11 @@ public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener
             host.Services = mauiApp.Services;
             IPlatformApplication.Current = host;
             host.Application = mauiApp.Services.GetRequiredService<IApplication>();
-            var window = host.Application.CreateWindow(new ActivationState(new MauiContext(mauiApp.Services)));
+            var context = new MauiContext(mauiApp.Services);
+            // Web views get the host's browser engine when their page comes up.
+            mauiApp.Services.GetRequiredService<IMauiHandlersFactory>().GetCollection().AddHandler<WebView, HostWebViewHandler>();
+            ((Application)host.Application).PageAppearing += (_, page) => HostWebViewHandler.Attach(page, context);
+            var window = host.Application.CreateWindow(new ActivationState(context));
             ((IWindow)window).Created();
             ((IWindow)window).Activated();
             host.Screen = new Screen((Application)host.Application, output);
@@ -49,12 +54,23 @@ public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener
         return host;
     }
 
-    /// <summary>Waits until the UI thread has been idle a while and no request is out.</summary>
+    /// <summary>
+    /// Waits until the UI thread has been idle a while, no request is out and no loading indicator
+    /// is up (work off the UI thread, e.g. a sign-in's token checks, shows one).
+    /// </summary>
     public async Task WaitIdle(int maxSeconds = 30)
     {
         var until = DateTime.UtcNow.AddSeconds(maxSeconds);
-        while (DateTime.UtcNow < until && !(Volatile.Read(ref _requestsInFlight) == 0 && Ui.IsQuiet(TimeSpan.FromMilliseconds(400))))
+        while (DateTime.UtcNow < until && !(Volatile.Read(ref _requestsInFlight) == 0 && Ui.IsQuiet(TimeSpan.FromMilliseconds(400)) && !await IsLoading()))
             await Task.Delay(50);
+    }
+
+    // Looked at on the UI thread, without counting as UI work.
+    private Task<bool> IsLoading()
+    {
+        var loading = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        Ui.Post(() => loading.SetResult(Screen.Popups.Any(p => p.GetType().Name == "LoadingPopup")), isWork: false);
+        return loading.Task;
     }
 
     /// <summary>One user's act, then the screen as it stands after it.</summary>
