@@ -3,6 +3,7 @@
 using System.Diagnostics;
 using InStoreApp;
 using InStoreApp.Infrastructure.Scanner;
+using InStoreApp.Services.Inactivity;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -80,6 +81,8 @@ public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener
         var taken = false;
         await Ui.Run(() =>
         {
+            // Each act is a user's interaction, as the phone's activity reports it to the app.
+            Services.GetService<IInactivityService>()?.OnActivity();
             taken = Screen.Act(line, code => DeviceScanner.Current.Read(code));
             return Task.CompletedTask;
         });

@@ -1,5 +1,6 @@
 // Stands in for the phone's screen, in text: it shows the page on top (and any popup above it)
-// by reflecting over the page models, and turns each input line into a user's act.
+// by reflecting over the page models (and the radio buttons a view handles itself), and turns each
+// input line into a user's act.
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
@@ -43,7 +44,8 @@ public sealed class Screen(Application app, TextWriter output)
         var models = new List<object>();
         void Walk(IVisualTreeElement element)
         {
-            if (element is VisualElement { IsVisible: false }) return;
+            // A border's stroke shape may come from a shared style, bound to whichever page used it last.
+            if (element is VisualElement { IsVisible: false } or Microsoft.Maui.Controls.Shapes.Shape { Parent: Border }) return;
             if (element is BindableObject { BindingContext: { } context } && !models.Contains(context) && context is not string)
                 models.Add(context);
             if (element is ItemsView) return;
@@ -61,13 +63,29 @@ public sealed class Screen(Application app, TextWriter output)
         output.WriteLine();
     }
 
+    /// <summary>The radio buttons a page shows (a choice the view itself acts on when checked).</summary>
+    public static List<RadioButton> Choices(Element root)
+    {
+        var choices = new List<RadioButton>();
+        void Walk(IVisualTreeElement element)
+        {
+            if (element is VisualElement { IsVisible: false } or ItemsView) return;
+            if (element is RadioButton radio) choices.Add(radio);
+            foreach (var child in element.GetVisualChildren()) Walk(child);
+        }
+        Walk(root);
+        return choices;
+    }
+
     private void PrintPage(string kind, Page page)
     {
         var models = Models(page);
+        var choices = Choices(page);
         var listedItems = models.SelectMany(m => Lists(m).SelectMany(l => l.Items)).ToHashSet(ReferenceEqualityComparer.Instance);
         models = models.Where(m => !listedItems.Contains(m)).ToList();
         var title = page.Title ?? models.Select(m => Readable(m).FirstOrDefault(p => p.Name == "Title").Value).FirstOrDefault(t => t != null);
         output.WriteLine($"== {kind}: {page.GetType().Name}{(string.IsNullOrEmpty(title as string) ? "" : $" \"{title}\"")}");
+        if (choices.Count > 0) output.WriteLine("  choices: " + string.Join("  ", choices.Select(Describe)));
         foreach (var model in models)
         {
             output.WriteLine($"  [{model.GetType().Name}]");
@@ -96,10 +114,21 @@ public sealed class Screen(Application app, TextWriter output)
             scan(line[5..].Trim());
             return true;
         }
+        if (line.StartsWith("check ", StringComparison.OrdinalIgnoreCase))
+        {
+            // Tapping a radio button by its text (or value).
+            var text = line[6..].Trim();
+            var choice = Top is { } page ? Choices(page).FirstOrDefault(c => $"{c.Content}" == text || $"{c.Value}" == text) : null;
+            if (choice == null) return false;
+            choice.IsChecked = true;
+            return true;
+        }
         var models = Top is { } top ? Models(top) : [];
         if (line is ['#', .. var itemNumber] && int.TryParse(itemNumber, out var index) && index >= 1 && index <= _listed.Count)
         {
-            // Tapping a listed item runs the item's own command.
+            // Tapping a listed item runs the item's own command; a listed radio button is tapped
+            // in the row its list shows for it.
+            if (_listed[index - 1] is RadioButton listed) return Top is { } shown && CheckInRow(shown, listed);
             var own = Commands(_listed[index - 1]).Select(c => c.Command).FirstOrDefault();
             if (own == null || !own.CanExecute(null)) return false;
             own.Execute(null);
@@ -112,7 +141,12 @@ public sealed class Screen(Application app, TextWriter output)
             var name = line[..equals].Trim();
             var property = models.Select(m => (Model: m, Property: m.GetType().GetProperty(name))).FirstOrDefault(p => p.Property?.CanWrite == true);
             if (property.Property == null) return false;
-            property.Property.SetValue(property.Model, Convert(line[(equals + 1)..], property.Property.PropertyType));
+            // `#n` picks the n-th listed item (a picker's choice); other text is typed.
+            var text = line[(equals + 1)..];
+            property.Property.SetValue(property.Model,
+                text is ['#', .. var pick] && int.TryParse(pick, out var p) && p >= 1 && p <= _listed.Count && property.Property.PropertyType.IsInstanceOfType(_listed[p - 1])
+                    ? _listed[p - 1]
+                    : Convert(text, property.Property.PropertyType));
             return true;
         }
         var commandName = space < 0 ? line : line[..space];
@@ -126,6 +160,24 @@ public sealed class Screen(Application app, TextWriter output)
         command.Execute(parameter);
         return true;
     }
+
+    /// <summary>Builds the row a list shows for the item (as the phone does when it scrolls into view) and checks its radio button.</summary>
+    private static bool CheckInRow(Element root, RadioButton item)
+    {
+        var list = Descendants(root).OfType<ItemsView>().FirstOrDefault(v => v.ItemsSource?.Cast<object>().Contains(item) == true);
+        if (list?.ItemTemplate is not { } template) return false;
+        if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, list);
+        var row = (Element)template.CreateContent();
+        row.BindingContext = item;
+        row.Parent = list;
+        var radio = Descendants(row).OfType<RadioButton>().FirstOrDefault();
+        if (radio == null) return false;
+        radio.IsChecked = true;
+        return true;
+    }
+
+    private static IEnumerable<Element> Descendants(Element root) =>
+        ((IVisualTreeElement)root).GetVisualChildren().OfType<Element>().SelectMany(c => Descendants(c).Prepend(c));
 
     private static bool IsOwn(PropertyInfo p) =>
         p.DeclaringType?.Namespace is { } ns && !ns.StartsWith("Microsoft.") && !ns.StartsWith("CommunityToolkit.") && !ns.StartsWith("System.")
@@ -164,6 +216,7 @@ public sealed class Screen(Application app, TextWriter output)
     private static string Describe(object item)
     {
         if (IsSimple(item.GetType())) return Show(item);
+        if (item is RadioButton radio) return $"({(radio.IsChecked ? "x" : " ")}) {radio.Content}";
         if (item.GetType().GetMethod("ToString", Type.EmptyTypes)?.DeclaringType != typeof(object)) return item.ToString()!;
         return string.Join("  ", Readable(item).Where(p => p.Value is not null and not "").Take(6).Select(p => $"{p.Name}={Show(p.Value)}"));
     }
