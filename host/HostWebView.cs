@@ -42,7 +42,7 @@ public sealed partial class HostWebViewHandler() : WebViewHandler(HostMapper, Ho
     };
 
     protected override object CreatePlatformView() =>
-        new HostBrowser(VirtualView, (MauiContext?.Services.GetService<ICookieManager>() as CookieManager)!);
+        new HostBrowser(VirtualView, (MauiContext?.Services.GetService<ICookieManager>() as CookieManager));
 
     /// <summary>Gives each web view on a page that comes up its platform part, as the phone does.</summary>
     public static void Attach(Element page, IMauiContext context)
