@@ -81,6 +81,14 @@ public static class CountGroupRoutes
             carts.Change(context, cartId, cart =>
             {
                 var item = store.Item(request.ItemId);
+                // An item already in the cart keeps its one line: the app sends the new count.
+                if (cart.Lines.FirstOrDefault(l => l.Item.Id == item.Item.Id) is { } counted)
+                {
+                    counted.Quantity = BackendStore.Quantity(request.Quantity);
+                    counted.IsCounted = request.Counted;
+                    counted.QuantityPerShelves = request.QuantityPerShelves ?? [];
+                    return;
+                }
                 var line = new CountGroupCartLine(Guid.NewGuid(), item.Item, BackendStore.Quantity(request.Quantity))
                 {
                     IsCounted = request.Counted,

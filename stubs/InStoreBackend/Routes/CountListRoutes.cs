@@ -1,5 +1,5 @@
-// Stand-in backend: routes of CountListApiClient (api/countlist/). Submitting sets each counted
-// item's stock to the quantity counted (all its lines together).
+// Stand-in backend: routes of CountListApiClient (api/countlist/). An item has one line, set to
+// the count last sent for it; submitting sets each counted item's stock to that quantity.
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreBackend.Contracts.CountGroup;
 using InStoreBackend.Contracts.CountList;
@@ -29,6 +29,13 @@ public static class CountListRoutes
             carts.Change(context, cartId, cart =>
             {
                 var item = store.Item(request.ItemId);
+                // An item already on the list keeps its one line: the app sends the new count.
+                if (cart.Lines.FirstOrDefault(l => l.Item.Id == item.Item.Id) is { } counted)
+                {
+                    counted.Quantity = BackendStore.Quantity(request.Quantity);
+                    counted.QuantityPerShelves = request.QuantityPerShelves ?? [];
+                    return;
+                }
                 var line = new CountListCartLine(Guid.NewGuid(), item.Item, BackendStore.Quantity(request.Quantity))
                 {
                     QuantityPerShelves = request.QuantityPerShelves ?? [],

@@ -564,11 +564,17 @@ public class ItemTransactionService : IItemTransactionService
             return;
         }
 
-        // An existing line gains one unit without any further prompt.
+        // An existing line gains one unit without any further prompt; a count group line keeps
+        // its counted state.
         if (isExistingLine)
         {
-            await countListService.UpdateCartLineInCountList(existingCartLine.Id,
-                existingCartLine.Quantity.Quantity + 1, item.UnitOfMeasure, null);
+            if (isCountGroup)
+                await countGroupService.UpdateCartLineInCountGroupCart(existingCartLine.Id,
+                    existingCartLine.Quantity.Quantity + 1, item.UnitOfMeasure, null,
+                    (existingCartLine as CountGroupCartLineModel)?.IsCounted == true);
+            else
+                await countListService.UpdateCartLineInCountList(existingCartLine.Id,
+                    existingCartLine.Quantity.Quantity + 1, item.UnitOfMeasure, null);
             return;
         }
         else if (item.BaseIngredientQuantity.HasValue && item.BaseIngredientQuantity != 0)
