@@ -30,8 +30,8 @@ public class ItemQuantityValidator : AbstractValidator<ItemQuantityModel>
 
     private bool IsQuantityValid(ItemQuantityModel itemQuantityModel)
     {
-        // Negative quantities are allowed only on item lists.
-        if (itemQuantityModel.TransactionType is not TransactionType.ItemList && itemQuantityModel.Quantity < 0)
+        // Negative quantities are allowed only on stock adjustments.
+        if (itemQuantityModel.TransactionType is not TransactionType.StockAdjustment && itemQuantityModel.Quantity < 0)
         {
             return false;
         }
@@ -47,7 +47,7 @@ public class ItemQuantityValidator : AbstractValidator<ItemQuantityModel>
 
         if (itemQuantityModel.StockQuantityValue.HasValue)
         {
-            if (itemQuantityModel.TransactionType is TransactionType.ItemList)
+            if (itemQuantityModel.TransactionType is TransactionType.StockAdjustment)
             {
                 // Parsed as (Quantity + Stock) ?? 0; HasValue above makes the sum non-null. With
                 // stock 5, a quantity of -6 gives -1 and is rejected.
