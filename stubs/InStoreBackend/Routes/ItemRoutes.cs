@@ -20,10 +20,17 @@ public static class ItemRoutes
                 .Select(i => i.Item)
                 .ToList();
 
+        // These routes take the store's id (the app sends CurrentStore.StoreId), not its number.
+        void CheckStoreId(int storeId)
+        {
+            if (store.Data.Stores.All(s => s.Id != storeId))
+                throw ApiException.NotFound(InStoreApiErrorCode.StoreNotFound, $"Store id {storeId} not found");
+        }
+
         // For purchase orders: the item must come from the given supplier, if one is given.
         SimpleItem ForSupplier(int storeId, SeedItem item, string? supplierNo)
         {
-            store.Store(storeId);
+            CheckStoreId(storeId);
             if (supplierNo is not null && item.SupplierNumber != supplierNo)
                 throw ApiException.BadRequest(InStoreApiErrorCode.SupplierConflict, $"Item {item.Item.Id} does not come from supplier {supplierNo}");
             return BackendStore.Simple(item);
@@ -32,7 +39,7 @@ public static class ItemRoutes
         group.MapGet("search", (string? query, int? top) => Results.Ok(Search(query, top, null)));
         group.MapGet("search/{storeId:int}", (int storeId, string? query, int? top, string? supplierNo) =>
         {
-            store.Store(storeId);
+            CheckStoreId(storeId);
             return Results.Ok(Search(query, top, supplierNo));
         });
         group.MapGet("getDetailedItemById/{storeNumber:int}/{id:long}", (int storeNumber, long id) =>

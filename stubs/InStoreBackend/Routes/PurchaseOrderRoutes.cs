@@ -1,5 +1,6 @@
 // Stand-in backend: routes of PurchaseOrderApiClient (api/purchaseOrder/). A purchase order
-// buys from one supplier; submitting sends it (no stock moves until goods arrive).
+// buys from one supplier or, made with none, from several; submitting sends it (no stock moves
+// until goods arrive).
 using InStoreBackend.Contracts.Api;
 using InStoreBackend.Contracts.Common.Transactions;
 using InStoreBackend.Contracts.PurchaseOrder;
@@ -31,16 +32,22 @@ public static class PurchaseOrderRoutes
             });
         });
         carts.MapCommon(group, _ => { });
-        // The first item sets the order's supplier; items of another supplier are refused.
+        // An order made for one supplier refuses items of another; an order made with no supplier
+        // (multiple suppliers) takes items of any. An item already on the order gets the sent
+        // quantity on its line (the app sends line quantity + 1).
         group.MapPost("{cartId:guid}/items", (HttpContext context, Guid cartId, AddItemToPurchaseOrderRequest request) =>
             carts.Change(context, cartId, cart =>
             {
                 var item = store.Item(request.ItemId);
                 if (item.SupplierNumber is null)
                     throw ApiException.BadRequest(InStoreApiErrorCode.SupplierNotFound, $"Item {item.Item.Id} has no supplier");
-                cart.Supplier ??= Supplier(item.SupplierNumber);
-                if (cart.Supplier.Number != item.SupplierNumber)
+                if (cart.Supplier is not null && cart.Supplier.Number != item.SupplierNumber)
                     throw ApiException.BadRequest(InStoreApiErrorCode.SupplierConflict, $"Item {item.Item.Id} comes from another supplier");
+                if (cart.Lines.FirstOrDefault(l => l.Item.Id == item.Item.Id) is { } existing)
+                {
+                    existing.Quantity = BackendStore.Quantity(request.Quantity);
+                    return;
+                }
                 var line = new PurchaseOrderCartLine(Guid.NewGuid(), item.Item, BackendStore.Quantity(request.Quantity));
                 store.SetPrices(line);
                 cart.Lines.Add(line);
