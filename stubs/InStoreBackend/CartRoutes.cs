@@ -72,7 +72,9 @@ public sealed class CartRoutes<TCart, TLine> where TCart : BaseCart<TLine> where
         group.MapPost("{cartId:guid}/submit", (HttpContext context, Guid cartId, [FromBody] SubmitBody? body) =>
             Change(context, cartId, c =>
             {
-                c.Comment = body?.Comment ?? c.Comment;
+                // An empty comment (the finish page's untouched field) keeps the one held, where
+                // an item list keeps its name.
+                c.Comment = string.IsNullOrEmpty(body?.Comment) ? c.Comment : body.Comment;
                 submit(c);
                 c.Status = CartStatus.Submitted;
             }));
