@@ -465,11 +465,12 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
             {
                 PromotionPrice = promotionPriceOfItem;
                 decimal? promoPrice = promotionPriceOfItem.PromotionPrice;
+                // Set for every item, so a variant without a promotion shows no discount left from
+                // the item shown before. If the ordinary price could not be loaded, ItemPrice is
+                // null here and the discount stays null. The sheet then shows only "%".
+                DiscountPercent = GetDiscount(promoPrice, ItemPrice?.SalesPrice.Amount);
                 if (promoPrice != null)
                 {
-                    // If the ordinary price could not be loaded, ItemPrice is null here and the
-                    // discount stays null. The sheet then shows only "%".
-                    DiscountPercent = GetDiscount(promoPrice, ItemPrice?.SalesPrice.Amount);
                     DisplayPrices(promotionPriceOfItem, true);
                 }
 
