@@ -1,6 +1,13 @@
 using InStore.Host;
 using InStore.Tests.Support;
+using System.Globalization;
 using InStoreApp.Bottomsheets.StoreSearch;
+using InStoreApp.Infrastructure.Authentication;
+using InStoreApp.Infrastructure.Authentication.Options;
+using InStoreApp.Infrastructure.SecureStorage;
+using InStoreApp.Services.Authentication;
+using InStoreBackend.Client.ConfigurationApi;
+using LibMobileMaui.Infrastructure.AppSecureStorage;
 using InStoreApp.Bottomsheets.SupplierSearch;
 using InStoreApp.Pages.Login;
 using InStoreApp.Pages.Settings;
@@ -124,5 +131,22 @@ public class InProcessAppTests(InProcessApp app) : IClassFixture<InProcessApp>
 
         Assert.Equal(42, result);
         Assert.DoesNotContain(MopupService.Instance.PopupStack, p => p is LibMobileMaui.Infrastructure.PopupService.LoadingPopup);
+    }
+
+    [Fact]
+    public async Task Requests_carry_the_access_token_and_one_about_to_expire_is_refreshed_first()
+    {
+        await app.Host.Ui.Run(async () =>
+        {
+            Assert.True(await Get<IAuthenticationService>().Login(Get<IAuthenticationOptionsFactory>().Create(AuthenticationMethod.Email)));
+            var storage = Get<IAppSecureStorage>();
+            var soon = DateTimeOffset.UtcNow.AddMinutes(1);
+            await storage.Set(AppSecureStorageKeys.AccessTokenExpiration, soon.ToString("O"));
+
+            // A data route refuses a request without a valid token, so a value back means it carried one.
+            Assert.NotNull(await Get<IConfigurationApiClient>().GetUserConfiguration());
+            var expiration = DateTimeOffset.Parse((await storage.Get(AppSecureStorageKeys.AccessTokenExpiration))!, CultureInfo.InvariantCulture);
+            Assert.True(expiration > soon.AddMinutes(5), $"not refreshed: {expiration}");
+        });
     }
 }
