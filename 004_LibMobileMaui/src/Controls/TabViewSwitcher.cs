@@ -206,6 +206,9 @@ namespace LibMobileMaui.Controls
 
         private void ShowView(View view)
         {
+            // OnAppearing fires only for a view that was hidden, as HideView reports only a visible
+            // one: the first tab, made visible at once, appears with its page.
+            var wasVisible = view.IsVisible;
             view.IsVisible = true;
 
             // Animates only a view left hidden by HideView; the fade lasts 250 ms and the slide
@@ -221,7 +224,7 @@ namespace LibMobileMaui.Controls
 
             }
 
-            if (PageLifecycleEnabled)
+            if (PageLifecycleEnabled && !wasVisible)
             {
                 if (view.BindingContext is IPageLifecycleAware pageLifecycleAware)
                 {
