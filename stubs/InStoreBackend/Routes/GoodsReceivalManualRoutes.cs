@@ -27,6 +27,12 @@ public static class GoodsReceivalManualRoutes
         group.MapPost("{cartId:guid}/items", (HttpContext context, Guid cartId, AddItemToGoodsReceivalManualRequest request) =>
             carts.Change(context, cartId, cart =>
             {
+                // The app sends the line's new quantity: an item already in the cart gets it set.
+                if (cart.Lines.FirstOrDefault(l => l.Item.Id == request.ItemId) is { } existing)
+                {
+                    existing.Quantity = BackendStore.Quantity(request.Quantity);
+                    return;
+                }
                 var line = new GoodsReceivalManualCartLine(Guid.NewGuid(), store.Item(request.ItemId).Item, BackendStore.Quantity(request.Quantity));
                 store.SetPrices(line);
                 cart.Lines.Add(line);

@@ -80,7 +80,8 @@ public static class GoodsReceivalOrderRoutes
 
         group.MapPatch("{cartId:guid}", (HttpContext context, Guid cartId, UpdateGoodsReceivalOrderRequest request) =>
             carts.Change(context, cartId, c => c.Status = request.IsPaused ? CartStatus.Paused : CartStatus.Active));
-        // An item already on the order gets the quantity added; another item gets a line of its own.
+        // The app sends the line's new quantity: an item already on the order gets it set; another
+        // item gets a line of its own.
         group.MapPost("{cartId:guid}/items", (HttpContext context, Guid cartId, AddItemToGoodsReceivalOrderRequest request) =>
             carts.Change(context, cartId, cart =>
             {
@@ -90,7 +91,7 @@ public static class GoodsReceivalOrderRoutes
                     cart.Lines.Add(new GoodsReceivalOrderCartLine(Guid.NewGuid(), store.Item(request.ItemId).Item, quantity) { IsCounted = true });
                 else
                 {
-                    line.Quantity.Quantity += quantity.Quantity;
+                    line.Quantity = quantity;
                     line.IsCounted = true;
                 }
             }));

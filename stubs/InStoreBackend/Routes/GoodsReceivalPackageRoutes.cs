@@ -73,7 +73,8 @@ public static class GoodsReceivalPackageRoutes
 
         group.MapPatch("{cartId:guid}", (HttpContext context, Guid cartId, UpdateGoodsReceivalPackageRequest request) =>
             carts.Change(context, cartId, c => c.Status = request.IsPaused ? CartStatus.Paused : CartStatus.Active));
-        // An item already in the package gets the quantity added; another item gets a line of its own.
+        // The app sends the line's new quantity: an item already in the package gets it set; another
+        // item gets a line of its own.
         group.MapPost("{cartId:guid}/items", (HttpContext context, Guid cartId, AddItemToGoodsReceivalPackageRequest request) =>
             carts.Change(context, cartId, cart =>
             {
@@ -83,7 +84,7 @@ public static class GoodsReceivalPackageRoutes
                     cart.Lines.Add(new GoodsReceivalPackageCartLine(Guid.NewGuid(), store.Item(request.ItemId).Item, quantity) { IsProcessed = true });
                 else
                 {
-                    line.Quantity.Quantity += quantity.Quantity;
+                    line.Quantity = quantity;
                     line.IsProcessed = true;
                 }
             }));
