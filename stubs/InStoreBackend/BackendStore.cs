@@ -193,8 +193,9 @@ public sealed class BackendStore
             .Select(l => ShelfLocation(Shelf(store, l.ShelfId), l.IsMain))
             .ToList();
 
+    /// <summary>A storage by the number the app looks it up with: its external identifier.</summary>
     public SeedStorage Storage(int store, int storageId) =>
-        Data.Storages.FirstOrDefault(s => s.StoreNumber == store && s.Identifier == storageId)
+        Data.Storages.FirstOrDefault(s => s.StoreNumber == store && s.ExternalIdentifier == storageId)
         ?? throw ApiException.NotFound(InStoreApiErrorCode.StorageNotFound, $"Storage {storageId} not found in store {store}");
 
     public static Storage StorageView(SeedStorage storage) => new()

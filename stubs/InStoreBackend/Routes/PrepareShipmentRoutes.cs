@@ -36,7 +36,7 @@ public static class PrepareShipmentRoutes
         group.MapDelete("{cartId:guid}/storage", (HttpContext context, Guid cartId, [FromBody] RemoveStorageFromPrepareShipment request) =>
             carts.Change(context, cartId, cart =>
             {
-                var line = cart.Lines.FirstOrDefault(l => l.Storage.Identifier == request.StorageId)
+                var line = cart.Lines.FirstOrDefault(l => l.Storage.ExternalIdentifier == request.StorageId)
                            ?? throw ApiException.NotFound(InStoreApiErrorCode.CartLineNotFound, $"Storage {request.StorageId} is not in the shipment");
                 cart.Lines.Remove(line);
             }));
