@@ -102,21 +102,25 @@ public class ReceivalJobsTests
     }
 
     [Fact]
-    public async Task Shipment_ships_the_storages_left_in_it_with_the_packaging_entered()
+    public async Task Shipment_is_refused_once_emptied_and_ships_the_storage_added_after_with_its_packaging()
     {
         await using var backend = await Backend.Start();
         await using var host = await Start(backend, "Prepare shipment");
         await host.Do("GoToPrepareShipment");
         await host.Do($"ItemClick {host.Item("ExternalIdentifier=9002 ")}");
-        await host.Do("SearchFor");
-        await host.Do($"ItemClick {host.Item("ExternalIdentifier=9003 ")}");
 
         await host.Do($"GoToDetails {host.Item("StorageId=2 ")}");
         Assert.Contains("== popup: ShipmentStorageContentBottomsheet", host.Screen);
         Assert.Contains("TitleText=#9002", host.Screen);
         await host.Do("Close");
-        await host.Do($"Expand {host.Item("StorageId=3 ")}");
+        await host.Do($"Expand {host.Item("StorageId=2 ")}");
         await host.Do(host.Item("Text=Remove storage unit"));
+        await host.Do("FinishCart");
+        Assert.Contains("MessageText=Add at least one storage unit", host.Screen);
+        await host.Do("AcceptButton");
+
+        await host.Do("SearchFor");
+        await host.Do($"ItemClick {host.Item("ExternalIdentifier=9003 ")}");
         await host.Do("FinishCart");
         await host.Do("IncreaseBlueConteiners");
         await host.Do("IncreasePaletts");
@@ -126,8 +130,8 @@ public class ReceivalJobsTests
         await host.Do("Confirm");
 
         Assert.Contains("== page: PrepareShipmentDonePage", host.Screen);
-        Assert.DoesNotContain(backend.Store.Data.Storages, s => s.ExternalIdentifier == 9002);
-        Assert.Contains(backend.Store.Data.Storages, s => s.ExternalIdentifier == 9003);
+        Assert.DoesNotContain(backend.Store.Data.Storages, s => s.ExternalIdentifier == 9003);
+        Assert.Contains(backend.Store.Data.Storages, s => s.ExternalIdentifier == 9002);
     }
 
     [Fact]
