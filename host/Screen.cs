@@ -156,8 +156,16 @@ public sealed class Screen(Application app, TextWriter output)
         object? parameter = argument is ['#', .. var number] && int.TryParse(number, out var n) && n >= 1 && n <= _listed.Count
             ? _listed[n - 1]
             : argument;
-        if (!command.CanExecute(parameter)) return false;
-        command.Execute(parameter);
+        try
+        {
+            if (!command.CanExecute(parameter)) return false;
+            command.Execute(parameter);
+        }
+        catch (ArgumentException)
+        {
+            // A listed item of another type than the command takes.
+            return false;
+        }
         return true;
     }
 
