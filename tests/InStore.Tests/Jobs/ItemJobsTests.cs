@@ -16,14 +16,6 @@ public class ItemJobsTests
 {
     private const string Shoe = "7070000001017", Socks = "7070000001048", Bottle = "7070000001055";
 
-    /// <summary>Signs in and taps the transaction on the "New transaction" tab.</summary>
-    private static async Task<HostProcess> Start(Backend backend, string transaction)
-    {
-        var host = await HostProcess.SignedIn(backend);
-        await host.Do("ViewAllTransactions");
-        await host.Do(host.Item($"Text={transaction} "));
-        return host;
-    }
 
     private static T Cart<T>(Backend backend) => backend.Store.Carts.Values.OfType<T>().Single();
 
@@ -124,7 +116,7 @@ public class ItemJobsTests
     public async Task Item_list_started_by_a_scan_takes_items_loses_one_is_renamed_and_submitted()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Item list");
+        await using var host = await HostProcess.StartTransaction(backend, "Item list");
         await host.Do($"scan {Socks}");
         await host.Do("UserInputValue=Monday");
         await host.Do(host.Item("Text=Next"));
@@ -152,7 +144,7 @@ public class ItemJobsTests
     public async Task Item_list_put_on_hold_is_offered_again_and_resumed_with_its_items()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Item list");
+        await using var host = await HostProcess.StartTransaction(backend, "Item list");
         await host.Do("CreateNewItemList");
         await host.Do("UserInputValue=Shelf gaps");
         await host.Do(host.Item("Text=Next"));
@@ -175,7 +167,7 @@ public class ItemJobsTests
     public async Task Purchase_order_for_one_supplier_counts_repeat_scans_and_is_submitted()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Purchase order");
+        await using var host = await HostProcess.StartTransaction(backend, "Purchase order");
         await host.Do("GoToOneSupplier");
         await host.Do($"ItemClick {host.Item("Everyday Goods")}");
         await host.Do($"scan {Socks}");
@@ -195,7 +187,7 @@ public class ItemJobsTests
     public async Task Purchase_order_refuses_another_suppliers_item_unless_made_for_several()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Purchase order");
+        await using var host = await HostProcess.StartTransaction(backend, "Purchase order");
         await host.Do("GoToOneSupplier");
         await host.Do($"ItemClick {host.Item("Everyday Goods")}");
         await host.Do($"scan {Shoe}");

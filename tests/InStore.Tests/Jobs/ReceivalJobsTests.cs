@@ -15,20 +15,12 @@ public class ReceivalJobsTests
 {
     private const string Socks = "7070000001048", Bottle = "7070000001055";
 
-    /// <summary>Signs in and taps the transaction on the "New transaction" tab.</summary>
-    private static async Task<HostProcess> Start(Backend backend, string transaction)
-    {
-        var host = await HostProcess.SignedIn(backend);
-        await host.Do("ViewAllTransactions");
-        await host.Do(host.Item($"Text={transaction} "));
-        return host;
-    }
 
     [Fact]
     public async Task Manual_goods_receival_adds_the_scanned_quantities_to_stock()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
         await host.Do("GoToManualGoodsReceival");
 
         await host.Do($"scan {Socks}");
@@ -46,7 +38,7 @@ public class ReceivalJobsTests
     public async Task Order_from_the_sheet_reset_after_check_all_receives_only_what_is_counted_after()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
         await host.Do("GoToFindDelivery");
         await host.Do($"ItemClick {host.Item("Id=5001 ")}");
 
@@ -68,7 +60,7 @@ public class ReceivalJobsTests
     public async Task Scanning_an_order_number_on_the_start_page_opens_that_order_and_an_unknown_one_is_not_found()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
 
         await host.Do("scan 9999");
         Assert.Contains("TitleText=No orders found", host.Screen);
@@ -84,7 +76,7 @@ public class ReceivalJobsTests
     public async Task Package_receives_the_scanned_and_the_filled_lines_into_stock()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
         await host.Do("GoToFindDelivery");
         await host.Do("ShowPackages");
         await host.Do($"ItemClick {host.Item("Id=7001 ")}");
@@ -105,7 +97,7 @@ public class ReceivalJobsTests
     public async Task Shipment_is_refused_once_emptied_and_ships_the_storage_added_after_with_its_packaging()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Prepare shipment");
+        await using var host = await HostProcess.StartTransaction(backend, "Prepare shipment");
         await host.Do("GoToPrepareShipment");
         await host.Do($"ItemClick {host.Item("ExternalIdentifier=9002 ")}");
 
@@ -138,7 +130,7 @@ public class ReceivalJobsTests
     public async Task Back_holds_the_cart_starting_again_resumes_it_and_the_settings_sheet_discards_it()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
         await host.Do("GoToManualGoodsReceival");
         await host.Do($"scan {Socks}");
 
@@ -167,7 +159,7 @@ public class ReceivalJobsTests
     public async Task A_held_order_is_resumed_from_its_header_and_discarded_from_the_finish_page()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Goods receipt");
+        await using var host = await HostProcess.StartTransaction(backend, "Goods receipt");
         await host.Do("GoToFindDelivery");
         await host.Do($"ItemClick {host.Item("Id=5001 ")}");
         await host.Do("CheckAllCart");

@@ -15,20 +15,12 @@ public class StockJobsTests
 {
     private const string Shoe = "7070000001017", Shoe43 = "7070000001024", Bottle = "7070000001055", Coffee = "2000000001062";
 
-    /// <summary>Signs in and taps the transaction on the "New transaction" tab.</summary>
-    private static async Task<HostProcess> Start(Backend backend, string transaction)
-    {
-        var host = await HostProcess.SignedIn(backend);
-        await host.Do("ViewAllTransactions");
-        await host.Do(host.Item($"Text={transaction} "));
-        return host;
-    }
 
     [Fact]
     public async Task Count_list_sets_stock_to_the_counts_per_shelf_per_scan_and_in_sub_units()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Stocktaking");
+        await using var host = await HostProcess.StartTransaction(backend, "Stocktaking");
         await host.Do("GoToCountItems");
 
         await host.Do($"scan {Shoe}");
@@ -57,7 +49,7 @@ public class StockJobsTests
     public async Task Count_group_reset_set_to_zero_held_and_resumed_sets_stock_to_the_counts()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Stocktaking");
+        await using var host = await HostProcess.StartTransaction(backend, "Stocktaking");
         await host.Do("GoToCountGroup");
         await host.Do($"ItemClick {host.Item("Name=Shoes")}");
 
@@ -95,7 +87,7 @@ public class StockJobsTests
     public async Task Stock_adjustment_applies_a_negative_and_a_positive_quantity_with_reason_codes()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Stock adjustment");
+        await using var host = await HostProcess.StartTransaction(backend, "Stock adjustment");
         await host.Do("GoToStockAdjustment");
 
         await host.Do($"scan {Shoe}");
@@ -120,7 +112,7 @@ public class StockJobsTests
         string transaction, string start, string reason, string action)
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, transaction);
+        await using var host = await HostProcess.StartTransaction(backend, transaction);
         await host.Do(start);
 
         await host.Do($"scan {Shoe}");
@@ -141,7 +133,7 @@ public class StockJobsTests
     public async Task Internal_transfer_to_another_of_the_users_stores_moves_the_stock()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Internal transfer");
+        await using var host = await HostProcess.StartTransaction(backend, "Internal transfer");
         await host.Do("GoToInternalTransfer");
         Assert.Contains("StoreNumber=3 ", host.Screen);
         Assert.DoesNotContain("StoreNumber=1 ", host.Screen);
@@ -164,7 +156,7 @@ public class StockJobsTests
     public async Task Count_list_unknown_code_shows_not_found_and_an_empty_list_is_not_finished()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Stocktaking");
+        await using var host = await HostProcess.StartTransaction(backend, "Stocktaking");
         await host.Do("GoToCountItems");
 
         await host.Do("scan 12345");
@@ -180,7 +172,7 @@ public class StockJobsTests
     public async Task Count_group_is_not_finished_while_lines_are_uncounted()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Stocktaking");
+        await using var host = await HostProcess.StartTransaction(backend, "Stocktaking");
         await host.Do("GoToCountGroup");
         await host.Do($"ItemClick {host.Item("Name=Shoes")}");
 
@@ -194,7 +186,7 @@ public class StockJobsTests
     public async Task Internal_transfer_back_discards_the_cart_and_leaves_stock()
     {
         await using var backend = await Backend.Start();
-        await using var host = await Start(backend, "Internal transfer");
+        await using var host = await HostProcess.StartTransaction(backend, "Internal transfer");
         await host.Do("GoToInternalTransfer");
         await host.Do($"ItemClick {host.Item("Name=Harbour Mall")}");
         await host.Do($"scan {Shoe}");

@@ -60,6 +60,15 @@ public sealed class HostProcess : IAsyncDisposable
         return host;
     }
 
+    /// <summary>Signs in and taps the transaction on the "New transaction" tab.</summary>
+    public static async Task<HostProcess> StartTransaction(Backend backend, string transaction)
+    {
+        var host = await SignedIn(backend);
+        await host.Do("ViewAllTransactions");
+        await host.Do(host.Item($"Text={transaction} "));
+        return host;
+    }
+
     /// <summary>Types one line and returns the screen printed after it.</summary>
     public async Task<string> Do(string line)
     {
