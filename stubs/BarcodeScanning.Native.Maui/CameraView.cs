@@ -4,8 +4,8 @@ using System.Windows.Input;
 namespace BarcodeScanning;
 
 /// <summary>
-/// The camera preview that reads barcodes. There is no camera here: the view shows nothing, and
-/// codes reach it only through ReportDetection.
+/// The camera preview that reads barcodes. There is no camera here: the view shows nothing and
+/// reads nothing.
 /// </summary>
 public class CameraView : View
 {
@@ -44,28 +44,5 @@ public class CameraView : View
     {
         get => (ICommand?)GetValue(OnDetectionFinishedCommandProperty);
         set => SetValue(OnDetectionFinishedCommandProperty, value);
-    }
-
-    /// <summary>
-    /// What the camera would do on reading codes: while the camera is on, hands them to
-    /// OnDetectionFinishedCommand. Returns whether the command ran.
-    /// </summary>
-    public bool ReportDetection(params string[] rawValues)
-    {
-        if (!CameraEnabled)
-        {
-            return false;
-        }
-
-        IReadOnlySet<BarcodeResult> results =
-            rawValues.Select(rawValue => new BarcodeResult { RawValue = rawValue }).ToHashSet();
-
-        if (OnDetectionFinishedCommand?.CanExecute(results) != true)
-        {
-            return false;
-        }
-
-        OnDetectionFinishedCommand.Execute(results);
-        return true;
     }
 }

@@ -45,22 +45,6 @@ public class PopupPage : ContentPage
     }
 
     /// <summary>
-    /// A tap outside the popup's content: runs BackgroundClickedCommand, then removes the page when
-    /// CloseWhenBackgroundIsClicked is set.
-    /// </summary>
-    public Task SendBackgroundClick()
-    {
-        if (BackgroundClickedCommand?.CanExecute(null) == true)
-        {
-            BackgroundClickedCommand.Execute(null);
-        }
-
-        return CloseWhenBackgroundIsClicked
-            ? MopupService.Instance.RemovePageAsync(this)
-            : Task.CompletedTask;
-    }
-
-    /// <summary>
     /// Hook for a leaving animation. With no screen nothing is animated, so the service shows and
     /// removes pages at once and does not call it.
     /// </summary>
