@@ -226,7 +226,15 @@ public sealed class Screen(Application app, TextWriter output)
         if (IsSimple(item.GetType())) return Show(item);
         if (item is RadioButton radio) return $"({(radio.IsChecked ? "x" : " ")}) {radio.Content}";
         if (item.GetType().GetMethod("ToString", Type.EmptyTypes)?.DeclaringType != typeof(object)) return item.ToString()!;
-        return string.Join("  ", Readable(item).Where(p => p.Value is not null and not "").Take(6).Select(p => $"{p.Name}={Show(p.Value)}"));
+        // A line that holds its item or quantity in a model of its own shows that model's name or
+        // quantity first.
+        var nested = item.GetType().GetProperties()
+            .Where(p => IsOwn(p) && !IsSimple(p.PropertyType) && !typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .Select(p => (p.Name, Value: Get(p, item) is { } inner
+                ? Readable(inner).FirstOrDefault(r => r.Name is "Name" or "Quantity" && r.Value is not null).Value
+                : null))
+            .Where(p => p.Value is not null);
+        return string.Join("  ", nested.Concat(Readable(item).Where(p => p.Value is not null and not "")).Take(6).Select(p => $"{p.Name}={Show(p.Value)}"));
     }
 
     private static string Show(object? value) => value switch
