@@ -7,10 +7,10 @@ namespace InStoreBackend.Contracts;
 /// </summary>
 public static class SupportedCultures
 {
-    public static readonly CultureInfo English = new("en");
-    public static readonly CultureInfo Norwegian = new("no");
-    public static readonly CultureInfo Swedish = new("sv");
-    public static readonly CultureInfo Finnish = new("fi");
+    public static readonly CultureInfo English = new("en-US");
+    public static readonly CultureInfo Norwegian = new("nb-NO");
+    public static readonly CultureInfo Swedish = new("sv-SE");
+    public static readonly CultureInfo Finnish = new("fi-FI");
 
     public static CultureInfo Default => English;
 

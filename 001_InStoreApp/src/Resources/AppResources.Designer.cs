@@ -1943,7 +1943,7 @@ namespace InStoreApp.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Cannot be ordered.
+        ///   Looks up a localized string similar to Can be ordered.
         /// </summary>
         public static string ItemDetailsField_CanBeOrdered_OrderingNotBlocked {
             get {

@@ -99,7 +99,7 @@ public class SessionJobsTests
     }
 
     [Fact]
-    public async Task Choosing_a_language_in_the_preferences_saves_it()
+    public async Task Choosing_a_language_in_the_preferences_shows_the_app_in_it_and_saves_it()
     {
         await using var backend = await Backend.Start();
         await using var host = await HostProcess.SignedIn(backend);
@@ -108,6 +108,7 @@ public class SessionJobsTests
         await host.Do("Preferences");
         await host.Do("check Norwegian");
 
+        Assert.Contains("(x) Norsk", host.Screen);
         Assert.Equal("nb-NO", backend.Store.UserConfigurations[Maria].Language);
     }
 
