@@ -155,4 +155,18 @@ public class SessionJobsTests
         Assert.Contains("== page: LoginPage", host.Screen);
         Assert.DoesNotContain("== popup:", host.Screen);
     }
+
+    [Fact]
+    public async Task Inactivity_past_the_stores_timeout_returns_to_the_login_page()
+    {
+        await using var backend = await Backend.Start();
+        backend.Store.Data.Options.Single(o => o.Key == "InactivityTimeoutMinutes").Value = "1";
+        await using var host = await HostProcess.SignedIn(backend);
+
+        await Task.Delay(TimeSpan.FromSeconds(75));
+        // Only the login page takes this, so the act shows where the app stands.
+        await host.Do("LogInWithEmail");
+
+        Assert.Contains("== page: LoginPage", host.Screen);
+    }
 }
