@@ -4,8 +4,8 @@ using System.Globalization;
 namespace InStoreApp.Converters;
 
 /// <summary>
-/// A value converter that returns true when a list holds more than one element, the opposite of
-/// ListHasNoMoreThanOneElementConverter for lists
+/// A value converter that returns true when a list holds more than one element; for a list it is the
+/// opposite of ListHasNoMoreThanOneElementConverter (both give false for anything else).
 /// </summary>
 public class ListHasMoreThanOneElementConverter : IValueConverter
 {
