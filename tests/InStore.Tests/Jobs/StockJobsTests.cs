@@ -43,6 +43,8 @@ public class StockJobsTests
         Assert.Equal(3, backend.Store.StockOf(1, 101));
         Assert.Equal(2, backend.Store.StockOf(1, 105));
         Assert.Equal(2.5m, backend.Store.StockOf(1, 106));
+        await host.Do("GoBack");
+        Assert.Contains("== page: MainPage", host.Screen);
     }
 
     [Fact]
@@ -81,6 +83,8 @@ public class StockJobsTests
         Assert.Equal(2, backend.Store.StockOf(1, 101));
         Assert.Equal(0, backend.Store.StockOf(1, 102));
         Assert.Equal(0, backend.Store.StockOf(1, 103));
+        await host.Do("GoBack");
+        Assert.Contains("== page: MainPage", host.Screen);
     }
 
     [Fact]
@@ -102,6 +106,13 @@ public class StockJobsTests
         Assert.Contains("== page: AdjustStockDonePage", host.Screen);
         Assert.Equal(9, backend.Store.StockOf(1, 101));
         Assert.Equal(21, backend.Store.StockOf(1, 105));
+
+        // The done page's return home is over once it is left: the next start page stays open.
+        await host.Do("GoBack");
+        await host.Do(host.Item("Text=Stock adjustment "));
+        await Task.Delay(TimeSpan.FromSeconds(6));
+        await host.Do("GoToStockAdjustment");
+        Assert.Contains("== page: AdjustStockPage", host.Screen);
     }
 
     [Theory]

@@ -105,8 +105,8 @@ public class NavigationService : INavigationService
     /// pushToRoot pops the stack to its root before the push, so the new page sits right above the
     /// root. preserveBackStack goes back to a page of this view model that is already on the stack,
     /// keeping the pages below it, instead of pushing a second one. isRootPage removes the pages
-    /// below the new one, so back cannot reach them. showError shows a failure to navigate in an
-    /// information popup instead of throwing it.
+    /// between the stack's root and the new one, so back cannot reach them. showError shows a
+    /// failure to navigate in an information popup instead of throwing it.
     /// </summary>
     public async Task NavigateTo<TViewModel>(Action<TViewModel>? setModel = null, bool animated = true,
         bool pushToRoot = false, bool preserveBackStack = false, bool isRootPage = false, bool showError = false)
@@ -131,7 +131,7 @@ public class NavigationService : INavigationService
 
             if (isRootPage)
             {
-                foreach (var pageBelow in Navigation.NavigationStack.TakeWhile(p => p != page).ToList())
+                foreach (var pageBelow in Navigation.NavigationStack.Skip(1).TakeWhile(p => p != page).ToList())
                     Navigation.RemovePage(pageBelow);
             }
         }
