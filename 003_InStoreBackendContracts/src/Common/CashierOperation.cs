@@ -39,10 +39,7 @@ namespace InStoreBackend.Contracts.Common
         public static readonly CashierOperation Complaint = new(7, PermissionTransactionTypeComplaint);
         public static readonly CashierOperation StockAdjustment = new(8, PermissionTransactionStockAdjustment);
         public static readonly CashierOperation ItemList = new(9, PermissionTransactionItemList);
-        /// <summary>
-        /// ItemList and GoodsReceivalOrders are both constructed with the value 9.
-        /// </summary>
-        public static readonly CashierOperation GoodsReceivalOrders = new(9, PermissionTransactionGoodsReceivalOrders);
+        public static readonly CashierOperation GoodsReceivalOrders = new(13, PermissionTransactionGoodsReceivalOrders);
         public static readonly CashierOperation GoodsReceivalPackage = new(10, PermissionTransactionGoodsReceivalPackage);
         public static readonly CashierOperation PrepareShipment = new(11, PermissionTransactionPrepareShipment);
         public static readonly CashierOperation PurchaseOrder = new(12, PermissionTransactionPurchaseOrder);

@@ -71,15 +71,26 @@ public class SessionJobsTests
     public async Task All_transactions_lists_the_permitted_ones_and_a_button_opens_its_start_page()
     {
         await using var backend = await Backend.Start();
-        backend.Store.Data.Users.Single(u => u.Sub == Maria).Permissions.Remove("InStore_TransactionType_Complaint");
+        var maria = backend.Store.Data.Users.Single(u => u.Sub == Maria).Permissions;
+        maria.RemoveAll(p => p is "InStore_TransactionType_Complaint" || p.StartsWith("InStore_TransactionType_GoodsReceival"));
+        var jonas = backend.Store.Data.Users.Single(u => u.CashierNumber == "1002").Permissions;
+        jonas.RemoveAll(p => p is "InStore_TransactionType_ItemList" or "InStore_TransactionType_GoodsReceivalManual" or "InStore_TransactionType_GoodsReceivalPackage");
         await using var host = await HostProcess.SignedIn(backend);
 
         await host.Do("ViewAllTransactions");
         Assert.Contains("[CreatePageModel]", host.Screen);
         Assert.DoesNotContain("Text=Complaint", host.Screen);
+        Assert.Contains("Text=Item list", host.Screen);
+        Assert.DoesNotContain("Text=Goods receipt", host.Screen);
 
         await host.Do(host.Item("Text=Breakage"));
         Assert.Contains("== page: BreakageStartPage", host.Screen);
+
+        // Goods receipt by order alone gives the goods receipt button, and no item list.
+        await using var cashier = await CashierSignIn(backend, "1002", "5678");
+        await cashier.Do("ViewAllTransactions");
+        Assert.Contains("Text=Goods receipt", cashier.Screen);
+        Assert.DoesNotContain("Text=Item list", cashier.Screen);
     }
 
     [Fact]
@@ -96,6 +107,10 @@ public class SessionJobsTests
 
         Assert.Contains(TransactionGroup.Stocktaking, backend.Store.UserConfigurations[Maria].QuickActions);
         Assert.Contains("Text=Remove from quick actions", host.Screen);
+        await host.Do("Back");
+        await host.Do("AcceptButton");
+        await host.Do(host.Item("ViewModelType=HomePageModel"));
+        Assert.Matches(@"\[TransactionButtonGroup\][^\[]*Text=Stocktaking", host.Screen);
     }
 
     [Fact]

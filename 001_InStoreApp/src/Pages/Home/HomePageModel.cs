@@ -104,5 +104,8 @@ public class HomePageModel : ItemScannablePageModel
         // Search results are cleared each time the page appears, so returning home does not show
         // the previous search.
         _searchItemService.ClearSearchResults();
+        // The quick actions may have changed in a transaction's settings meanwhile.
+        OnPropertyChanged(nameof(QuickActionButtons));
+        OnPropertyChanged(nameof(HasQuickActions));
     }
 }

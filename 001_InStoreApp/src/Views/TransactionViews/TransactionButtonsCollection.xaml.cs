@@ -8,7 +8,9 @@ public sealed partial class TransactionButtonsCollection
 {
     public static readonly BindableProperty ButtonsProperty = BindableProperty.Create(nameof(Buttons),
         typeof(ObservableCollection<TransactionButtonModel>),
-        typeof(TransactionButtonsCollection));
+        typeof(TransactionButtonsCollection),
+        // A binding sets the value without the CLR setter, so the layout is told to re-read here.
+        propertyChanged: (bindable, _, _) => ((TransactionButtonsCollection)bindable).OnPropertyChanged(nameof(GroupedButtons)));
     
     public static readonly BindableProperty GroupingEnabledProperty = BindableProperty.Create(nameof(GroupingEnabled),
         typeof(bool),
@@ -57,8 +59,8 @@ public sealed partial class TransactionButtonsCollection
 
     private void TransactionButtonsCollection_Loaded(object sender, EventArgs e)
     {
-        // Re-raised on Loaded because values applied via SetValue, as bindings do, bypass the CLR
-        // setters and never notify GroupedButtons.
+        // Re-raised on Loaded because a GroupingEnabled applied via SetValue, as XAML and bindings
+        // do, bypasses its CLR setter and never notifies GroupedButtons.
         OnPropertyChanged(nameof(GroupedButtons));
     }
 }
