@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using InStore.Tests.Support;
 using InStoreBackend.Contracts.Common.Transactions;
 
@@ -14,9 +13,11 @@ public class SessionJobsTests
     private const string StoreQrCode =
         """scan {"TenantId":"3f6c2a9e-1b4d-4e8f-9a07-5c2d8e1f4b60","StoreInfo":{"Id":101,"StoreNo":1,"Name":"City Centre","IsActive":true}}""";
 
-    private static async Task<HostProcess> CashierSignIn(Backend backend, string cashier, string pin)
+    private static async Task<HostProcess> CashierSignIn(Backend backend, string cashier, string pin) =>
+        await CashierLogIn(await HostProcess.Start(backend.Url), cashier, pin);
+
+    private static async Task<HostProcess> CashierLogIn(HostProcess host, string cashier, string pin)
     {
-        var host = await HostProcess.Start(backend.Url);
         await host.Do("LogInWithCashier");
         await host.Do(StoreQrCode);
         await host.Do($"CashierNumber={cashier}");
@@ -144,17 +145,21 @@ public class SessionJobsTests
     }
 
     [Fact]
-    public async Task The_environment_picker_offers_the_configured_environment_and_choosing_it_keeps_the_session()
+    public async Task Switching_to_another_environment_logs_out_and_the_next_login_reaches_its_backend()
     {
         await using var backend = await Backend.Start();
-        await using var host = await CashierSignIn(backend, "1001", "1234");
+        await using var dev = await Backend.Start();
+        dev.Store.UserConfigurations["cashier-1001"].QuickActions = [TransactionGroup.ItemList];
+        await using var host = await CashierLogIn(await HostProcess.Start(backend.Url, dev.Url), "1001", "1234");
+        Assert.Contains("CurrentEnvironment=LocalDev", host.Screen);
 
         await host.Do("Settings");
-        Assert.Contains("CanShowSwitchEnvironment=True", host.Screen);
-        await host.Do($"SelectedEnvironmentItem={host.Item("LocalDev")}");
+        await host.Do($"SelectedEnvironmentItem={host.Item("Name = Dev,")}");
+        Assert.Contains("== page: LoginPage", host.Screen);
 
-        Assert.Contains("== page: SettingsPage", host.Screen);
-        Assert.Single(Regex.Matches(host.Screen, "EnvironmentItem "));
+        await CashierLogIn(host, "1001", "1234");
+        Assert.Contains("CurrentEnvironment=Dev", host.Screen);
+        Assert.Contains("Text=Item list", host.Screen);
     }
 
     [Fact]

@@ -19,7 +19,8 @@ public sealed class HostProcess : IAsyncDisposable
 
     public string Transcript => _all.ToString();
 
-    public static async Task<HostProcess> Start(string? backendUrl)
+    /// <summary>Starts the host with LocalDev's backend address and, when given, the Dev environment's.</summary>
+    public static async Task<HostProcess> Start(string? backendUrl, string? devBackendUrl = null)
     {
         var info = new ProcessStartInfo("dotnet", [HostDll()])
         {
@@ -29,6 +30,7 @@ public sealed class HostProcess : IAsyncDisposable
             UseShellExecute = false
         };
         if (backendUrl != null) info.Environment["INSTORE_BACKEND_URL"] = backendUrl;
+        if (devBackendUrl != null) info.Environment["INSTORE_BACKEND_URL_DEV"] = devBackendUrl;
         var host = new HostProcess(Process.Start(info)!);
         host._process.ErrorDataReceived += (_, e) => { lock (host._all) host._all.AppendLine("! " + e.Data); };
         host._process.BeginErrorReadLine();

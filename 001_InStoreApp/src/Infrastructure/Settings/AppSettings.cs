@@ -5,10 +5,11 @@ namespace InStoreApp.Infrastructure.Settings;
 
 /// <summary>
 /// The app's settings for the backend environment in use, which is the one saved under
-/// StorageKeys.Environment (LocalDev when none is saved). Only LocalDev has its addresses here, read
-/// from environment variables when asked for: INSTORE_BACKEND_URL for the backend, and
-/// INSTORE_AUTHORITY for the sign-in authority (the backend's own address when unset). The other
-/// environments' addresses are not part of this code, so they stay unset and are not offered.
+/// StorageKeys.Environment (LocalDev when none is saved). Each environment's addresses are read from
+/// environment variables when asked for: INSTORE_BACKEND_URL for LocalDev's backend and
+/// INSTORE_AUTHORITY for its sign-in authority (the backend's own address when unset); another
+/// environment reads the same names with its own suffix, e.g. INSTORE_BACKEND_URL_DEV. An
+/// environment whose backend address is unset is not offered.
 /// </summary>
 public class AppSettings : IAppSettingsExtended
 {
@@ -49,14 +50,10 @@ public class AppSettings : IAppSettingsExtended
             [AppSettingsKeys.AppInsightsConnectionString] = Environment.GetEnvironmentVariable("APPLICATIONINSIGHTS_CONNECTION_STRING"),
         };
 
-        if (environment != AzEnvironment.LocalDev)
-        {
-            return settings;
-        }
-
-        var backendUrl = Environment.GetEnvironmentVariable("INSTORE_BACKEND_URL");
+        var suffix = environment == AzEnvironment.LocalDev ? "" : "_" + environment.ToString().ToUpperInvariant();
+        var backendUrl = Environment.GetEnvironmentVariable("INSTORE_BACKEND_URL" + suffix);
         settings[BackendUrlKey] = backendUrl;
-        settings[AuthorityKey] = Environment.GetEnvironmentVariable("INSTORE_AUTHORITY") ?? backendUrl?.TrimEnd('/');
+        settings[AuthorityKey] = Environment.GetEnvironmentVariable("INSTORE_AUTHORITY" + suffix) ?? backendUrl?.TrimEnd('/');
         settings["OidcClientOptions:ClientId"] = "instore";
         settings["OidcClientOptions:Scope"] = "openid profile offline_access";
         // The scheme the platform hands back to the app (see OidcCallbackActivity).
