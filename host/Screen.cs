@@ -1,10 +1,11 @@
 // Stands in for the phone's screen, in text: it shows the page on top (and any popup above it)
 // by reflecting over the page models (and the radio buttons a view handles itself), and turns each
-// input line into a user's act.
+// input line into a user's act. A camera preview on screen stands in for the phone's camera.
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Input;
+using BarcodeScanning;
 using Microsoft.Maui.Controls;
 
 namespace InStore.Host;
@@ -81,7 +82,10 @@ public sealed class Screen(Application app, TextWriter output)
     {
         var models = Models(page);
         var choices = Choices(page);
-        var listedItems = models.SelectMany(m => Lists(m).SelectMany(l => l.Items)).ToHashSet(ReferenceEqualityComparer.Instance);
+        var shown = Descendants(page).Select(e => e is ItemsView view ? view.ItemsSource : e is Layout layout ? BindableLayout.GetItemsSource(layout) : null)
+            .OfType<object>().ToHashSet(ReferenceEqualityComparer.Instance);
+        var lists = models.ToDictionary(m => m, m => Lists(m).Concat(HeldLists(m, models, shown)).ToList(), ReferenceEqualityComparer.Instance);
+        var listedItems = lists.Values.SelectMany(modelLists => modelLists.SelectMany(l => Nested(l.Items, 0))).ToHashSet(ReferenceEqualityComparer.Instance);
         models = models.Where(m => !listedItems.Contains(m)).ToList();
         var title = page.Title ?? models.Select(m => Readable(m).FirstOrDefault(p => p.Name == "Title").Value).FirstOrDefault(t => t != null);
         output.WriteLine($"== {kind}: {page.GetType().Name}{(string.IsNullOrEmpty(title as string) ? "" : $" \"{title}\"")}");
@@ -91,19 +95,34 @@ public sealed class Screen(Application app, TextWriter output)
             output.WriteLine($"  [{model.GetType().Name}]");
             var values = Readable(model).Where(p => p.Name != "Title" && p.Value is not null and not "").ToList();
             if (values.Count > 0) output.WriteLine("    " + string.Join("  ", values.Select(p => $"{p.Name}={Show(p.Value)}")));
-            foreach (var (name, items) in Lists(model))
-            {
-                output.WriteLine($"    {name}:");
-                foreach (var item in items.Take(30))
-                {
-                    _listed.Add(item);
-                    output.WriteLine($"      #{_listed.Count} {Describe(item)}");
-                }
-            }
+            foreach (var (name, items) in lists[model]) PrintList(name, items, "    ", 0);
             var commands = Commands(model).Where(c => c.Command.CanExecute(null) || c.Command.GetType().IsGenericType).Select(c => c.Name).ToList();
             if (commands.Count > 0) output.WriteLine("    commands: " + string.Join(" ", commands));
         }
     }
+
+    /// <summary>
+    /// Numbers a list's items; under each, a group's members or the item's own lists of models, two
+    /// levels deep.
+    /// </summary>
+    private void PrintList(string name, IEnumerable<object> items, string indent, int depth)
+    {
+        if (name.Length > 0) output.WriteLine($"{indent}{name}:");
+        foreach (var item in items.Take(30))
+        {
+            _listed.Add(item);
+            output.WriteLine($"{indent}  #{_listed.Count} {Describe(item)}");
+            foreach (var (inner, members) in depth < 2 ? Inner(item) : []) PrintList(inner, members, indent + (inner.Length > 0 ? "    " : "  "), depth + 1);
+        }
+    }
+
+    private static IEnumerable<(string Name, IEnumerable<object> Items)> Inner(object item) =>
+        item is IEnumerable group and not string
+            ? [("", group.Cast<object>().ToList())]
+            : Lists(item).Where(l => !l.Items.All(i => IsSimple(i.GetType())));
+
+    private static IEnumerable<object> Nested(IEnumerable<object> items, int depth) =>
+        items.Take(30).SelectMany(i => depth < 2 ? Inner(i).SelectMany(l => Nested(l.Items, depth + 1)).Prepend(i) : [i]);
 
     /// <summary>Carries out one input line; returns false when nothing on screen takes it.</summary>
     public bool Act(string line, Action<string> scan)
@@ -111,7 +130,15 @@ public sealed class Screen(Application app, TextWriter output)
         line = line.Trim();
         if (line.StartsWith("scan ", StringComparison.OrdinalIgnoreCase))
         {
-            scan(line[5..].Trim());
+            // A camera preview on screen reads the code as one detected barcode; otherwise the
+            // handheld's scanner does.
+            var code = line[5..].Trim();
+            var camera = new[] { TopPage }.Concat(Popups).OfType<Element>().SelectMany(Descendants).OfType<CameraView>()
+                .FirstOrDefault(c => c.CameraEnabled && c.IsVisible);
+            if (camera?.OnDetectionFinishedCommand is { } detected)
+                detected.Execute(new HashSet<BarcodeResult> { new() { RawValue = code } });
+            else
+                scan(code);
             return true;
         }
         if (line.StartsWith("check ", StringComparison.OrdinalIgnoreCase))
@@ -141,12 +168,16 @@ public sealed class Screen(Application app, TextWriter output)
             var name = line[..equals].Trim();
             var property = models.Select(m => (Model: m, Property: m.GetType().GetProperty(name))).FirstOrDefault(p => p.Property?.CanWrite == true);
             if (property.Property == null) return false;
-            // `#n` picks the n-th listed item (a picker's choice); other text is typed.
+            // `#n` picks the n-th listed item (a picker's choice); other text is typed. What the
+            // field can't take is refused.
             var text = line[(equals + 1)..];
-            property.Property.SetValue(property.Model,
-                text is ['#', .. var pick] && int.TryParse(pick, out var p) && p >= 1 && p <= _listed.Count && property.Property.PropertyType.IsInstanceOfType(_listed[p - 1])
-                    ? _listed[p - 1]
-                    : Convert(text, property.Property.PropertyType));
+            object? value;
+            if (text is ['#', .. var pick] && int.TryParse(pick, out var p) && p >= 1 && p <= _listed.Count && property.Property.PropertyType.IsInstanceOfType(_listed[p - 1]))
+                value = _listed[p - 1];
+            else
+                try { value = Convert(text, property.Property.PropertyType); }
+                catch (Exception e) when (e is InvalidCastException or FormatException or ArgumentException or OverflowException) { return false; }
+            property.Property.SetValue(property.Model, value);
             return true;
         }
         var commandName = space < 0 ? line : line[..space];
@@ -208,6 +239,19 @@ public sealed class Screen(Application app, TextWriter output)
             .Where(l => l.Items.Count > 0)
             .Select(l => (l.Name, (IEnumerable<object>)l.Items));
 
+    /// <summary>
+    /// The lists of a model that this model holds, not on screen itself, that a list view on screen
+    /// shows (named Holder.List).
+    /// </summary>
+    private static IEnumerable<(string Name, IEnumerable<object> Items)> HeldLists(object model, List<object> models, HashSet<object> shown) =>
+        model.GetType().GetProperties()
+            .Where(p => IsOwn(p) && !IsSimple(p.PropertyType) && !typeof(IEnumerable).IsAssignableFrom(p.PropertyType))
+            .Select(p => (p.Name, Held: Get(p, model)))
+            .Where(h => h.Held != null && !models.Contains(h.Held))
+            .SelectMany(h => h.Held!.GetType().GetProperties().Where(IsOwn).Select(q => (Name: $"{h.Name}.{q.Name}", List: Get(q, h.Held!))))
+            .Where(l => l.List is IEnumerable and not string && shown.Contains(l.List))
+            .Select(l => (l.Name, (IEnumerable<object>)((IEnumerable)l.List!).Cast<object>().ToList()));
+
     private static IEnumerable<(string Name, ICommand Command)> Commands(object model) =>
         model.GetType().GetProperties()
             .Where(p => IsOwn(p) && typeof(ICommand).IsAssignableFrom(p.PropertyType))
@@ -225,6 +269,8 @@ public sealed class Screen(Application app, TextWriter output)
     {
         if (IsSimple(item.GetType())) return Show(item);
         if (item is RadioButton radio) return $"({(radio.IsChecked ? "x" : " ")}) {radio.Content}";
+        // A group shows its key; its members follow below it.
+        if (item is IEnumerable) return Show(item.GetType().GetProperty("Key")?.GetValue(item));
         if (item.GetType().GetMethod("ToString", Type.EmptyTypes)?.DeclaringType != typeof(object)) return item.ToString()!;
         // A line that holds its item or quantity in a model of its own shows that model's name or
         // quantity first.

@@ -57,6 +57,13 @@ public class ItemJobsTests
         await host.Do("scan 0000000000000");
         Assert.Contains("== page: MainPage", host.Screen);
         Assert.Contains("TitleText=Item not found", host.Screen);
+
+        // With the camera: the scanner page reads the code and closes on the details.
+        await host.Do("AcceptButton");
+        await host.Do("Scan");
+        await host.Do($"scan {Bottle}");
+        Assert.Contains("HeaderText=Water bottle", host.Screen);
+        Assert.DoesNotContain("ScannerPage", host.Screen);
     }
 
     [Fact]
