@@ -15,6 +15,7 @@ namespace InStore.Host;
 public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object?>>
 {
     private int _requestsInFlight;
+    private long _lastRequestEnd;
 
     private HostApp(UiThread ui) => Ui = ui;
 
@@ -56,13 +57,16 @@ public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener
     }
 
     /// <summary>
-    /// Waits until the UI thread has been idle a while, no request is out and no loading indicator
-    /// is up (work off the UI thread, e.g. a sign-in's token checks, shows one).
+    /// Waits until the UI thread has been idle a while, no request is out or has just ended (its
+    /// answer may not have reached the UI thread yet) and no loading indicator is up (work off the
+    /// UI thread, e.g. a sign-in's token checks, shows one).
     /// </summary>
     public async Task WaitIdle(int maxSeconds = 30)
     {
         var until = DateTime.UtcNow.AddSeconds(maxSeconds);
-        while (DateTime.UtcNow < until && !(Volatile.Read(ref _requestsInFlight) == 0 && Ui.IsQuiet(TimeSpan.FromMilliseconds(400)) && !await IsLoading()))
+        while (DateTime.UtcNow < until && !(Volatile.Read(ref _requestsInFlight) == 0
+                                             && Environment.TickCount64 - Interlocked.Read(ref _lastRequestEnd) >= 400
+                                             && Ui.IsQuiet(TimeSpan.FromMilliseconds(400)) && !await IsLoading()))
             await Task.Delay(50);
     }
 
@@ -118,7 +122,11 @@ public sealed class HostApp : IPlatformApplication, IObserver<DiagnosticListener
     void IObserver<KeyValuePair<string, object?>>.OnNext(KeyValuePair<string, object?> value)
     {
         if (value.Key.EndsWith("HttpRequestOut.Start")) Interlocked.Increment(ref _requestsInFlight);
-        else if (value.Key.EndsWith("HttpRequestOut.Stop")) Interlocked.Decrement(ref _requestsInFlight);
+        else if (value.Key.EndsWith("HttpRequestOut.Stop"))
+        {
+            Interlocked.Exchange(ref _lastRequestEnd, Environment.TickCount64);
+            Interlocked.Decrement(ref _requestsInFlight);
+        }
     }
 
     void IObserver<DiagnosticListener>.OnCompleted() { }
