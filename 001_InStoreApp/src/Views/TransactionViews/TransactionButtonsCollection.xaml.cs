@@ -9,33 +9,31 @@ public sealed partial class TransactionButtonsCollection
     public static readonly BindableProperty ButtonsProperty = BindableProperty.Create(nameof(Buttons),
         typeof(ObservableCollection<TransactionButtonModel>),
         typeof(TransactionButtonsCollection),
-        // A binding sets the value without the CLR setter, so the layout is told to re-read here.
-        propertyChanged: (bindable, _, _) => ((TransactionButtonsCollection)bindable).OnPropertyChanged(nameof(GroupedButtons)));
+        propertyChanged: OnGroupingChanged);
     
     public static readonly BindableProperty GroupingEnabledProperty = BindableProperty.Create(nameof(GroupingEnabled),
         typeof(bool),
-        typeof(TransactionButtonsCollection));
+        typeof(TransactionButtonsCollection),
+        propertyChanged: OnGroupingChanged);
 
     public ObservableCollection<TransactionButtonModel> Buttons
     {
         get => (ObservableCollection<TransactionButtonModel>)GetValue(ButtonsProperty);
-        set
-        {
-            SetValue(ButtonsProperty, value);
-            // The layout binds to GroupedButtons, not Buttons, so it must be told to re-read.
-            OnPropertyChanged(nameof(GroupedButtons));
-        }
+        set => SetValue(ButtonsProperty, value);
     }
     
     public bool GroupingEnabled
     {
         get => (bool)GetValue(GroupingEnabledProperty);
-        set
-        {
-            SetValue(GroupingEnabledProperty, value);
-            OnPropertyChanged(nameof(GroupedButtons));
-        }
+        set => SetValue(GroupingEnabledProperty, value);
     }
+
+    /// <summary>
+    /// The layout binds to GroupedButtons, not Buttons, so it must be told to re-read whenever
+    /// either property changes, by a binding, XAML or the CLR setter.
+    /// </summary>
+    private static void OnGroupingChanged(BindableObject bindable, object oldValue, object newValue) =>
+        ((TransactionButtonsCollection)bindable).OnPropertyChanged(nameof(GroupedButtons));
 
     /// <summary>
     /// Rebuilt on every read, so each raise of GroupedButtons yields fresh groups. With grouping
@@ -54,13 +52,5 @@ public sealed partial class TransactionButtonsCollection
     public TransactionButtonsCollection()
     {
         InitializeComponent();
-        Loaded += TransactionButtonsCollection_Loaded;
-    }
-
-    private void TransactionButtonsCollection_Loaded(object sender, EventArgs e)
-    {
-        // Re-raised on Loaded because a GroupingEnabled applied via SetValue, as XAML and bindings
-        // do, bypasses its CLR setter and never notifies GroupedButtons.
-        OnPropertyChanged(nameof(GroupedButtons));
     }
 }
