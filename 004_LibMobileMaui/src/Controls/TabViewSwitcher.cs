@@ -58,9 +58,12 @@ namespace LibMobileMaui.Controls
             RowSpacing = 0;
             ColumnSpacing = 0;
             // Registration is weak, so it does not keep this control alive; the handler runs on
-            // the sender's thread.
+            // the sender's thread. A switcher whose page is no longer in a window ignores it.
             WeakReferenceMessenger.Default.Register<SelectTabEvent>(this, (_, arg) =>
             {
+                if (Window is null)
+                    return;
+
                 GoToTab(arg.Value.PageModel, arg.Value.PageLifecycleEnabled);
             });
         }

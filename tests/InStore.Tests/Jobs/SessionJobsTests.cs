@@ -174,6 +174,24 @@ public class SessionJobsTests
 
         Assert.Contains("== page: LoginPage", host.Screen);
         Assert.DoesNotContain("== popup:", host.Screen);
+
+        // The ended session's home page takes no tab switch, nor with it the scanner.
+        await host.Do("LogInWithEmail");
+        await host.Do($"ItemClick {host.Item("City Centre")}");
+        await host.Do("ViewAllTransactions");
+        await host.Do(host.Item("Text=Main "));
+        await host.Do("scan 7070000001017");
+        Assert.Contains("== page: ItemDetailsPage", host.Screen);
+        Assert.DoesNotContain("== popup:", host.Screen);
+
+        await host.Do("BackButton");
+        await host.Do("UserInfo");
+        await host.Do("Logout");
+        await host.Do("AcceptButton");
+        await host.Do("LogInWithCashier");
+        await host.Do(StoreQrCode);
+        Assert.Contains("== page: CashierLoginPage", host.Screen);
+        Assert.DoesNotContain("== popup:", host.Screen);
     }
 
     [Fact]
