@@ -13,6 +13,7 @@ namespace InStore.Host;
 public sealed class Screen(Application app, TextWriter output)
 {
     private readonly List<object> _listed = [];
+    private object? _pageModel;
 
     /// <summary>The page on top of the window, below any popup.</summary>
     public Page? TopPage
@@ -86,10 +87,15 @@ public sealed class Screen(Application app, TextWriter output)
             .OfType<object>().ToHashSet(ReferenceEqualityComparer.Instance);
         var lists = models.ToDictionary(m => m, m => Lists(m).Concat(HeldLists(m, models, shown)).ToList(), ReferenceEqualityComparer.Instance);
         var listedItems = lists.Values.SelectMany(modelLists => modelLists.SelectMany(l => Nested(l.Items, 0))).ToHashSet(ReferenceEqualityComparer.Instance);
-        models = models.Where(m => !listedItems.Contains(m)).ToList();
+        // A page's own model is printed even when it is also listed (and there not expanded again).
+        _pageModel = page.BindingContext;
+        models = models.Where(m => !listedItems.Contains(m) || m == _pageModel).ToList();
         var title = page.Title ?? models.Select(m => Readable(m).FirstOrDefault(p => p.Name == "Title").Value).FirstOrDefault(t => t != null);
         output.WriteLine($"== {kind}: {page.GetType().Name}{(string.IsNullOrEmpty(title as string) ? "" : $" \"{title}\"")}");
         if (choices.Count > 0) output.WriteLine("  choices: " + string.Join("  ", choices.Select(Describe)));
+        // The page's own commands, such as a sheet's back arrow.
+        var own = Commands(page).Select(c => c.Name).ToList();
+        if (own.Count > 0) output.WriteLine("  commands: " + string.Join(" ", own));
         foreach (var model in models)
         {
             output.WriteLine($"  [{model.GetType().Name}]");
@@ -112,7 +118,7 @@ public sealed class Screen(Application app, TextWriter output)
         {
             _listed.Add(item);
             output.WriteLine($"{indent}  #{_listed.Count} {Describe(item)}");
-            foreach (var (inner, members) in depth < 2 ? Inner(item) : []) PrintList(inner, members, indent + (inner.Length > 0 ? "    " : "  "), depth + 1);
+            foreach (var (inner, members) in depth < 2 && item != _pageModel ? Inner(item) : []) PrintList(inner, members, indent + (inner.Length > 0 ? "    " : "  "), depth + 1);
         }
     }
 
@@ -182,7 +188,7 @@ public sealed class Screen(Application app, TextWriter output)
         }
         var commandName = space < 0 ? line : line[..space];
         var argument = space < 0 ? null : line[(space + 1)..].Trim();
-        var command = models.SelectMany(Commands).FirstOrDefault(c => c.Name.Equals(commandName, StringComparison.OrdinalIgnoreCase)).Command;
+        var command = models.Concat(Top is { } owner ? [owner] : []).SelectMany(Commands).FirstOrDefault(c => c.Name.Equals(commandName, StringComparison.OrdinalIgnoreCase)).Command;
         if (command == null) return false;
         object? parameter = argument is ['#', .. var number] && int.TryParse(number, out var n) && n >= 1 && n <= _listed.Count
             ? _listed[n - 1]
