@@ -99,6 +99,11 @@ public class ReceivalJobsTests
         await using var backend = await Backend.Start();
         await using var host = await HostProcess.StartTransaction(backend, "Prepare shipment");
         await host.Do("GoToPrepareShipment");
+        // A storage's contents open in the "Add storage" sheet itself; back returns to its list.
+        await host.Do($"ShowDetails {host.Item("ExternalIdentifier=9003 ")}");
+        Assert.Contains("Item=Wool socks  ItemQuantity=2", host.Screen);
+        await host.Do("GoBack");
+        Assert.Contains("TitleText=Add storage", host.Screen);
         await host.Do($"ItemClick {host.Item("ExternalIdentifier=9002 ")}");
 
         await host.Do($"GoToDetails {host.Item("StorageId=2 ")}");

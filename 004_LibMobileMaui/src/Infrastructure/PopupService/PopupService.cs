@@ -112,8 +112,11 @@ public class PopupService : IPopupService, IPopupNavigation
                     bindingContext: currentBottomSheet.BindingContext,
                     height: currentBottomSheet.HeightPercentage));
 
-                currentBottomSheet.Body = bottomSheetPopup.Body;
+                // The old body is taken out before the model changes, and the new one put in after,
+                // so neither is ever bound to the other sheet's model.
+                currentBottomSheet.Body = null;
                 currentBottomSheet.BindingContext = bottomSheetPopup.BindingContext;
+                currentBottomSheet.Body = bottomSheetPopup.Body;
                 currentBottomSheet.HeightPercentage = bottomSheetPopup.HeightPercentage;
 
                 currentBottomSheet.GoBackCommand = new Command(() =>
@@ -124,8 +127,9 @@ public class PopupService : IPopupService, IPopupNavigation
                         // a mix of old and new content.
                         currentBottomSheet.IsVisible = false;
 
-                        currentBottomSheet.Body = bottomSheet.body;
+                        currentBottomSheet.Body = null;
                         currentBottomSheet.BindingContext = bottomSheet.bindingContext;
+                        currentBottomSheet.Body = bottomSheet.body;
                         currentBottomSheet.HeightPercentage = bottomSheet.height;
 
                         // At the bottom level the back command is removed, which is how the sheet
