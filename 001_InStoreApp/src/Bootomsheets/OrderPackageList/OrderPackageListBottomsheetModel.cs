@@ -137,10 +137,13 @@ namespace InStoreApp.Bootomsheets.OrderPackageList
             {
                 List<OrderHeader> response = await _goodsReceivalOrderService.GetGoodsReceivalOrders();
 
-                // A null or empty response returns early, so the previously loaded source and the
-                // displayed list stay as they were.
+                // A null or empty response clears the loaded source and the displayed list, so no
+                // entry from an earlier list stays shown while orders are selected.
                 if (response is null || response.Count == 0)
                 {
+                    _goodsReceivalHeaders = new List<GoodsReceivalHeader>();
+                    CollectionSourceOrginal = new ObservableCollection<GoodsReceivalHeader>(_goodsReceivalHeaders);
+                    CollectionDisplay = new List<GoodsReceivalHeader>();
                     return;
                 }
 
@@ -158,9 +161,12 @@ namespace InStoreApp.Bootomsheets.OrderPackageList
             {
                 List<PackageHeader> response = await _goodsReceivalPackageService.GetGoodsReceivalPackages();
 
-                // A null or empty response returns early, leaving the previous source in place.
+                // A null or empty response clears the loaded source and the displayed list, so no
+                // order stays shown while packages are selected.
                 if (response is null || response.Count == 0)
                 {
+                    _goodsReceivalHeaders = new List<GoodsReceivalHeader>();
+                    CollectionSourceOrginal = new ObservableCollection<GoodsReceivalHeader>(_goodsReceivalHeaders);
                     return;
                 }
 
