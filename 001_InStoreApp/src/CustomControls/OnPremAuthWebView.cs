@@ -57,6 +57,7 @@ public class OnPremAuthWebView : WebView
         Navigated += OnNavigated;
         Source = new UrlWebViewSource { Url = _options.StartUrl };
 
+        using var cancellationRegistration = cancellationToken.Register(OnCancel);
         await _tcs.Task;
         Navigating -= OnNavigating;
         Navigated -= OnNavigated;
