@@ -110,9 +110,9 @@ public class FakeStoreApiClient : IStoreApiClient
         {
             await Task.Delay(1000);
 
-            // The range end is top + skip + 1, so top + 1 stores come back: skip 1, top 2 gives
-            // stores 2 to 4, and the defaults give store 1 only.
-            var stores = FakeStoreModels.Take(new Range(skip, top + skip + 1)).ToList();
+            // skip stores are skipped and top come back, where top 0 (the default) means no limit,
+            // as the real client then sends no $top: skip 1, top 2 gives stores 2 and 3.
+            var stores = FakeStoreModels.Skip(skip).Take(top > 0 ? top : int.MaxValue).ToList();
 
             return new InStoreApiResponse<List<StoreInfo>>(CorrelationId, stores);
         });
