@@ -26,9 +26,12 @@ public class AppHttpClientManager : IAppHttpClientManager
         // because BaseAddress is fixed per environment.
         if (_cachedAppHttpClient == null || !string.Equals(_cachedAppHttpClient.Environment, currentEnv, StringComparison.OrdinalIgnoreCase))
         {
-            _cachedAppHttpClient?.Dispose();
-            // The factory permits only one live handler, so switching environments throws unless
-            // Reset has run first.
+            if (_cachedAppHttpClient != null)
+            {
+                Reset();
+            }
+            // The factory permits only one live handler, so Reset runs first when switching
+            // environments.
             _cachedAppHttpClient = new AppHttpClient(_appHttpHandlerFactory.GetAppHttpHandler(), _appSettings);
         }
 
