@@ -153,7 +153,10 @@ public class AuthenticationHelpers : IAuthenticationHelpers
             {
                 // Persisting under the lock keeps concurrent callers from refreshing with an
                 // already-used refresh token.
-                await SetAuthentication(accessToken!, refreshToken!, accessTokenExpiration!.Value).ConfigureAwait(false);
+                var identityToken = await _appSecureStorage.Get(AppSecureStorageKeys.IdentityToken).ConfigureAwait(false);
+                var storedMethod = await _appSecureStorage.Get(AppSecureStorageKeys.AuthenticationMethod).ConfigureAwait(false);
+                AuthenticationMethod? authenticationMethod = int.TryParse(storedMethod, NumberStyles.Integer, CultureInfo.InvariantCulture, out var methodValue) ? (AuthenticationMethod)methodValue : null;
+                await SetAuthentication(accessToken!, refreshToken!, accessTokenExpiration!.Value, identityToken, authenticationMethod).ConfigureAwait(false);
                 return new AuthenticationErrorResult(accessToken, refreshToken, accessTokenExpiration);
             }
         }
