@@ -28,8 +28,8 @@ public class AppState : IAppState
     public IAppStateModel<List<CartHeader>> PausedCarts { get; } = new AppStateModel<List<CartHeader>>();
 
     /// <summary>
-    /// Resets each model to null, which notifies subscribers. PausedCarts is not included here, so
-    /// its list survives a reset.
+    /// Resets each model to null, which notifies subscribers. PausedCarts is included here, so
+    /// its list is cleared on a reset.
     /// </summary>
     public void Reset()
     {
@@ -41,5 +41,6 @@ public class AppState : IAppState
         Cart.Reset(null);
         PreviousReasonAndActionCode.Reset(null);
         KeyboardVisibility.Reset(null);
+        PausedCarts.Reset(null);
     }
 }
