@@ -54,6 +54,7 @@ public class QuantityPerShelfLocation : ObservableObject
                 {
                     _itemQuantity = newValue;
                     _newQuantityString = newValue.ToString(CultureInfo.CurrentCulture);
+                    _previousValidQuantity = newValue;
 
                     OnPropertyChanged(nameof(ItemQuantity));
                     OnPropertyChanged(nameof(NewQuantityString));
