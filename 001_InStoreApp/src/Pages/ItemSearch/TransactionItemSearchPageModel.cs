@@ -218,14 +218,40 @@ public class TransactionItemSearchPageModel : BaseItemSearchPageModel
 
 		async Task Process(string scanString)
 		{
-			// A null scan is ignored; anything else goes to the count list whatever transaction
-			// type is open.
+			// A null scan is ignored; anything else goes to whichever transaction type is open.
 			if (scanString is null)
 			{
 				return;
 			}
 
-			await _countListService.AddItemToCountList(scanString, 1);
+			switch (_appState.Cart.State.TransactionType)
+			{
+				case TransactionType.CountList:
+					await _countListService.AddItemToCountList(scanString, 1);
+					break;
+				case TransactionType.CountGroup:
+					await _countGroupService.AddItemToCountGroupCart(scanString, 1m);
+					break;
+				case TransactionType.GoodsReceival:
+					await _goodsReceivalService.AddItemToGoodsReceival(scanString, 1);
+					break;
+				case TransactionType.InStoreInvoice:
+				case TransactionType.StockTaking:
+				case TransactionType.StoreInvoice:
+					await _stockTransactionService.AddItemToStockTransaction(scanString, 1);
+					break;
+				case TransactionType.InternalTransfer:
+					await _internalTransferService.AddItemToInternalTransfer(scanString, 1);
+					break;
+				case TransactionType.AdjustStock:
+					await _adjustStockService.AddItemToStockAdjustment(scanString, 1);
+					break;
+				case TransactionType.ItemList:
+					await _itemListService.AddItemToItemList(scanString, 1);
+					break;
+				default:
+					throw new InvalidOperationException("Unsupported transaction type");
+			}
 		}
 	}
 }
