@@ -10,16 +10,20 @@ public class DoneTransactionPageModel(ItemTransactionPageDependencies dependenci
 {
     protected readonly INavigationService NavigationService = dependencies.NavigationService;
     protected readonly IAppState AppState = dependencies.AppState;
+    private CancellationTokenSource? _goBackCts;
 
     public void OnAppearing()
     {
         // The return is fired without awaiting so appearing is not blocked; the five second wait
         // then runs in the background and ends on the root page.
+        _goBackCts?.Cancel();
+        _goBackCts = new CancellationTokenSource();
         GoBackWithDelay().SafeFireAndForget();
     }
 
     public void OnDisappearing()
     {
+        _goBackCts?.Cancel();
     }
 
     public virtual string Title
@@ -34,7 +38,10 @@ public class DoneTransactionPageModel(ItemTransactionPageDependencies dependenci
 
     public async Task GoBackWithDelay()
     {
+        var cts = _goBackCts;
         await Task.Delay(5000);
+        if (cts?.IsCancellationRequested == true)
+            return;
         await GoBack.ExecuteAsync();
     }
 
