@@ -59,6 +59,7 @@ public class GoodsReceivalManualPageModel(ItemTransactionPageDependencies depend
             if (ShowTotal)
             {
                 await _goodsReceivalService.UpdateCartLinePrices();
+                TotalPrice = CalculatePriceOfCart();
             }
 
             await _navigationService.NavigateTo<GoodsReceivalManualFinishPageModel>(pagemodel =>
