@@ -198,6 +198,7 @@ public class FinishTransactionPageModel : ObservableObject, IInitialize, IDispos
             if (state.State is null) return;
             Cart = state.State;
             CheckCart();
+            SummaryInfo.Clear();
             SetSummaryInfo();
         });
     }
