@@ -16,6 +16,7 @@ public class HoneywellScanner : IScannerImplementation
     public const string BarcodeDataActionName = "cloud.welnora.instore.honeywell.BARCODE_DATA";
 
     private HoneywellScanReceiver? _scanReceiver;
+    private bool _receiverRegistered;
 
     public event EventHandler<ItemScanned>? OnItemScanned;
 
@@ -35,6 +36,7 @@ public class HoneywellScanner : IScannerImplementation
         filter.AddAction(BarcodeDataActionName);
 
         Platform.AppContext.RegisterBroadcastReceiver(_scanReceiver, filter, true);
+        _receiverRegistered = true;
 
         ClaimScanner();
         SetScannerEnabled(false);
@@ -53,6 +55,7 @@ public class HoneywellScanner : IScannerImplementation
     public void OnResume()
     {
         Platform.AppContext.RegisterBroadcastReceiver(_scanReceiver, new IntentFilter(BarcodeDataActionName), true);
+        _receiverRegistered = true;
         ClaimScanner();
     }
 
@@ -92,7 +95,11 @@ public class HoneywellScanner : IScannerImplementation
 
     private void CleanUpScanner()
     {
-        Platform.AppContext.UnregisterReceiver(_scanReceiver);
+        if (_receiverRegistered)
+        {
+            Platform.AppContext.UnregisterReceiver(_scanReceiver);
+            _receiverRegistered = false;
+        }
         ReleaseScanner();
     }
 }
