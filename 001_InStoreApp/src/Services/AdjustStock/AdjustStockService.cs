@@ -134,9 +134,12 @@ namespace InStoreApp.Services.AdjustStock
                 return false;
             }
 
-            // Ignore the result here.
-            await HandleApiCall(() =>
+            // The local cart is kept when the submit did not return a result.
+            var result = await HandleApiCall(() =>
                 stockAdjustmentApi.SubmitStockAdjustment(appState.Cart.State.Id));
+
+            if (result is null)
+                return false;
 
             appState.Cart.Reset();
             return true;
