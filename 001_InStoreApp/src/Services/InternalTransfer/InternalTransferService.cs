@@ -151,9 +151,12 @@ namespace InStoreApp.Services.InternalTransfer
                 return false;
             }
 
-            // Ignore the result here.
-            await HandleApiCall(() =>
+            // A null result means the transfer was not registered, so the cart is kept.
+            var result = await HandleApiCall(() =>
                 internalTransferApi.SubmitInternalTransfer(appState.Cart.State.Id));
+
+            if (result is null)
+                return false;
 
             appState.Cart.Reset();
             return true;
