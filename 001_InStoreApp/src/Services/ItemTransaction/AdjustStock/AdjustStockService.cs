@@ -112,9 +112,12 @@ public class AdjustStockService : InStoreApiService, IAdjustStockService
                 {
                     // DeleteStockAdjustment resets the cart state here. It was already null, so
                     // the reset does no harm.
+                    bool deleted = false;
                     await _popupService.LoadingIndicator(
-                        async () => await DeleteStockAdjustment(pausedCarts.Id)
+                        async () => deleted = await DeleteStockAdjustment(pausedCarts.Id)
                     );
+                    if (!deleted)
+                        return false;
                 }
                 else
                 {
