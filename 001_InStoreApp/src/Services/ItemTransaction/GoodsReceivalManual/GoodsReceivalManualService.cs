@@ -142,9 +142,11 @@ namespace InStoreApp.Services.ItemTransaction.GoodsReceivalManual
                 return false;
             }
 
-            // Ignore the result here.
-            await HandleApiCall(() =>
+            // If submitting fails, the cart stays in app state.
+            var result = await HandleApiCall(() =>
                 goodsReceivalApi.SubmitGoodsReceivalManual(appState.Cart.State.Id));
+            if (result is null)
+                return false;
 
             appState.Cart.Reset();
             return true;
