@@ -71,7 +71,7 @@ public sealed class LanguageService: INotifyPropertyChanged
 
     public void SetLanguage(string? savedLanguage)
     {
-        if (!string.IsNullOrEmpty(savedLanguage) && IsUserDeviceLanguageSupported(CultureInfo.CurrentCulture))
+        if (!string.IsNullOrEmpty(savedLanguage) && IsUserDeviceLanguageSupported(new CultureInfo(savedLanguage)))
         {
             SetCurrentCulture(new CultureInfo(savedLanguage));
         }
