@@ -113,8 +113,11 @@ namespace InStoreApp.Services.ShelfLocation
 
             // The backend answers with the item's full shelf list, which replaces the cached one
             // rather than being merged into it.
-            itemDetails.ShelfLocations = converted;
-            _appState.ItemDetailsInfo.Set(itemDetails);
+            if (itemDetails is not null)
+            {
+                itemDetails.ShelfLocations = converted;
+                _appState.ItemDetailsInfo.Set(itemDetails);
+            }
 
             return converted;
         }
@@ -155,8 +158,11 @@ namespace InStoreApp.Services.ShelfLocation
 
             // The whole list from the backend replaces the cached one, so the removed shelf drops
             // out without any local filtering.
-            itemDetails.ShelfLocations = converted;
-            _appState.ItemDetailsInfo.Set(itemDetails);
+            if (itemDetails is not null)
+            {
+                itemDetails.ShelfLocations = converted;
+                _appState.ItemDetailsInfo.Set(itemDetails);
+            }
 
             return converted;
         }
@@ -197,8 +203,11 @@ namespace InStoreApp.Services.ShelfLocation
 
             // The backend list replaces the cached one, so the change of main shelf comes from the
             // backend and no flag is edited locally.
-            itemDetails.ShelfLocations = converted;
-            _appState.ItemDetailsInfo.Set(itemDetails);
+            if (itemDetails is not null)
+            {
+                itemDetails.ShelfLocations = converted;
+                _appState.ItemDetailsInfo.Set(itemDetails);
+            }
 
             return converted;
         }
