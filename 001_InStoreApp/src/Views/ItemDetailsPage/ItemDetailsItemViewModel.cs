@@ -896,9 +896,8 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
                         Item?.BaseItem.Name), LanguageService.Instance["AddItem_ConfirmButton"],
                     LanguageService.Instance["Cancel"]);
 
-                // Only an explicit false cancels. A null result from the popup goes on and adds
-                // the item.
-                if (addItemDecision is false)
+                // Only an explicit true goes on. A null result from the popup cancels like false.
+                if (addItemDecision is not true)
                 {
                     return;
                 }
