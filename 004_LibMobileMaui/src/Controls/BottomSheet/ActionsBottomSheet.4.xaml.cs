@@ -204,7 +204,7 @@ public partial class ActionsBottomSheet : BottomSheetPopup
         Grid.SetColumn(separator, 0);
         Grid.SetColumnSpan(separator, 4);
         separator.SetBinding(VisualElement.IsVisibleProperty, CreateViewModelBinding("ShowSeparator"));
-        separator.Margin = new Thickness(0, 5, 0, 10);
+        separator.Margin = new Thickness(0);
         separator.HeightRequest = 1;
         separator.HorizontalOptions = LayoutOptions.Fill;
         // Bound to the sheet root, not the row, so every separator shares one colour.
