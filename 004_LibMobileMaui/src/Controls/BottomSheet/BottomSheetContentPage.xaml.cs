@@ -319,7 +319,10 @@ public partial class BottomSheetContentPage : ContentPage, IBottomSheetNavigatio
         // Queued, not awaited. The overlay stays visible until after the hidden event and command.
         MainThread.BeginInvokeOnMainThread(() =>
         {
-            Overlay.IsVisible = false;
+            if (BottomSheetContent == null)
+            {
+                Overlay.IsVisible = false;
+            }
         });
     }
 
@@ -339,7 +342,7 @@ public partial class BottomSheetContentPage : ContentPage, IBottomSheetNavigatio
 
             // Captured before the overlay becomes visible, so BottomSheetShown fires only on the
             // first show and not on push or pop.
-            var wasBottomSheetShown = _isBottomSheetShown;
+            var wasBottomSheetShown = _isBottomSheetShown && BottomSheetContent != null;
             _isBottomSheetShowing = true;
 
             // Show bottom sheet overlay
