@@ -103,7 +103,7 @@ namespace LibMobileMaui.Controls.BottomSheet
             if (height < 0)
                 return;
 
-            if (heightPercentage != 0)
+            if (heightPercentage > 0)
             {
                 // Truncates toward zero, so a 667 high page at 40 percent gives (int)266.8 = 266.
                 var calculatedHeight = (int) (height * (heightPercentage / 100.0));
