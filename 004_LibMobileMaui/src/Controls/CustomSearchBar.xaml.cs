@@ -195,10 +195,10 @@ public partial class CustomSearchBar
         });
         ReturnCommand = new Command(() =>
         {
-            // Both CanExecute and Execute receive null as the parameter.
-            if (InputReturnCommand?.CanExecute(null) ?? true)
+            // Both CanExecute and Execute receive ReturnCommandParameter as the parameter.
+            if (InputReturnCommand?.CanExecute(ReturnCommandParameter) ?? true)
             {
-                InputReturnCommand?.Execute(null);
+                InputReturnCommand?.Execute(ReturnCommandParameter);
             }
         });
 
