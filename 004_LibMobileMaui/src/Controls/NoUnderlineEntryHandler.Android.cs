@@ -44,7 +44,7 @@ public class NoUnderlineEntryHandler : EntryHandler
         {
             case EntryFocusBehaviorType.End:
                 // This runs once at creation, not on each focus. Null text puts the cursor at 0.
-                editTextResult.SetSelection(noUnderlineEntry.Text?.Length ?? 0);
+                editTextResult.SetSelection(System.Math.Min(noUnderlineEntry.Text?.Length ?? 0, editTextResult.Length()));
                 break;
             case EntryFocusBehaviorType.SelectAll:
                 editTextResult.SetSelectAllOnFocus(true);
