@@ -92,13 +92,14 @@ public partial class PhoneField : TextField
         {
             if (Countries != null && !string.IsNullOrEmpty(Text) && Text.Length >= 3 && Text.StartsWith("+", StringComparison.Ordinal))
             {
-                // The code is always the first three characters, including the "+": "+441234"
-                // gives "+44" and leaves "1234". Country Ids must carry the "+" to match.
-                string countryPhoneCode = Text.Substring(0, 3);
-                var selectedCountry = Countries?.FirstOrDefault(x => string.Equals(x.Id, countryPhoneCode, StringComparison.Ordinal));
+                // The code is the longest country Id that starts the text, including the "+": "+441234"
+                // gives "+44" and leaves "1234". With no match, the first three characters are taken.
+                // Country Ids must carry the "+" to match.
+                var selectedCountry = Countries?.Where(x => !string.IsNullOrEmpty(x.Id) && Text.StartsWith(x.Id, StringComparison.Ordinal)).OrderByDescending(x => x.Id.Length).FirstOrDefault();
+                string countryPhoneCode = selectedCountry?.Id ?? Text.Substring(0, 3);
                 // Setting Text re-enters this method; the remainder is parsed again only if it
                 // also starts with "+".
-                Text = Text.Substring(3);
+                Text = Text.Substring(countryPhoneCode.Length);
                 // Falls back to the last country when no Id matches. This fires
                 // SelectedCountryPropertyChanged, which runs the command with the chosen Id before
                 // the next two lines run it again with the parsed code.
