@@ -10,6 +10,7 @@ namespace LibMobileMaui.Infrastructure.NavigationService;
 public class LibMobileMauiNavigationPage : NavigationPage
 {
     private bool _canBack;
+    private readonly EventHandler<ModalPoppedEventArgs> _modalPopped;
 
     public LibMobileMauiNavigationPage(Page rootPage) : base(rootPage)
     {
@@ -18,7 +19,8 @@ public class LibMobileMauiNavigationPage : NavigationPage
 
         // App-wide event: every popped modal is destroyed here, not only those opened from this
         // stack.
-        Application.Current!.ModalPopped += OnModalPopped;
+        _modalPopped = WeakModalPopped(this);
+        Application.Current!.ModalPopped += _modalPopped;
         Popped += OnPopped;
         PoppedToRoot += OnPoppedToRoot;
     }
@@ -26,18 +28,40 @@ public class LibMobileMauiNavigationPage : NavigationPage
     ~LibMobileMauiNavigationPage()
     {
         WeakReferenceMessenger.Default.Unregister<BackButtonEnabledEvent>(this);
-        Application.Current!.ModalPopped -= OnModalPopped;
+        if (Application.Current is { } application)
+            application.ModalPopped -= _modalPopped;
         Popped -= OnPopped;
         PoppedToRoot -= OnPoppedToRoot;
 
-        foreach (var page in Navigation.NavigationStack.Reverse())
-            page.Destroy();
+        // The finalizer runs on the collector's thread, so the pages are torn down on the main
+        // thread.
+        var pages = Navigation.NavigationStack.Reverse().ToList();
+        MainThread.BeginInvokeOnMainThread(() =>
+        {
+            foreach (var page in pages)
+                page.Destroy();
+        });
     }
 
     private void OnPoppedToRoot(object? sender, NavigationEventArgs e)
     {
-        foreach (var page in Navigation.NavigationStack.Reverse().SkipLast(1))
-            page.Destroy();
+        if (e is PoppedToRootEventArgs args)
+            foreach (var page in args.PoppedPages.Reverse())
+                page.Destroy();
+    }
+
+    private static EventHandler<ModalPoppedEventArgs> WeakModalPopped(LibMobileMauiNavigationPage page)
+    {
+        var weak = new WeakReference<LibMobileMauiNavigationPage>(page);
+        EventHandler<ModalPoppedEventArgs>? handler = null;
+        handler = (s, e) =>
+        {
+            if (weak.TryGetTarget(out var target))
+                target.OnModalPopped(s, e);
+            else
+                Application.Current!.ModalPopped -= handler;
+        };
+        return handler;
     }
 
     private void OnPopped(object? sender, NavigationEventArgs e)
