@@ -70,6 +70,9 @@ public partial class BottomSheetPopup : Mopups.Pages.PopupPage
     {
         switch (e.StatusType)
         {
+            case GestureStatus.Started:
+                _lastGestureY = 0;
+                break;
             case GestureStatus.Running:
                
                 // Only downward drags, or upward drags while already pulled down, move the sheet,
@@ -94,9 +97,9 @@ public partial class BottomSheetPopup : Mopups.Pages.PopupPage
                     }
 
                     //Coerce translationY
-                    BottomSheet.TranslationY = Math.Min(
+                    BottomSheet.TranslationY = Math.Max(0, Math.Min(
                         this.Height,
-                        BottomSheet.TranslationY + totalY);
+                        BottomSheet.TranslationY + totalY));
 
                     // Remembered so the next iOS update can turn the running total into a step.
                     _lastGestureY = e.TotalY;
