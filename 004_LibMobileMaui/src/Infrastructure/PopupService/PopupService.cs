@@ -270,9 +270,15 @@ public class PopupService : IPopupService, IPopupNavigation
             })
         };
 
-        await Task.WhenAll(tasks).ConfigureAwait(true);
-        // Hidden after both continuations finish.
-        LoadingIndicator(false).SafeFireAndForget();
+        try
+        {
+            await Task.WhenAll(tasks).ConfigureAwait(true);
+        }
+        finally
+        {
+            // Hidden after both continuations finish.
+            LoadingIndicator(false).SafeFireAndForget();
+        }
     }
 
     public async Task LoadingIndicator(bool show)
