@@ -73,17 +73,23 @@ public class ButtonModel : ObservableObject, IIsBusy
 
 	private async Task RunButtonCommand(object param)
 	{
+		var commandInternal = _commandInternal;
 		_taskCompletionSource = new TaskCompletionSource<bool>();
 		// Subscribes before Execute so a CanExecuteChanged raised during Execute still completes
 		// the wait.
-		_commandInternal.CanExecuteChanged += CommandCanExecuteChanged;
-		_commandInternal.Execute(param);
+		commandInternal.CanExecuteChanged += CommandCanExecuteChanged;
+		commandInternal.Execute(param);
+		if (commandInternal.CanExecute(param))
+		{
+			_taskCompletionSource.TrySetResult(true);
+		}
 		// Re-queries CanExecute right after Execute so a button bound to the wrapper shows the
 		// disabled state while the action runs.
 		_raiseCanExecuteChange?.Invoke();
 		// Keeps this run pending, and the button's tap handling inside it, until the wrapped
 		// command signals it can execute again.
 		await _taskCompletionSource.Task;
+		commandInternal.CanExecuteChanged -= CommandCanExecuteChanged;
 		_raiseCanExecuteChange?.Invoke();
 	}
 
@@ -111,7 +117,7 @@ public class ButtonModel : ObservableObject, IIsBusy
 		// only once the wrapped command reports it can run again.
 		if (Command.CanExecute(CommandParameter))
 		{
-			_taskCompletionSource?.SetResult(true);
+			_taskCompletionSource?.TrySetResult(true);
 			_commandInternal.CanExecuteChanged -= CommandCanExecuteChanged;
 		}
 	}
@@ -136,7 +142,8 @@ public class ButtonModel : ObservableObject, IIsBusy
 			{
 				_raiseCanExecuteChange?.Invoke();
 
-				if (!_commandInternal.CanExecute(param))
+				if (!_commandInternal.CanExecute(param)
+					|| (_taskCompletionSource != null && !_taskCompletionSource.Task.IsCompleted))
 				{
 					// Returns before the try, so AfterCommandInvokeAction does not run here.
 					return;
