@@ -127,6 +127,9 @@ namespace LibMobileMaui.Controls.BottomSheet
         {
             switch (e.StatusType)
             {
+                case GestureStatus.Started:
+                    _lastGestureY = 0;
+                    break;
                 case GestureStatus.Running:
                     // Stops upward drags once the sheet is back at its resting position.
                     if (e.TotalY < 0 && BottomSheet.TranslationY <= 0)
@@ -147,8 +150,8 @@ namespace LibMobileMaui.Controls.BottomSheet
                     }
 
                     // Caps the offset at the page height so the sheet cannot be dragged below the
-                    // screen.
-                    BottomSheet.TranslationY = Math.Min(Height, BottomSheet.TranslationY + gestureDeltaY);
+                    // screen, nor above its resting position.
+                    BottomSheet.TranslationY = Math.Max(0, Math.Min(Height, BottomSheet.TranslationY + gestureDeltaY));
                     _lastGestureY = e.TotalY;
                     break;
                 case GestureStatus.Completed:
