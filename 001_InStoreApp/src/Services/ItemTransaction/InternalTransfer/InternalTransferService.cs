@@ -122,10 +122,15 @@ public class InternalTransferService : InStoreApiService, IInternalTransferServi
             shouldDiscard = await _samplePopups.AskAboutDiscard();
             if (shouldDiscard == true)
             {
+                bool deleted = false;
                 await _popupService.LoadingIndicator(async () =>
                 {
-                    await DeleteInternalTransfer(pausedCarts.Id);
+                    deleted = await DeleteInternalTransfer(pausedCarts.Id);
                 });
+                if (!deleted)
+                {
+                    return CartResumeStates.Cancel;
+                }
             }
             else
             {
@@ -276,8 +281,12 @@ public class InternalTransferService : InStoreApiService, IInternalTransferServi
             cartId = _appState.Cart.State.Id;
         }
 
-        // The cart state is reset and true returned whatever the delete call yields.
-        await HandleApiCall(() => _internalTransferApiClient.DeleteInternalTransfer(cartId.Value));
+        var response = await HandleApiCall(() => _internalTransferApiClient.DeleteInternalTransfer(cartId.Value));
+        if (response == null)
+        {
+            return false;
+        }
+
         _appState.Cart.Reset();
         return true;
     }
