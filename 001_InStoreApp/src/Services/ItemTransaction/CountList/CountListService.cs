@@ -95,12 +95,17 @@ public class CountListService(
                 // count list remains.
                 if (shouldDiscard is true)
                 {
+                    bool deleted = false;
                     await _popupService.LoadingIndicator(async () =>
                     {
                         // DeleteCountList resets the current cart on success. That is harmless
                         // here because the method returned early unless the cart was empty.
-                        await DeleteCountList(pausedCarts.Id);
+                        deleted = await DeleteCountList(pausedCarts.Id);
                     });
+                    if (!deleted)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {

@@ -88,12 +88,17 @@ public class ItemListService : InStoreApiService, IItemListService
                 shouldDiscard = await _samplePopups.AskAboutDiscard();
                 if (shouldDiscard == true)
                 {
+                    bool deleted = false;
                     await _popupService.LoadingIndicator(async () =>
                     {
                         // DeleteItemList also resets the current cart, which is already empty at
                         // this point.
-                        await DeleteItemList(pausedCarts!.Id);
+                        deleted = await DeleteItemList(pausedCarts!.Id);
                     });
+                    if (!deleted)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {

@@ -74,6 +74,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
 
         bool? shouldResume = null;
         bool? discardCart = null;
+        bool deleted = false;
 
         // Refreshes the paused cart list before it is searched. Otherwise a cart paused or
         // discarded elsewhere could be offered or missed.
@@ -107,6 +108,10 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
                 if (discardCart.GetValueOrDefault())
                 {
                     await popupService.LoadingIndicator(DeleteCart);
+                    if (!deleted)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -135,7 +140,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
 
         // Passes the paused cart's id explicitly, so the delete targets that cart rather than the
         // open one, of which there is none here.
-        async Task DeleteCart() => await DeleteStockTransaction(pausedCart!.Id);
+        async Task DeleteCart() => deleted = await DeleteStockTransaction(pausedCart!.Id);
     }
 
     public async Task<bool> AddItemToStockTransaction(SimpleItem item, int reasoncode, int actioncode, decimal quantity)

@@ -91,13 +91,17 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
                 shouldDiscard = await _samplePopups.AskAboutDiscard();
                 if (shouldDiscard is true)
                 {
+                    bool deleted = false;
                     await _popupService.LoadingIndicator(async () =>
                     {
-                        // If this delete fails the error popup is shown, but creation of the new
-                        // cart still goes ahead.
-                        await DeletePrepareShipment(pausedCarts.Id);
+                        // If this delete fails the error popup is shown and no new cart is
+                        // created.
+                        deleted = await DeletePrepareShipment(pausedCarts.Id);
                     });
-                    
+                    if (!deleted)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {

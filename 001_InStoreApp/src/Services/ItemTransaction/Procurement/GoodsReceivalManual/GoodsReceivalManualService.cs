@@ -88,8 +88,13 @@ public class GoodsReceivalManualService(IAppState appState,
                 // paused session is never silently left next to a new one.
                 discardCart = await _samplePopups.AskAboutDiscard();
                 if (discardCart is true)
+                {
+                    bool deleted = false;
                     await _popupService.LoadingIndicator(async () => 
-                        await DeleteGoodsReceival(pausedCarts.Id));
+                        deleted = await DeleteGoodsReceival(pausedCarts.Id));
+                    if (!deleted)
+                        return false;
+                }
                 else
                     return false;
             }

@@ -122,14 +122,14 @@ public class PurchaseOrderService : InStoreApiService, IPurchaseOrderService
 
             if (shouldDiscard is true)
             {
+                bool deleted = false;
                 await _popupService.LoadingIndicator(async () =>
                 {
-                    await DeletePurchaseOrder(pausedCarts.Id);
+                    deleted = await DeletePurchaseOrder(pausedCarts.Id);
                 });
 
-                // New is returned even if the delete call failed, because DeletePurchaseOrder's
-                // result is not checked here.
-                return CartResumeStates.New;
+                // A failed delete keeps the paused order, so no new one starts.
+                return deleted ? CartResumeStates.New : CartResumeStates.Cancel;
             }
             else
             {
