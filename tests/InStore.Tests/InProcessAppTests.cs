@@ -131,6 +131,15 @@ public class InProcessAppTests(InProcessApp app) : IClassFixture<InProcessApp>
 
         Assert.Equal(42, result);
         Assert.DoesNotContain(MopupService.Instance.PopupStack, p => p is LibMobileMaui.Infrastructure.PopupService.LoadingPopup);
+
+        // Work that fails passes its error on and still closes the indicator.
+        await app.Host.Ui.Run(async () =>
+        {
+            Task failing = Task.Delay(400).ContinueWith(_ => throw new TimeoutException());
+            await Assert.ThrowsAsync<TimeoutException>(() => Get<IPopupService>().LoadingIndicator(failing, delayTime: 50));
+        });
+        await app.Host.WaitIdle(maxSeconds: 5); // well before its 20-second auto-hide
+        Assert.DoesNotContain(MopupService.Instance.PopupStack, p => p is LibMobileMaui.Infrastructure.PopupService.LoadingPopup);
     }
 
     [Fact]
@@ -141,12 +150,16 @@ public class InProcessAppTests(InProcessApp app) : IClassFixture<InProcessApp>
             Assert.True(await Get<IAuthenticationService>().Login(Get<IAuthenticationOptionsFactory>().Create(AuthenticationMethod.Email)));
             var storage = Get<IAppSecureStorage>();
             var soon = DateTimeOffset.UtcNow.AddMinutes(1);
-            await storage.Set(AppSecureStorageKeys.AccessTokenExpiration, soon.ToString("O"));
 
             // A data route refuses a request without a valid token, so a value back means it carried one.
-            Assert.NotNull(await Get<IConfigurationApiClient>().GetUserConfiguration());
-            var expiration = DateTimeOffset.Parse((await storage.Get(AppSecureStorageKeys.AccessTokenExpiration))!, CultureInfo.InvariantCulture);
-            Assert.True(expiration > soon.AddMinutes(5), $"not refreshed: {expiration}");
+            // The second refresh needs the sign-in method that the first one kept.
+            for (var refresh = 1; refresh <= 2; refresh++)
+            {
+                await storage.Set(AppSecureStorageKeys.AccessTokenExpiration, soon.ToString("O"));
+                Assert.NotNull(await Get<IConfigurationApiClient>().GetUserConfiguration());
+                var expiration = DateTimeOffset.Parse((await storage.Get(AppSecureStorageKeys.AccessTokenExpiration))!, CultureInfo.InvariantCulture);
+                Assert.True(expiration > soon.AddMinutes(5), $"refresh {refresh} not done: {expiration}");
+            }
         });
     }
 }

@@ -171,6 +171,29 @@ public class ItemJobsTests
     }
 
     [Fact]
+    public async Task Item_list_on_hold_that_cannot_be_discarded_starts_no_second_list()
+    {
+        await using var backend = await Backend.Start();
+        await using var host = await HostProcess.StartTransaction(backend, "Item list");
+        await host.Do("CreateNewItemList");
+        await host.Do("UserInputValue=Shelf gaps");
+        await host.Do(host.Item("Text=Next"));
+        await host.Do($"scan {Socks}");
+        await host.Do("Back");
+        await host.Do("AcceptButton");
+
+        await host.Do(host.Item("Text=Item list "));
+        await host.Do("CreateNewItemList");
+        await host.Do("CancelButton");
+        Cart<ItemListCart>(backend).Status = CartStatus.Submitted; // submitted elsewhere meanwhile
+        await host.Do("AcceptButton");
+
+        Assert.Contains("== page: ItemListStartPage", host.Screen);
+        Assert.DoesNotContain("InputBottomSheet", host.Screen);
+        Assert.Single(backend.Store.Carts.Values.OfType<ItemListCart>());
+    }
+
+    [Fact]
     public async Task Purchase_order_for_one_supplier_counts_repeat_scans_and_is_submitted()
     {
         await using var backend = await Backend.Start();
