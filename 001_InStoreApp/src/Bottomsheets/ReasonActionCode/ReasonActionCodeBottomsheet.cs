@@ -6,7 +6,7 @@ using LibMobileMaui.Infrastructure.KeyboardManager;
 namespace InStoreApp.Bottomsheets.ReasonActionCode;
 
 /// <summary>
-/// The sheet's layout is built in code by InitializeComponent (ReasonActionCodeBottomsheet.g.cs);
+/// The sheet's layout is built in code by InitializeComponent (ReasonActionCodeBottomsheet.Layout.cs);
 /// its bindings expect a ReasonActionCodeBottomsheetModel.
 /// </summary>
 public partial class ReasonActionCodeBottomsheet : BottomSheetPopup
