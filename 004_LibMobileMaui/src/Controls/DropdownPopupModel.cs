@@ -126,10 +126,10 @@ public sealed class DropdownPopupModel : ObservableObject, IDisposable
 
         // The callback runs before the popup closes, while the list is still shown.
         OnItemSelected?.Invoke(item);
-        await HideContextMenu();
+        await HideDropdownPopup();
     }
 
-    static async Task HideContextMenu()
+    static async Task HideDropdownPopup()
     {
         var popupService = IPlatformApplication.Current!.Services.GetRequiredService<IPopupService>();
         // Only the first DropdownPopup found on the stack is removed. If none is open, nothing

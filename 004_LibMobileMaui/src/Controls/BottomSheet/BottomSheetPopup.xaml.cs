@@ -18,14 +18,14 @@ namespace LibMobileMaui.Controls.BottomSheet
         /// trigger a resize here.
         /// </summary>
         public static BindableProperty HeightPercentageProperty = BindableProperty.Create(nameof(HeightPercentage), typeof(int), typeof(BottomSheetPopup),
-            propertyChanged: (b, _, o) =>
+            propertyChanged: (bindable, _, newValue) =>
             {
-                var bottomSheet = (BottomSheetPopup) b;
-                if (o is int heightRatio)
+                var bottomSheet = (BottomSheetPopup) bindable;
+                if (newValue is int heightPercentage)
                 {
-                    if (heightRatio > 0)
+                    if (heightPercentage > 0)
                     {
-                        bottomSheet.ChangeSizeOfBottomsheet(bottomSheet.Height, heightRatio, bottomSheet);
+                        bottomSheet.ChangeSizeOfBottomsheet(bottomSheet.Height, heightPercentage, bottomSheet);
                     }
                 }
             });

@@ -90,18 +90,17 @@ public static class PageExtensions
             currentPage = navigationPage.CurrentPage;
         }
 
-        var navigationPage2 = root.Navigation.NavigationStack.LastOrDefault();
-        var navigationPage3 = root.Navigation.ModalStack.LastOrDefault();
+        var topOfNavigationStack = root.Navigation.NavigationStack.LastOrDefault();
+        var topOfModalStack = root.Navigation.ModalStack.LastOrDefault();
 
-        if (navigationPage2 is NavigationPage innerNavigationPage2)
+        if (topOfNavigationStack is NavigationPage innerNavigationPage)
         {
-            currentPage = innerNavigationPage2.CurrentPage;
+            currentPage = innerNavigationPage.CurrentPage;
         }
 
-        if (navigationPage3 is NavigationPage innerNavigationPage3)
+        if (topOfModalStack is NavigationPage modalNavigationPage)
         {
-            navigationPage3 = innerNavigationPage3.CurrentPage;
-            currentPage = navigationPage3;
+            currentPage = modalNavigationPage.CurrentPage;
         }
 
         if (currentPage != root)

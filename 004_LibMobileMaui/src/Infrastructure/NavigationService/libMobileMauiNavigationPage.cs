@@ -9,13 +9,13 @@ namespace LibMobileMaui.Infrastructure.NavigationService;
 /// </summary>
 public class LibMobileMauiNavigationPage : NavigationPage
 {
-    private bool _canBack;
+    private bool _isBackBlocked;
     private readonly EventHandler<ModalPoppedEventArgs> _modalPopped;
 
     public LibMobileMauiNavigationPage(Page rootPage) : base(rootPage)
     {
         WeakReferenceMessenger.Default.Register<object, BackButtonEnabledEvent>(this,
-            (_, enabled) => _canBack = enabled.Value);
+            (_, message) => _isBackBlocked = message.Value);
 
         // App-wide event: every popped modal is destroyed here, not only those opened from this
         // stack.
@@ -78,6 +78,6 @@ public class LibMobileMauiNavigationPage : NavigationPage
     {
         // While the last message carried true, base is skipped and false is returned, so nothing
         // is popped.
-        return !_canBack && base.OnBackButtonPressed();
+        return !_isBackBlocked && base.OnBackButtonPressed();
     }
 }

@@ -82,24 +82,24 @@ public partial class BottomSheetPopup : Mopups.Pages.PopupPage
 
                     //On iOS e.TotalY total movement and not delta. This solves that. 
                     //On Android this does not work, not sure why.
-                    double totalY = e.TotalY;
+                    double gestureDeltaY = e.TotalY;
                     if (DeviceInfo.Platform == DevicePlatform.iOS)
                     {
-                        totalY -= _lastGestureY;
+                        gestureDeltaY -= _lastGestureY;
 
                         //coerce to 0 when moving up
                         if (e.TotalY < 0)
                         {
                             //compensate for transalation with the difference between the needed distance to close, 
                             //and the already used distance.
-                            totalY = _closeYPosition - BottomSheet.TranslationY;
+                            gestureDeltaY = _closeYPosition - BottomSheet.TranslationY;
                         }
                     }
 
                     //Coerce translationY
                     BottomSheet.TranslationY = Math.Max(0, Math.Min(
                         this.Height,
-                        BottomSheet.TranslationY + totalY));
+                        BottomSheet.TranslationY + gestureDeltaY));
 
                     // Remembered so the next iOS update can turn the running total into a step.
                     _lastGestureY = e.TotalY;
