@@ -160,11 +160,11 @@ public class PopupService : IPopupService, IPopupNavigation
             {
                 if (visibleInformationAlert is null) return null;
 
-                var firstContext = visibleInformationAlert.BindingContext as InformationAlertViewModel;
-                var lastContext = newInformationAlert.BindingContext as InformationAlertViewModel;
+                var visibleContext = visibleInformationAlert.BindingContext as InformationAlertViewModel;
+                var newContext = newInformationAlert.BindingContext as InformationAlertViewModel;
 
-                if (firstContext is not null && lastContext is not null && string.Equals(firstContext.MessageText,
-                        lastContext.MessageText, StringComparison.OrdinalIgnoreCase))
+                if (visibleContext is not null && newContext is not null && string.Equals(visibleContext.MessageText,
+                        newContext.MessageText, StringComparison.OrdinalIgnoreCase))
                 {
                     return null; //Dont open a new alert if another alert with the same MessageText already is in the stack
                 }
@@ -172,7 +172,7 @@ public class PopupService : IPopupService, IPopupNavigation
                 // Saved so DisplayInformationAlertsIfPresentInStack can bring back the earlier
                 // alert.
                 _bottomSheetStack
-                    .Push((visibleInformationAlert.Content, visibleInformationAlert.BindingContext as object, 0));
+                    .Push((visibleInformationAlert.Content, visibleInformationAlert.BindingContext, 0));
 
                 visibleInformationAlert.Content = newInformationAlert.Content;
                 visibleInformationAlert.BindingContext = newInformationAlert.BindingContext;
@@ -301,12 +301,12 @@ public class PopupService : IPopupService, IPopupNavigation
 
                 // Any loading popup still shown is removed first, so the same instance is never on
                 // the stack twice.
-                await _disableLoadingPopup();
+                await HideLoadingPopup();
 
                 if (show)
                 {
                     _loadingPopup ??= new LoadingPopup();
-                    await MainThread.InvokeOnMainThreadAsync(() => PushAsync((PopupPage)_loadingPopup, true));
+                    await MainThread.InvokeOnMainThreadAsync(() => PushAsync(_loadingPopup, true));
 
                     _loadingCancellationToken = new CancellationTokenSource();
 
@@ -318,7 +318,7 @@ public class PopupService : IPopupService, IPopupNavigation
 
                         if (_loadingCancellationToken.IsCancellationRequested == false)
                         {
-                            await _disableLoadingPopup().ConfigureAwait(true);
+                            await HideLoadingPopup().ConfigureAwait(true);
                         }
                     }, _loadingCancellationToken.Token);
                 }
@@ -337,7 +337,7 @@ public class PopupService : IPopupService, IPopupNavigation
     /// <summary>
     /// Removes the popup only when it is on the stack, so calling this twice is harmless.
     /// </summary>
-    private async Task _disableLoadingPopup()
+    private async Task HideLoadingPopup()
     {
         if (_loadingPopup is not null &&
             PopupStack.Contains(_loadingPopup))
