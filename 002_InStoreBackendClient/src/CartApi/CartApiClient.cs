@@ -21,9 +21,7 @@ namespace InStoreBackend.Client.CartApi
         /// </summary>
         public async Task<InStoreApiResponse<List<CartHeader>>> GetUserPausedCart()
         {
-            var response = await _client.GetAsJsonAsync<List<CartHeader>>("paused");
-
-            return response;
+            return await _client.GetAsJsonAsync<List<CartHeader>>("paused");
         }
     }
 }

@@ -218,11 +218,9 @@ namespace LibMobileMaui.Controls
             // 200 ms, and neither is awaited.
             if (Animate && view.Opacity == 0 && _isAttached)
             {
-                var localView = view;
-
                 MainThread.InvokeOnMainThreadAsync(() =>
                 {
-                    return Task.WhenAll(localView.FadeTo(1, 250), localView.TranslateTo(0, 0, 200, Easing.CubicOut));
+                    return Task.WhenAll(view.FadeTo(1, 250), view.TranslateTo(0, 0, 200, Easing.CubicOut));
                 });
 
             }

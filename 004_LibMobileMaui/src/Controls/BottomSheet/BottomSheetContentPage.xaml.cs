@@ -522,8 +522,7 @@ public partial class BottomSheetContentPage : ContentPage, IBottomSheetNavigatio
     private double GetElementHeight(View view)
     {
         // Measured against the main page size, or unbounded when there is none, margins included.
-        var height = view.Measure(Microsoft.Maui.Controls.Application.Current?.MainPage?.Width ?? double.MaxValue, Microsoft.Maui.Controls.Application.Current?.MainPage?.Height ?? double.MaxValue, MeasureFlags.IncludeMargins).Request.Height;
-        return height;
+        return view.Measure(Microsoft.Maui.Controls.Application.Current?.MainPage?.Width ?? double.MaxValue, Microsoft.Maui.Controls.Application.Current?.MainPage?.Height ?? double.MaxValue, MeasureFlags.IncludeMargins).Request.Height;
     }
 
     /// <summary>

@@ -192,7 +192,7 @@ public class NavigationService : INavigationService
         if (ContainerExtensions.ResolveView<TViewModel>(null) is not Page pageView)
             throw new InvalidOperationException($"'{typeof(TViewModel).FullName}' Must be of type {nameof(Page)}");
         
-        Application.Current.Windows[0].Page = new LibMobileMauiNavigationPage(pageView)!;
+        Application.Current.Windows[0].Page = new LibMobileMauiNavigationPage(pageView);
     }
 
     public void SetRootFlyoutPage<TFlyoutViewModel, TDetailViewModel>()

@@ -76,7 +76,7 @@ namespace LibMobileMaui.Infrastructure.PopupService.BottomSheets.CollectionBotto
                 // Above 100 it shows the hundred rounded down: 100 gives "100", 250 gives "200+".
                 if (collectionCount > 100)
                 {
-                    return (Math.Floor(collectionCount / (double)100) * 100).ToString() + "+";
+                    return (Math.Floor(collectionCount / 100.0) * 100).ToString() + "+";
                 }
                 return collectionCount.ToString();
             }
