@@ -8,14 +8,13 @@ using System.Net.Http.Headers;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using JsonOptions = InStoreBackend.Contracts.JsonConstants;
 
 
 namespace InStoreBackend.Client;
 
 public sealed class RestClient
 {
-	private JsonSerializerOptions _jsonSerializerSettings;
+	private JsonSerializerOptions _jsonSerializerOptions;
 	public const int ApiCallTimeoutInSeconds = 100;
 	private readonly Uri _baseAddress;
 
@@ -28,9 +27,9 @@ public sealed class RestClient
 	/// The base address is copied from the HttpClient at construction, so later changes to
 	/// HttpClient.BaseAddress do not reach this instance.
 	/// </summary>
-	public RestClient(HttpClient httpClient, JsonSerializerOptions jsonSerializerSettings)
+	public RestClient(HttpClient httpClient, JsonSerializerOptions jsonSerializerOptions)
 	{
-		_jsonSerializerSettings = jsonSerializerSettings;
+		_jsonSerializerOptions = jsonSerializerOptions;
 		_baseAddress = httpClient.BaseAddress;
 		_mediaTypeApplicationJson = new MediaTypeWithQualityHeaderValue("application/json");
 		HttpClient = httpClient;
@@ -38,7 +37,7 @@ public sealed class RestClient
 
 	private HttpClient HttpClient { get; }
 
-	public RestClient(HttpClient httpClient) : this(httpClient, JsonOptions.Options) { }
+	public RestClient(HttpClient httpClient) : this(httpClient, JsonConstants.Options) { }
 
 	public RestClient(HttpClient httpClient, string relativeUri) : this(httpClient)
 	{
@@ -46,7 +45,7 @@ public sealed class RestClient
 	}
 
 	public RestClient(HttpClient httpClient, string relativeUri,
-		JsonSerializerOptions jsonSerializerSettings) : this(httpClient, jsonSerializerSettings)
+		JsonSerializerOptions jsonSerializerOptions) : this(httpClient, jsonSerializerOptions)
 	{
 		_baseAddress = new Uri(_baseAddress, relativeUri);
 	}
@@ -103,7 +102,7 @@ public sealed class RestClient
 		if (content != null)
 		{
 			await using var ms = new MemoryStream();
-			await JsonSerializer.SerializeAsync(ms, content, _jsonSerializerSettings, cancellationToken);
+			await JsonSerializer.SerializeAsync(ms, content, _jsonSerializerOptions, cancellationToken);
 			// Rewind so that StreamContent sends the serialized JSON from its first byte. Without
 			// the rewind the body would be empty.
 			ms.Seek(0, SeekOrigin.Begin);
@@ -157,7 +156,7 @@ public sealed class RestClient
 			var content = response.Content == null ? null : await response.Content.ReadAsStringAsync();
 			if (content != null)
 			{
-				var error = JsonSerializer.Deserialize<HttpProblemDetails>(content, JsonOptions.Options);
+				var error = JsonSerializer.Deserialize<HttpProblemDetails>(content, JsonConstants.Options);
 				// The indexer throws if the extension key is absent. The catch below turns that,
 				// and malformed JSON, into the GenericError code.
 				var extension = error?.Extensions[InStoreApiConstants.InStoreErrorCodeExtension];
@@ -183,7 +182,7 @@ public sealed class RestClient
 		// A success body that is empty or not JSON makes DeserializeAsync throw. That exception
 		// reaches the caller and is not wrapped.
 		await using var contentStream = await content.ReadAsStreamAsync();
-		return await JsonSerializer.DeserializeAsync<TResult>(contentStream, _jsonSerializerSettings,
+		return await JsonSerializer.DeserializeAsync<TResult>(contentStream, _jsonSerializerOptions,
 			cancellationToken);
 	}
 }
