@@ -7,8 +7,8 @@ using InStoreBackend.Contracts.PurchaseOrder;
 namespace InStore.Tests.Jobs;
 
 /// <summary>
-/// Item look-up, shelf locations, a transaction from an item, item lists and purchase orders (jobs
-/// 5, 6, 7, 15, 19), driven through the host as a user in store 1 (City Centre). Seeded there: shoe
+/// Item look-up, shelf locations, a transaction from an item, item lists and purchase orders,
+/// driven through the host as a user in store 1 (City Centre). Seeded there: shoe
 /// 101 (blue 42, on promotion, shelves A-01-1 main and WH-01; red 42 is its variant), socks 104 and
 /// bottle 105 from supplier S200 (Everyday Goods), shoe from S100.
 /// </summary>

@@ -6,8 +6,8 @@ using InStoreBackend.Contracts.GoodsReceival.Orders;
 namespace InStore.Tests.Jobs;
 
 /// <summary>
-/// Goods receival (jobs 16-18), preparing a shipment (job 20) and holding, resuming or discarding
-/// a transaction (job 21), driven through the host as a user in store 1 (City Centre). Seeded there:
+/// Goods receival, preparing a shipment and holding, resuming or discarding
+/// a transaction, driven through the host as a user in store 1 (City Centre). Seeded there:
 /// stock shoe 101 12, socks 104 40, bottle 105 20, headlamp 107 3; order 5001 (101 x6, 102 x6,
 /// 107 x4), order 5002 (104 x24, 105 x12), package 7001 (104 x10, 105 x6); storages 9002 and 9003.
 /// </summary>

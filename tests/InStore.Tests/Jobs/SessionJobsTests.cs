@@ -4,7 +4,7 @@ using InStoreBackend.Contracts.Common.Transactions;
 namespace InStore.Tests.Jobs;
 
 /// <summary>
-/// Jobs 1-4 and 22-26: signing in and out, the working store, the home page and the user's own settings.
+/// Signing in and out, the working store, the home page and the user's own settings.
 /// </summary>
 public class SessionJobsTests
 {

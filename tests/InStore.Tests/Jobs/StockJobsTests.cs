@@ -7,7 +7,7 @@ using InStoreBackend.Contracts.InternalTransfer;
 namespace InStore.Tests.Jobs;
 
 /// <summary>
-/// Stocktaking and the stock transactions (jobs 8-14), driven through the host as a user in store 1
+/// Stocktaking and the stock transactions, driven through the host as a user in store 1
 /// (City Centre). Seeded stock there: shoe 101 12 (two shelves), shoe 102 8, shoe 103 5, socks 104 40
 /// (two shelves), bottle 105 20, coffee 106 12.5 kg (sub-units).
 /// </summary>
