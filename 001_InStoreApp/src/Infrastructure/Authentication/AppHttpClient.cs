@@ -1,3 +1,4 @@
+using InStoreApp.Infrastructure.Constants;
 using InStoreApp.Infrastructure.Settings;
 
 namespace InStoreApp.Infrastructure.Authentication;
@@ -12,7 +13,7 @@ public class AppHttpClient : HttpClient
     {
         BaseAddress = new Uri(appSettings["BackendUrl"]);
         Environment = appSettings.GetCurrentEnvironment();
-        Timeout = TimeSpan.FromSeconds(180);
+        Timeout = TimeSpan.FromSeconds(InstoreConstants.MaxApiClientTimeoutSeconds);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Globalization;
 using InStoreApp.Infrastructure.Authentication.Options;
+using InStoreApp.Infrastructure.Constants;
 using InStoreApp.Infrastructure.SecureStorage;
 using InStoreApp.Infrastructure.Settings;
 using IdentityModel.OidcClient;
@@ -118,7 +119,7 @@ public class AuthenticationHelpers : IAuthenticationHelpers
     {
         // Expiry is compared to UtcNow plus 3 minutes, so a token with under 3 minutes left counts
         // as invalid and gets refreshed early.
-        if (string.IsNullOrWhiteSpace(accessToken) || string.IsNullOrWhiteSpace(refreshToken) || accessTokenExpiration == null || accessTokenExpiration < DateTimeOffset.UtcNow.AddMinutes(3))
+        if (string.IsNullOrWhiteSpace(accessToken) || string.IsNullOrWhiteSpace(refreshToken) || accessTokenExpiration == null || accessTokenExpiration < DateTimeOffset.UtcNow.AddMinutes(InstoreConstants.AdvanceTimeToRefreshTokenMinutes))
         {
             return false;
         }

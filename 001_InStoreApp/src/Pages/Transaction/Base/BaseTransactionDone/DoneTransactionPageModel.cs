@@ -1,5 +1,6 @@
 using AsyncAwaitBestPractices;
 using AsyncAwaitBestPractices.MVVM;
+using InStoreApp.Infrastructure.Constants;
 using InStoreApp.Infrastructure.State;
 using InStoreApp.Models.Cart;
 using InStoreApp.Pages.Transaction.ItemTransaction;
@@ -43,7 +44,7 @@ public class DoneTransactionPageModel(TransactionPageDependencies dependencies) 
         // The cart is reset before the delay, so Cart returns the reset state while this screen is
         // shown.
         AppState.Cart.Reset();
-        await Task.Delay(5000, cancellationToken);
+        await Task.Delay(InstoreConstants.DelayAfterCartFinish, cancellationToken);
         
         await GoBack.ExecuteAsync();
     }
