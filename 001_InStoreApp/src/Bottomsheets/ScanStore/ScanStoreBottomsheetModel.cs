@@ -131,7 +131,7 @@ public class ScanStoreBottomsheetModel(
         // Storage and the fields are written only after every check has passed, so a rejected scan
         // leaves earlier values in place.
         _appStorage.Set("TenantId", storeQrCode.TenantId);
-        _appStorage.Set("StoreInfo", (object)storeQrCode.StoreInfo);
+        _appStorage.Set("StoreInfo", storeQrCode.StoreInfo);
 
         _tenantLoginUrl = loginUrl;
         _scannedQrCode = storeQrCode;

@@ -19,7 +19,7 @@ public class ItemSupplierInfo
     /// </summary>
     public static ItemSupplierInfo FromBackendSupplier(SupplierInfo supplierInfo)
     {
-        ItemSupplierInfo ItemSupplierInfo = new()
+        return new ItemSupplierInfo
         {
             SupplierName = supplierInfo.SupplierName,
             LeadTime = supplierInfo.LeadTime,
@@ -27,9 +27,5 @@ public class ItemSupplierInfo
             PhoneNumber = supplierInfo.PhoneNumber,
             Email = supplierInfo.Email
         };
-
-
-
-        return ItemSupplierInfo;
     }
 }

@@ -239,9 +239,7 @@ public partial class ItemDetailsPageModel : PopupViewModel, IPageLifecycleAware
 		// The event handler is synchronous, so the lookup is started and not awaited.
 		// SafeFireAndForget keeps a failing lookup from surfacing as an unobserved task exception.
 		// This handler does not assign Item itself.
-		var task = _itemDetailsService.GetItemDetailsFromScan(scan, null);
-
-		task.SafeFireAndForget();
+		_itemDetailsService.GetItemDetailsFromScan(scan, null).SafeFireAndForget();
 
 		return;
 	}

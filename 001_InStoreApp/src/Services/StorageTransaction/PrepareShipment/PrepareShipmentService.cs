@@ -76,8 +76,7 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
         {            
             await _popupService.LoadingIndicator(async () =>
             {
-                var response = await HandleApiCall(() => _shipmentApiClient.ResumePrepareShipmentCart(pausedCarts!.Id));
-                cart = response;
+                cart = await HandleApiCall(() => _shipmentApiClient.ResumePrepareShipmentCart(pausedCarts!.Id));
             });
         }
         else
@@ -110,8 +109,7 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
             }
             await _popupService.LoadingIndicator(async () =>
             {
-                var response = await HandleApiCall(() => _shipmentApiClient.CreatePrepareShipmentCart(new CreatePrepareShipmentCart(_appState.CurrentStore.State!.StoreNumber)));
-                cart = response;
+                cart = await HandleApiCall(() => _shipmentApiClient.CreatePrepareShipmentCart(new CreatePrepareShipmentCart(_appState.CurrentStore.State!.StoreNumber)));
             });
             
         }

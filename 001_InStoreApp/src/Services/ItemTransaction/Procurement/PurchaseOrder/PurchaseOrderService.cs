@@ -101,8 +101,7 @@ public class PurchaseOrderService : InStoreApiService, IPurchaseOrderService
         {
             await _popupService.LoadingIndicator(async () =>
             {
-                var response = await HandleApiCall(() => _purchaseOrderApi.ResumePurchaseOrder(pausedCarts!.Id));
-                cart = response;
+                cart = await HandleApiCall(() => _purchaseOrderApi.ResumePurchaseOrder(pausedCarts!.Id));
             });
 
             // If the resume call fails, the cart stays unset but Resume is still returned.

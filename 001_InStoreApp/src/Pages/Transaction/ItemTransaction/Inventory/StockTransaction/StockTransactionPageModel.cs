@@ -276,7 +276,7 @@ public class StockTransactionPageModel : ItemTransactionPageModel
         // Scanning an item already in the cart adds 1 to its line instead of creating a second
         // line. The increase silently does nothing if that line lacks a reason or action code.
         var existingLine = StockTransactionCart.Lines.FirstOrDefault(x => x.Item.Id ==  item.Id);
-        if(existingLine != null && existingLine is not null)
+        if(existingLine != null)
         {
             await IncreaseCartLineQuantityCommand.ExecuteAsync(existingLine);
             return;

@@ -308,7 +308,7 @@ public class AdjustStockPageModel : ItemTransactionPageModel
         // Scanning an item that is already in the cart raises that line by one instead of adding a
         // second line.
         var existingLine = StockAdjustmentCart.Lines.FirstOrDefault(x => x.Item.Id == item.Id);
-        if (existingLine is not null && existingLine is not null)
+        if (existingLine is not null)
         {
             await IncreaseCartLineQuantityCommand.ExecuteAsync(existingLine);
             return;

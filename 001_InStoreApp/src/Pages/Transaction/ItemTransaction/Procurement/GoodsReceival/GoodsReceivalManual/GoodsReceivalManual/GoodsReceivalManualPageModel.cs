@@ -69,14 +69,14 @@ public partial class GoodsReceivalManualPageModel : ItemTransactionPageModel
         }, 150);
     });
 
-    public override AsyncAwaitBestPractices.MVVM.AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async (ItemCartLineModel countListCartLine) =>
+    public override AsyncAwaitBestPractices.MVVM.AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async (ItemCartLineModel cartLine) =>
     {
-        if (countListCartLine is null)
+        if (cartLine is null)
             return;
 
         await _popupService.LoadingIndicator(async () =>
         {
-            await _goodsReceivalService.DeleteItemFromGoodsReceival(countListCartLine.Id);
+            await _goodsReceivalService.DeleteItemFromGoodsReceival(cartLine.Id);
 
         }, 150);
     });
@@ -100,10 +100,8 @@ public partial class GoodsReceivalManualPageModel : ItemTransactionPageModel
                 })
             };
 
-            List<BottomSheetButtonModel> buttons = base.SettingsButtons;
-
             // Put on hold is listed first, ahead of the base class buttons.
-            return [putOnHold, .. buttons];
+            return [putOnHold, .. base.SettingsButtons];
         }
     }
 
