@@ -14,7 +14,7 @@ class CountItemVisibleConverter : IValueConverter
 {
 	public object? Convert(object? value, Type? targetType, object? parameter, CultureInfo? culture)
 	{
-		if (value is CountGroupHeader countGroupStatus && countGroupStatus.Status != CountGroupStatus.New)
+		if (value is CountGroupHeader countGroupHeader && countGroupHeader.Status != CountGroupStatus.New)
 			return Helpers.IsLightTheme() ? AppColors.PrimaryDefault : AppColors.PrimaryDefaultDark;
 
 		return Helpers.IsLightTheme() ? AppColors.TextDefault : AppColors.TextDefaultDark;

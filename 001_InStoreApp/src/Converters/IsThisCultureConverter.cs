@@ -16,8 +16,8 @@ public class IsThisCultureConverter : IValueConverter
             return false;
 
         // An unknown culture name throws here rather than returning false.
-        var culture2 = CultureInfo.GetCultureInfo(cultureToTest);
-        return string.Equals(currentCulture.TwoLetterISOLanguageName, culture2.TwoLetterISOLanguageName, StringComparison.OrdinalIgnoreCase);
+        var cultureInfoToTest = CultureInfo.GetCultureInfo(cultureToTest);
+        return string.Equals(currentCulture.TwoLetterISOLanguageName, cultureInfoToTest.TwoLetterISOLanguageName, StringComparison.OrdinalIgnoreCase);
     }
 
     public object? ConvertBack(object? value, Type? targetType, [DisallowNull] object? parameter, [DisallowNull] CultureInfo culture)

@@ -12,10 +12,10 @@ public class StatusToColorConverter : IValueConverter
 		// text colour.
 		Color defaultColor = (Helpers.IsLightTheme()) ? AppColors.TextDefault : AppColors.TextDefaultDark;
 
-		if (value is not CountGroupHeader self)
+		if (value is not CountGroupHeader countGroupHeader)
 			return defaultColor;
 
-		return self.Status switch
+		return countGroupHeader.Status switch
 		{
 			CountGroupStatus.New => AppColors.DiscoverDefault,
 			CountGroupStatus.InProgress => (Helpers.IsLightTheme()) ? AppColors.InformationDefault : AppColors.InformationDefaultDark,

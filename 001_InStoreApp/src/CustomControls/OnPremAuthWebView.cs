@@ -154,18 +154,16 @@ public class OnPremAuthWebView : WebView
                     }
                     else
                     {
-                        var hasArrayOfErrorMsgs = "document.getElementById('Pin').form.getElementsByClassName('alert error-message')[0].getElementsByTagName('li').length";
-                        var id = await EvaluateJavaScriptAsync(hasArrayOfErrorMsgs);
+                        var errorCountJs = "document.getElementById('Pin').form.getElementsByClassName('alert error-message')[0].getElementsByTagName('li').length";
+                        var errorCount = await EvaluateJavaScriptAsync(errorCountJs);
                         string errorMessage = null;
                         
                         // If the count cannot be parsed, the error is reported without a message.
-                        if (int.TryParse(id, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out var parsedId))
+                        if (int.TryParse(errorCount, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out var parsedErrorCount))
                         {
-                            if (parsedId > 0)
+                            if (parsedErrorCount > 0)
                             {
-                                var errorMsgsJs = GetErrorsJs;
-                                var errorMessages = await EvaluateJavaScriptAsync(errorMsgsJs);
-                                errorMessage = errorMessages;
+                                errorMessage = await EvaluateJavaScriptAsync(GetErrorsJs);
                             }
                         }
                         

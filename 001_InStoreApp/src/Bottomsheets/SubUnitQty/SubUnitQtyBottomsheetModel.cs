@@ -195,12 +195,12 @@ internal class SubUnitQtyBottomsheetModel: BottomSheetPopupViewModel, IAwaitable
 
     public async Task GetStockForItem(long itemId)
     {
-        var currentLines = _appState.Cart.State;
+        var currentCart = _appState.Cart.State;
 
         decimal? qty = null;
         // Stock already recorded on an existing count group line for this item is reused, and the
         // stock service is only asked when no line has it.
-        if (currentLines is CountGroupCartModel cartModel)
+        if (currentCart is CountGroupCartModel cartModel)
         {
             qty = cartModel.Lines.FirstOrDefault(x => x.Item?.Id == itemId)?.InStock;
         }

@@ -52,9 +52,9 @@ public class EnvironmentManager : IEnvironmentManager
 
         // Storage is only written after a successful logout, so tokens for the old environment are
         // never kept against the new one.
-        var _loggedOut = await _authenticationService.LogOut();
+        var loggedOut = await _authenticationService.LogOut();
 
-        if (!_loggedOut) return;
+        if (!loggedOut) return;
 
         _appStorage.Set(StorageKeys.Environment, environment.ToString());
 

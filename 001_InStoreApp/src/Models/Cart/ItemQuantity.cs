@@ -25,7 +25,7 @@ public class ItemQuantity : ObservableObject
 
         set
         {
-            decimal acceptedNumberStyles;
+            decimal newQty;
             switch (value)
             {
                 // Empty text is kept without parsing or validating so the field can be cleared
@@ -36,13 +36,12 @@ public class ItemQuantity : ObservableObject
                 default:
                     // Only a leading sign and a decimal point are accepted. Text that won't parse,
                     // such as "1,000" or " 2", falls back to the current NewQuantity.
-                    acceptedNumberStyles = decimal.TryParse(value, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out var number)
+                    newQty = decimal.TryParse(value, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out var number)
                         ? number
                         : NewQuantity;
                     break;
             }
 
-            decimal newQty = acceptedNumberStyles;
             // Re-entering the last valid value stores nothing and raises no change.
             if (newQty == _previousValidQuantity)
             {

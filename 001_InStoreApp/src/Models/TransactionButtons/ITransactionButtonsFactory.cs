@@ -7,7 +7,7 @@ public interface ITransactionButtonsFactory
     /// <summary>
     /// Builds one button model for the given TransactionGroup.
     /// </summary>
-    TransactionButtonModel Create(TransactionGroup transactionType);
+    TransactionButtonModel Create(TransactionGroup transactionGroup);
 
     IEnumerable<TransactionButtonModel> GetAll();
 }

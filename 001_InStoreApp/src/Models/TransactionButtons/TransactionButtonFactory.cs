@@ -47,21 +47,21 @@ public partial class TransactionButtonFactory : ITransactionButtonsFactory
     /// The group's enum value sets Order, and its text is looked up under "Transaction_" plus the
     /// group name. Goods receival and stocktaking each cover several transaction types.
     /// </summary>
-    public TransactionButtonModel Create(TransactionGroup transactionType) => transactionType switch
+    public TransactionButtonModel Create(TransactionGroup transactionGroup) => transactionGroup switch
     {
-        TransactionGroup.GoodsReceival => CreateButton(transactionType, "\uE258", TransactionCategory.Procurement, CreateGoodsReceivalStart,
+        TransactionGroup.GoodsReceival => CreateButton(transactionGroup, "\uE258", TransactionCategory.Procurement, CreateGoodsReceivalStart,
             TransactionType.GoodsReceivalManual, TransactionType.GoodsReceivalOrder, TransactionType.GoodsReceivalPackage),
-        TransactionGroup.Stocktaking => CreateButton(transactionType, "\uE574", TransactionCategory.Inventory, StartStocktaking,
+        TransactionGroup.Stocktaking => CreateButton(transactionGroup, "\uE574", TransactionCategory.Inventory, StartStocktaking,
             TransactionType.CountList, TransactionType.CountGroup),
-        TransactionGroup.Breakage => CreateButton(transactionType, "\uE14C", TransactionCategory.Inventory, Breakage, TransactionType.Breakage),
-        TransactionGroup.InternalUse => CreateButton(transactionType, "\uEF83", TransactionCategory.Inventory, InternalUse, TransactionType.InternalUse),
-        TransactionGroup.InternalTransfer => CreateButton(transactionType, "\uE428", TransactionCategory.Inventory, TransferStock, TransactionType.InternalTransfer),
-        TransactionGroup.Complaint => CreateButton(transactionType, "\uF1FF", TransactionCategory.Inventory, Complaint, TransactionType.Complaint),
-        TransactionGroup.StockAdjustment => CreateButton(transactionType, "\uE018", TransactionCategory.Inventory, AdjustStock, TransactionType.StockAdjustment),
-        TransactionGroup.ItemList => CreateButton(transactionType, "\uE896", TransactionCategory.Item, ItemListStart, TransactionType.ItemList),
-        TransactionGroup.PrepareShipment => CreateButton(transactionType, "\uE558", TransactionCategory.Inventory, CreatePrepareShipment, TransactionType.PrepareShipment),
-        TransactionGroup.PurchaseOrder => CreateButton(transactionType, "\uE8CC", TransactionCategory.Procurement, CreatePurchaseOrderStart, TransactionType.PurchaseOrder),
-        _ => throw new ArgumentOutOfRangeException(nameof(transactionType), transactionType, null)
+        TransactionGroup.Breakage => CreateButton(transactionGroup, "\uE14C", TransactionCategory.Inventory, Breakage, TransactionType.Breakage),
+        TransactionGroup.InternalUse => CreateButton(transactionGroup, "\uEF83", TransactionCategory.Inventory, InternalUse, TransactionType.InternalUse),
+        TransactionGroup.InternalTransfer => CreateButton(transactionGroup, "\uE428", TransactionCategory.Inventory, TransferStock, TransactionType.InternalTransfer),
+        TransactionGroup.Complaint => CreateButton(transactionGroup, "\uF1FF", TransactionCategory.Inventory, Complaint, TransactionType.Complaint),
+        TransactionGroup.StockAdjustment => CreateButton(transactionGroup, "\uE018", TransactionCategory.Inventory, AdjustStock, TransactionType.StockAdjustment),
+        TransactionGroup.ItemList => CreateButton(transactionGroup, "\uE896", TransactionCategory.Item, ItemListStart, TransactionType.ItemList),
+        TransactionGroup.PrepareShipment => CreateButton(transactionGroup, "\uE558", TransactionCategory.Inventory, CreatePrepareShipment, TransactionType.PrepareShipment),
+        TransactionGroup.PurchaseOrder => CreateButton(transactionGroup, "\uE8CC", TransactionCategory.Procurement, CreatePurchaseOrderStart, TransactionType.PurchaseOrder),
+        _ => throw new ArgumentOutOfRangeException(nameof(transactionGroup), transactionGroup, null)
     };
 
     private static TransactionButtonModel CreateButton(TransactionGroup transactionGroup, string icon, TransactionCategory category,

@@ -88,8 +88,8 @@ public abstract class ItemScannablePageModel : ObservableObject, IPageLifecycleA
         await _popupService.LoadingIndicator(async () =>
         {
             // The boolean result is ignored. Only the out value is used as a hint for the lookup.
-            _itemIdentifierResolver.IsEComUrl(scanData, out var item);
-            var itemDetails = await _itemDetailsService.GetItemDetailsFromScan(scanData, item);
+            _itemIdentifierResolver.IsEComUrl(scanData, out var salesCode);
+            var itemDetails = await _itemDetailsService.GetItemDetailsFromScan(scanData, salesCode);
             // Navigation happens only when details were found. A null result leaves the user on
             // the current page.
             if (itemDetails is not null)

@@ -23,7 +23,7 @@ namespace InStoreApp.Pages.Settings
         /// </summary>
         private string _selectedIdentifier = "ItemNumber";
         private string _selectedIdentifierText = AppResources.ItemNumber;
-        private readonly IEnvironmentManager _configurationManager;
+        private readonly IEnvironmentManager _environmentManager;
         private readonly INavigationService _navigationService;
         private readonly IAppStorage _storageManager;
         private readonly IPopupService _popupService;
@@ -32,15 +32,15 @@ namespace InStoreApp.Pages.Settings
         public SettingsPageModel(IEnvironmentManager environmentManager, INavigationService navigationService
                                        , IAppStorage appStorage, IPopupService popupService)
         {
-            _configurationManager = environmentManager;
+            _environmentManager = environmentManager;
             _navigationService = navigationService;
             _storageManager = appStorage;
             _popupService = popupService;
 
             // Environment options are read once here and never refreshed afterwards.
-            CanShowSwitchEnvironment = _configurationManager.CanShowSwitchEnvironment();
-            Environments = _configurationManager.GetEnvironmentsList();
-            _selectedEnvironmentItem = _configurationManager.GetCurrentEnvironmentItem();
+            CanShowSwitchEnvironment = _environmentManager.CanShowSwitchEnvironment();
+            Environments = _environmentManager.GetEnvironmentsList();
+            _selectedEnvironmentItem = _environmentManager.GetCurrentEnvironmentItem();
         }
 
         public string SelectedIdentifier
@@ -66,9 +66,9 @@ namespace InStoreApp.Pages.Settings
                 // The incoming item is not stored directly. After the switch task ends, faulted or
                 // not, the field is resynced on a pool thread from whatever the manager reports as
                 // current. Until then the getter keeps returning the previous item.
-                _configurationManager.SwitchEnvironment(value.Value).ContinueWith(_ =>
+                _environmentManager.SwitchEnvironment(value.Value).ContinueWith(_ =>
                                                                                       SetProperty(ref _selectedEnvironmentItem,
-                                                                                                  _configurationManager.GetCurrentEnvironmentItem())
+                                                                                                  _environmentManager.GetCurrentEnvironmentItem())
                                                                                 , TaskScheduler.Default)
                                      .SafeFireAndForget();
             }

@@ -570,9 +570,8 @@ public partial class ItemDetailsItemViewModel : BottomSheetPopupViewModel, IInit
             return null;
         }
 
-        var newPrice = originalPrice - promotionPrice;
-        var newPricePercent = newPrice / originalPrice * 100;
-        return newPricePercent;
+        var saving = originalPrice - promotionPrice;
+        return saving / originalPrice * 100;
     }
 
     private List<PromotionHeaderandValues> AddPromotionData(

@@ -52,9 +52,9 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
     {
         // This is true when no cart is open. The open-cart branch below runs only when a cart
         // already exists.
-        bool isStockTransactionOpen = appState.Cart.State == null;
+        bool noCartOpen = appState.Cart.State == null;
 
-        if (!isStockTransactionOpen)
+        if (!noCartOpen)
         {
             // If the open cart is of the requested type, it is reported as success without calling
             // the backend, so callers can simply carry on with it.

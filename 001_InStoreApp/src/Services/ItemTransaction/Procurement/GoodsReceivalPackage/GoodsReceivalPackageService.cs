@@ -193,9 +193,7 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
         }
 
         // LastUpdatedLineId is left at its default because the removed line no longer exists.
-        var convertedCart = GoodsReceivalPackageCartModel.FromBackendCart(updatedCart);
-
-        _appState.Cart.Set(convertedCart);
+        _appState.Cart.Set(GoodsReceivalPackageCartModel.FromBackendCart(updatedCart));
 
         return true;
     }
@@ -310,46 +308,46 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
     /// General method for backend communication.
     /// Uses purchase order id and start "goods receival" work on server.
     /// </summary>
-    /// <param name="orderHeader"> goods receival  order header </param>
+    /// <param name="packageHeader"> goods receival package header </param>
     /// <returns> Server respond.</returns>
-    private async Task<GoodsReceivalPackageCart?> CreateGoodsReceivalPackageCart(GoodsReceivalHeader orderHeader)
+    private async Task<GoodsReceivalPackageCart?> CreateGoodsReceivalPackageCart(GoodsReceivalHeader packageHeader)
     {
         var storeNumber = this._appState.CurrentStore.State.StoreNumber;
 
         // The store number is read again inside the request; the local copy above is not passed.
-        return await this.HandleApiCall(() => _goodsReceivalApi.CreateGoodsReceivalPackage(new CreateGoodsReceivalPackageRequest(this._appState.CurrentStore.State.StoreNumber, orderHeader.Id)));
+        return await this.HandleApiCall(() => _goodsReceivalApi.CreateGoodsReceivalPackage(new CreateGoodsReceivalPackageRequest(this._appState.CurrentStore.State.StoreNumber, packageHeader.Id)));
     }
 
-    private async Task<GoodsReceivalPackageCart?> ResumeGoodsReceivalPackageCart(GoodsReceivalHeader orderHeader)
+    private async Task<GoodsReceivalPackageCart?> ResumeGoodsReceivalPackageCart(GoodsReceivalHeader packageHeader)
     {
         // Paused and confirmed headers must carry a CartId; without one this throws instead of
         // returning null, so no popup is shown.
-        Guid cartId = orderHeader.CartId 
+        Guid cartId = packageHeader.CartId 
             ?? throw new Exception("CartId is null");
 
         return await this.HandleApiCall(() => _goodsReceivalApi.UpdateGoodsReceivalPackageCart(cartId, new UpdateGoodsReceivalPackageRequest(false)));
     }
     
-    private async Task<GoodsReceivalPackageCart?> CheckOwnerAndReturnCart(GoodsReceivalHeader orderHeader)
+    private async Task<GoodsReceivalPackageCart?> CheckOwnerAndReturnCart(GoodsReceivalHeader packageHeader)
     {
         // Ordinal comparison, so user names differing only in case count as different users and
         // get the in-progress popup. A missing user state compares null with Picker and matches
         // only when Picker is also null.
-        if (string.Equals(_appState.User.State?.UserName, orderHeader.Picker, StringComparison.Ordinal))
+        if (string.Equals(_appState.User.State?.UserName, packageHeader.Picker, StringComparison.Ordinal))
         {
-            return await GetGoodsReceivalPackage(orderHeader);
+            return await GetGoodsReceivalPackage(packageHeader);
         }
 
         await _popupService.DisplayInformationPopup(title:LanguageService.Instance["Transaction_GoodsReceival_InProgress_Title"],
-            message:string.Format(LanguageService.Instance["Transaction_InProgress_Message"], orderHeader.Picker),
+            message:string.Format(LanguageService.Instance["Transaction_InProgress_Message"], packageHeader.Picker),
             buttonText:LanguageService.Instance["Ok"]);
 
         return null;
     }
 
-    private async Task<GoodsReceivalPackageCart?> GetGoodsReceivalPackage(GoodsReceivalHeader orderHeader)
+    private async Task<GoodsReceivalPackageCart?> GetGoodsReceivalPackage(GoodsReceivalHeader packageHeader)
     {
-        Guid cartId = orderHeader.CartId 
+        Guid cartId = packageHeader.CartId 
             ?? throw new Exception("CartId is null");
         return await this.HandleApiCall(() => _goodsReceivalApi.GetGoodsReceivalPackage(cartId));
     }

@@ -42,11 +42,11 @@ public class AdjustStockStartPageModel : StartTransactionPageModel
             return;
         }
 
-        var cart = await _stockAdjustmentService.NewStockAdjustment();
+        var isAdjustmentCreated = await _stockAdjustmentService.NewStockAdjustment();
 
         // Navigation happens only when the service reports that the new adjustment was created;
         // otherwise the command stops here.
-        if (cart)
+        if (isAdjustmentCreated)
         {
             await NavigationService.NavigateTo<AdjustStockPageModel>(null, true);
             cartCreated = true;

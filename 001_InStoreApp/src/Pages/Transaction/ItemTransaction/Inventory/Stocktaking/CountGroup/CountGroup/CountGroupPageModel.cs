@@ -226,14 +226,14 @@ public class CountGroupPageModel : ItemTransactionPageModel
             cartLine.Item?.UnitOfMeasure, cartLine.ShelfLocationsQty, !cartLine.IsCounted);
     });
 
-    public override AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async countListCartLine =>
+    public override AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async cartLine =>
     {
-        if (countListCartLine is null)
+        if (cartLine is null)
             return;
 
         await _popupService.LoadingIndicator(async () =>
         {
-            await _countGroupService.RemoveItemFromCountGroupCart(countListCartLine.Id);
+            await _countGroupService.RemoveItemFromCountGroupCart(cartLine.Id);
         });
     });
 

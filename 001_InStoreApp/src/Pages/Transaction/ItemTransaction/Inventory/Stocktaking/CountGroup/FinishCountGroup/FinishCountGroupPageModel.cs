@@ -75,14 +75,14 @@ public class FinishCountGroupPageModel : FinishTransactionPageModel
            {
                // Each step runs only if the one before it succeeded: the comment check, then
                // confirmation with the service, then navigation to the done page.
-               var priceInfoCorrect = await CheckComment();
+               var success = await CheckComment();
 
-               if (priceInfoCorrect)
+               if (success)
                {
-                   priceInfoCorrect = await _countGroupService.ConfirmCountGroupCart(Comment);
+                   success = await _countGroupService.ConfirmCountGroupCart(Comment);
                }
 
-               if (priceInfoCorrect)
+               if (success)
                {
                    // Set as root page, so a confirmed count group cannot be reached again with
                    // back.

@@ -92,16 +92,16 @@ public class GoodsReceivalOrderPageModel : ItemTransactionPageModel
     });
 
     public override AsyncAwaitBestPractices.MVVM.AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(
-        async countListCartLine =>
+        async cartLine =>
         {
-            if (countListCartLine is null)
+            if (cartLine is null)
             {
                 return;
             }
 
             await _popupService.LoadingIndicator(async () =>
             {
-                await _goodsReceivalOrderService.DeleteItemFromGoodsReceivalOrder(countListCartLine.Id);
+                await _goodsReceivalOrderService.DeleteItemFromGoodsReceivalOrder(cartLine.Id);
             });
         });
 

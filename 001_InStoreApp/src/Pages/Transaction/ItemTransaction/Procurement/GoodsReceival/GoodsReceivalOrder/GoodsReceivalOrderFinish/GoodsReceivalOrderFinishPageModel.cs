@@ -64,14 +64,14 @@ public class GoodsReceivalOrderFinishPageModel : FinishTransactionPageModel
     {
         await _popupService.LoadingIndicator(async () =>
         {
-            var action = await CheckComment();
+            var success = await CheckComment();
 
-            if (action is true)
+            if (success is true)
             {
-                action = await _goodsReceivalService.CompleteGoodsReceivalOrder(Comment);
+                success = await _goodsReceivalService.CompleteGoodsReceivalOrder(Comment);
             }
 
-            if (action is true)
+            if (success is true)
             {
                 await _navigationService.NavigateTo<GoodsReceivalOrderDonePageModel>();
             }

@@ -84,14 +84,14 @@ public class GoodsReceivalPackagePageModel : ItemTransactionPageModel
         await _popupService.PopAsync();
     });
 
-    public override AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async (countListCartLine) =>
+    public override AsyncCommand<ItemCartLineModel> DeleteItemCommand => new(async (cartLine) =>
     {
-        if (countListCartLine is null)
+        if (cartLine is null)
         {
             return;
         }
 
-        await _popupService.LoadingIndicator(async () => await _goodsReceivalService.DeleteItemFromGoodsReceivalPackage(countListCartLine.Id), 150);
+        await _popupService.LoadingIndicator(async () => await _goodsReceivalService.DeleteItemFromGoodsReceivalPackage(cartLine.Id), 150);
     });
 
     public override AsyncCommand<ItemCartLineModel> LineSettingsCommand => new(async (cartLineModel) =>
