@@ -147,17 +147,24 @@ public class ItemJobsTests
         Assert.Equal([101L, 104L], cart.Lines.Select(l => l.Item.Id).Order());
     }
 
-    [Fact]
-    public async Task Item_list_put_on_hold_is_offered_again_and_resumed_with_its_items()
+    /// <summary>Starts an item list with socks in it and puts it on hold, back on the home page.</summary>
+    private static async Task<HostProcess> ItemListPutOnHold(Backend backend)
     {
-        await using var backend = await Backend.Start();
-        await using var host = await HostProcess.StartTransaction(backend, "Item list");
+        var host = await HostProcess.StartTransaction(backend, "Item list");
         await host.Do("CreateNewItemList");
         await host.Do("UserInputValue=Shelf gaps");
         await host.Do(host.Item("Text=Next"));
         await host.Do($"scan {Socks}");
         await host.Do("Back");
         await host.Do("AcceptButton");
+        return host;
+    }
+
+    [Fact]
+    public async Task Item_list_put_on_hold_is_offered_again_and_resumed_with_its_items()
+    {
+        await using var backend = await Backend.Start();
+        await using var host = await ItemListPutOnHold(backend);
         Assert.Equal(CartStatus.Paused, Cart<ItemListCart>(backend).Status);
 
         await host.Do(host.Item("Text=Item list "));
@@ -174,13 +181,7 @@ public class ItemJobsTests
     public async Task Item_list_on_hold_that_cannot_be_discarded_starts_no_second_list()
     {
         await using var backend = await Backend.Start();
-        await using var host = await HostProcess.StartTransaction(backend, "Item list");
-        await host.Do("CreateNewItemList");
-        await host.Do("UserInputValue=Shelf gaps");
-        await host.Do(host.Item("Text=Next"));
-        await host.Do($"scan {Socks}");
-        await host.Do("Back");
-        await host.Do("AcceptButton");
+        await using var host = await ItemListPutOnHold(backend);
 
         await host.Do(host.Item("Text=Item list "));
         await host.Do("CreateNewItemList");
