@@ -112,11 +112,7 @@ public class AdjustStockService : InStoreApiService, IAdjustStockService
                 {
                     // DeleteStockAdjustment resets the cart state here. It was already null, so
                     // the reset does no harm.
-                    bool deleted = false;
-                    await _popupService.LoadingIndicator(
-                        async () => deleted = await DeleteStockAdjustment(pausedCarts.Id)
-                    );
-                    if (!deleted)
+                    if (!await _popupService.LoadingIndicator(DeleteStockAdjustment(pausedCarts.Id)))
                         return false;
                 }
                 else

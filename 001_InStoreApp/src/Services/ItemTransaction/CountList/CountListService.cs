@@ -95,14 +95,9 @@ public class CountListService(
                 // count list remains.
                 if (shouldDiscard is true)
                 {
-                    bool deleted = false;
-                    await _popupService.LoadingIndicator(async () =>
-                    {
-                        // DeleteCountList resets the current cart on success. That is harmless
-                        // here because the method returned early unless the cart was empty.
-                        deleted = await DeleteCountList(pausedCarts.Id);
-                    });
-                    if (!deleted)
+                    // DeleteCountList resets the current cart on success. That is harmless
+                    // here because the method returned early unless the cart was empty.
+                    if (!await _popupService.LoadingIndicator(DeleteCountList(pausedCarts.Id)))
                     {
                         return false;
                     }

@@ -122,12 +122,7 @@ public class InternalTransferService : InStoreApiService, IInternalTransferServi
             shouldDiscard = await _samplePopups.AskAboutDiscard();
             if (shouldDiscard == true)
             {
-                bool deleted = false;
-                await _popupService.LoadingIndicator(async () =>
-                {
-                    deleted = await DeleteInternalTransfer(pausedCarts.Id);
-                });
-                if (!deleted)
+                if (!await _popupService.LoadingIndicator(DeleteInternalTransfer(pausedCarts.Id)))
                 {
                     return CartResumeStates.Cancel;
                 }

@@ -88,14 +88,9 @@ public class ItemListService : InStoreApiService, IItemListService
                 shouldDiscard = await _samplePopups.AskAboutDiscard();
                 if (shouldDiscard == true)
                 {
-                    bool deleted = false;
-                    await _popupService.LoadingIndicator(async () =>
-                    {
-                        // DeleteItemList also resets the current cart, which is already empty at
-                        // this point.
-                        deleted = await DeleteItemList(pausedCarts!.Id);
-                    });
-                    if (!deleted)
+                    // DeleteItemList also resets the current cart, which is already empty at
+                    // this point.
+                    if (!await _popupService.LoadingIndicator(DeleteItemList(pausedCarts!.Id)))
                     {
                         return false;
                     }

@@ -74,7 +74,6 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
 
         bool? shouldResume = null;
         bool? discardCart = null;
-        bool deleted = false;
 
         // Refreshes the paused cart list before it is searched. Otherwise a cart paused or
         // discarded elsewhere could be offered or missed.
@@ -107,8 +106,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
                 discardCart = await samplePopups.AskAboutDiscard();
                 if (discardCart.GetValueOrDefault())
                 {
-                    await popupService.LoadingIndicator(DeleteCart);
-                    if (!deleted)
+                    if (!await popupService.LoadingIndicator(DeleteCart()))
                     {
                         return false;
                     }
@@ -140,7 +138,7 @@ public class StockTransactionService : InStoreApiService, IStockTransactionServi
 
         // Passes the paused cart's id explicitly, so the delete targets that cart rather than the
         // open one, of which there is none here.
-        async Task DeleteCart() => deleted = await DeleteStockTransaction(pausedCart!.Id);
+        async Task<bool> DeleteCart() => await DeleteStockTransaction(pausedCart!.Id);
     }
 
     public async Task<bool> AddItemToStockTransaction(SimpleItem item, int reasoncode, int actioncode, decimal quantity)

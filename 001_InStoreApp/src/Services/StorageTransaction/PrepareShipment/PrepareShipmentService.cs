@@ -90,14 +90,9 @@ public class PrepareShipmentService : InStoreApiService, IPrepareShipmentService
                 shouldDiscard = await _samplePopups.AskAboutDiscard();
                 if (shouldDiscard is true)
                 {
-                    bool deleted = false;
-                    await _popupService.LoadingIndicator(async () =>
-                    {
-                        // If this delete fails the error popup is shown and no new cart is
-                        // created.
-                        deleted = await DeletePrepareShipment(pausedCarts.Id);
-                    });
-                    if (!deleted)
+                    // If this delete fails the error popup is shown and no new cart is
+                    // created.
+                    if (!await _popupService.LoadingIndicator(DeletePrepareShipment(pausedCarts.Id)))
                     {
                         return false;
                     }

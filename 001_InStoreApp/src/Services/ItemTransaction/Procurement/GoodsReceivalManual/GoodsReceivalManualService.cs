@@ -89,10 +89,7 @@ public class GoodsReceivalManualService(IAppState appState,
                 discardCart = await _samplePopups.AskAboutDiscard();
                 if (discardCart is true)
                 {
-                    bool deleted = false;
-                    await _popupService.LoadingIndicator(async () => 
-                        deleted = await DeleteGoodsReceival(pausedCarts.Id));
-                    if (!deleted)
+                    if (!await _popupService.LoadingIndicator(DeleteGoodsReceival(pausedCarts.Id)))
                         return false;
                 }
                 else

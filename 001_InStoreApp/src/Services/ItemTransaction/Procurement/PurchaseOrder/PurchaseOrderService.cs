@@ -121,11 +121,7 @@ public class PurchaseOrderService : InStoreApiService, IPurchaseOrderService
 
             if (shouldDiscard is true)
             {
-                bool deleted = false;
-                await _popupService.LoadingIndicator(async () =>
-                {
-                    deleted = await DeletePurchaseOrder(pausedCarts.Id);
-                });
+                var deleted = await _popupService.LoadingIndicator(DeletePurchaseOrder(pausedCarts.Id));
 
                 // A failed delete keeps the paused order, so no new one starts.
                 return deleted ? CartResumeStates.New : CartResumeStates.Cancel;
