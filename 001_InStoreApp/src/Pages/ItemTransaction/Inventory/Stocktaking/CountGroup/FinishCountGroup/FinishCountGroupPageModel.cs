@@ -4,7 +4,7 @@ using InStoreApp.Models.Cart;
 using InStoreApp.Models.Stocktaking.CountGroup;
 using InStoreApp.Models.Summary;
 using InStoreApp.Pages.ItemTransaction.Base.BaseFinishTransaction;
-using InStoreApp.Pages.ItemTransaction.Inventory.AdjustStock.AdjustStockDone;
+using InStoreApp.Pages.ItemTransaction.Inventory.Stocktaking.CountGroup.CountGroupDone;
 using InStoreApp.Services.Configuration.QuickActions;
 using InStoreApp.Services.ItemTransaction.CountGroup;
 using InStoreApp.Services.Language;
@@ -65,7 +65,7 @@ namespace InStoreApp.Pages.ItemTransaction.Inventory.Stocktaking.CountGroup.Fini
 
                                                             if (goToDonePage)
                                                             {
-                                                                await _navigationService.NavigateTo<AdjustStockDonePageModel>();
+                                                                await _navigationService.NavigateTo<CountGroupDonePageModel>();
                                                             }
                                                         });
 
