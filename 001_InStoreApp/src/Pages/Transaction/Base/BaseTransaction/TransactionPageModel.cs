@@ -396,10 +396,11 @@ public abstract class TransactionPageModel : ItemScannablePageModel, IInitialize
                 // First throws if LastUpdatedLineId names a line that is not in Cart.Lines, so the
                 // cart must hold the line it reports as last updated.
                 var lineToSelect = Cart.Lines.First(x => x.Id == Cart.LastUpdatedLineId);
-                // A non-item line clears the selection here yet is still marked expanded, so
-                // ExpandedCartLine stays null for it.
-                SelectedCartLine = lineToSelect as ItemCartLineModel;
+                // The line is marked expanded before it is selected, so the selection raises
+                // ExpandedCartLine with it. A non-item line clears the selection yet is still marked
+                // expanded, so ExpandedCartLine stays null for it.
                 lineToSelect.Expanded = true;
+                SelectedCartLine = lineToSelect as ItemCartLineModel;
             }
 
             OnPropertyChanged(nameof(CartLines));
