@@ -43,9 +43,8 @@ public class GoodsReceivalOrderService(
     {
         if (appState.Cart.State != null)
         {
-            // A goods receival order cart already open counts as success without contacting the
-            // backend, even if it belongs to a different order than the one passed in.
-            if (appState.Cart.State.TransactionType == TransactionType.GoodsReceivalOrder) return true;
+            // The order's own cart already open counts as success without contacting the backend.
+            if (appState.Cart.State.TransactionType == TransactionType.GoodsReceivalOrder && appState.Cart.State.Id == order.CartId) return true;
             await popupService.DisplayInformationPopup(
                 LanguageService.Instance["Error"],
                 string.Format(LanguageService.Instance["AnotherTransactionAlreadyStarted"], appState.Cart.State.TransactionType),

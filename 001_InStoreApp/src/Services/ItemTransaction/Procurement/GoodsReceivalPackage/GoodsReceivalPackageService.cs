@@ -56,11 +56,10 @@ public class GoodsReceivalPackageService : InStoreApiService, IGoodsReceivalPack
         // Handle existing cart in AppState
         if (_appState.Cart.State is { } existingCart)
         {
-            // Any existing goods receipt cart is returned as ready without checking that it
-            // belongs to the requested package.
-            if (existingCart.TransactionType == TransactionType.GoodsReceivalPackage)
+            // The held cart is returned as ready only when it is the requested package's cart.
+            if (existingCart.TransactionType == TransactionType.GoodsReceivalPackage && existingCart.Id == package.CartId)
             {
-                // Same cart type, re-use
+                // Same package's cart, re-use
                 return true;
             }
 
